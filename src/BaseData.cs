@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty MonoBehaviour with no members of its own.
+/// </summary>
+public class BaseData : MonoBehaviour {
+}
