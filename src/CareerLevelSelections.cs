@@ -544,10 +544,10 @@ public class CareerLevelSelections : MonoBehaviour
         fromValues.text = string.Empty + Game.gameData.StartingStation.name;
         toValues.text = string.Empty + Game.gameData.EndingStation.name;
         Game.AI_Stations.Clear();
-        // The AI stations are the stations that share the starting station's route id.
+        // The AI stations are the stations on the level's tier, the starting station's route.
         for (int j = 0; j < fromRoutes.Count; j++)
         {
-            if (Game.gameData.StartingStation.GetComponent<CityClass>().routeid == fromRoutes[j].GetComponent<CityClass>().routeid)
+            if (fromRoutes[j].GetComponent<CityClass>().route_id.Contains(Game.gameData.tier))
             {
                 if (fromRoutes[j].GetComponent<CityClass>().stationid != -1)
                 {
@@ -733,7 +733,7 @@ public class CareerLevelSelections : MonoBehaviour
                 unlockItemParents.transform.FindChild("Completed ").gameObject.SetActive(false);
                 AssetBundleClass unlock_Asset = MenuITS.allAssetManager.GetAssetFromID(careerinfo.career_unlocks[i].unlock_id);
                 unlockItems.sprite = (unlock_Asset.ThumbnailImage);
-                if (unlock_Asset.assetType == AssetBundleClass.AssetType.engine)
+                if (unlock_Asset.assetType == AssetBundleType.engine)
                 {
                     model_name.text = ""+unlock_Asset.gameObject.GetComponent<EngineClass>().nameValue.ToUpper();
                 }else

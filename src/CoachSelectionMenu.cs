@@ -338,7 +338,7 @@ public class CoachSelectionMenu : MonoBehaviour {
 			if(compartments[i]==null)
 			{
 
-				if (CoachInfo.coachClass [i].GetComponent<AssetBundleClass> ().downloadState == BundleType.Default) {
+				if (CoachInfo.coachClass [i].GetComponent<AssetBundleClass> ().downloadState == DownloadState.Disk) {
 
 					compartments [i] = (GameObject)Instantiate ((((GameObject)Resources.Load (CoachInfo.coachClass [i].GetComponent<AssetBundleClass> ().local_link)).transform).FindChild ("MenuCoach").gameObject);
 					compartments [i].transform.parent = MyMenu.MenuSceneCamera.transform.FindChild("trainPosition").transform;
@@ -389,7 +389,7 @@ public class CoachSelectionMenu : MonoBehaviour {
 
 		// Three cases: a built-in coach can be selected, a stored coach is selectable or locked by
 		// career progress, and anything else must be downloaded.
-		if (CoachInfo.coachClass [currentBtn].GetComponent<AssetBundleClass> ().downloadState == BundleType.Default) {
+		if (CoachInfo.coachClass [currentBtn].GetComponent<AssetBundleClass> ().downloadState == DownloadState.Disk) {
 
 			//MagicWord
 			bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = "Select";

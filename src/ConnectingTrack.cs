@@ -99,7 +99,7 @@ public class ConnectingTrack : MonoBehaviour {
     public void Subscribe(TrackItem current, TrackItem next,TrackItem train)
     {
         if (next != null) { 
-        if (next.trackItemType == TrackType.TrackItemType.Curvy)
+        if (next.trackItemType == TrackItemType.trackchange)
         {
             if (next.gameObject.transform.parent == current.gameObject.transform.parent)
             {
@@ -174,7 +174,7 @@ public class ConnectingTrack : MonoBehaviour {
     {
         bool isRemove = true;
         if (next != null) { 
-        if(next.trackItemType == TrackType.TrackItemType.Curvy)
+        if(next.trackItemType == TrackItemType.trackchange)
         if (this.transform == next.transform.parent)
         {
             isRemove = false;

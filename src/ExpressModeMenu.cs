@@ -107,9 +107,9 @@ public class ExpressModeMenu : MonoBehaviour {
 		// max_cars as it was.
 		if (PlayerPrefs.GetInt ("graphics") == 0) 
 			MenuITS.tierData.max_cars = 7;
-		 else if (PlayerPrefs.GetInt ("graphics") == (int)Graphics.medium) 
+		 else if (PlayerPrefs.GetInt ("graphics") == 1) 
 			MenuITS.tierData.max_cars = 8;
-		else if (PlayerPrefs.GetInt ("graphics") == (int)Graphics.hight) 
+		else if (PlayerPrefs.GetInt ("graphics") == 2) 
 			MenuITS.tierData.max_cars = 9;
 		expressinfo = null;
 		express_Careerinfo = null;

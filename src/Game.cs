@@ -178,7 +178,7 @@ public class Game: MonoBehaviour {
 			Coach_id = coach_bundle.id;
 		}
 
-		if (engine_bundle.downloadState == AssetBundleDownloadState.Downloaded) {
+		if (engine_bundle.downloadState == DownloadState.Downloaded) {
 			// A downloaded bundle is loaded from Resources through its local_link and is expected
 			// to contain EngineModel and EnginePower children.
 			engine_model = Instantiate<GameObject>((((GameObject)Resources.Load(engine_bundle.local_link)).transform.FindChild("EngineModel")).gameObject);
@@ -193,7 +193,7 @@ public class Game: MonoBehaviour {
 			yield return null;
 		}
 		if (!gameData.is_OnlyEngine) {
-			if (coach_bundle.downloadState == AssetBundleDownloadState.Downloaded) {
+			if (coach_bundle.downloadState == DownloadState.Downloaded) {
 				coach_model = Instantiate<GameObject>((((GameObject)Resources.Load(coach_bundle.local_link)).transform.FindChild("Coach")).gameObject);
 			} else if (MenuITS.assetBundleDownload.checkIfLocal(coach_bundle)) {
 				MenuITS.assetBundleDownload.downloadResultEvent+=OnDownloadComplete;
@@ -332,8 +332,8 @@ public class Game: MonoBehaviour {
 		// downloaded or loadable from local storage.
 		for(int i=0;i<MenuITS.allAssetManager.Infos[5].transform.childCount;i++)
 		{
-			if ((MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[5].transform.GetChild(i).GetComponent<ExpressClass>().engine_id).downloadState == AssetBundleDownloadState.Downloaded)||(MenuITS.assetBundleDownload.checkIfLocal(MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[5].transform.GetChild(i).GetComponent<ExpressClass>().engine_id)))) {
-				if ((MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[5].transform.GetChild(i).GetComponent<ExpressClass>().coach_id).downloadState == AssetBundleDownloadState.Downloaded)) {
+			if ((MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[5].transform.GetChild(i).GetComponent<ExpressClass>().engine_id).downloadState == DownloadState.Downloaded)||(MenuITS.assetBundleDownload.checkIfLocal(MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[5].transform.GetChild(i).GetComponent<ExpressClass>().engine_id)))) {
+				if ((MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[5].transform.GetChild(i).GetComponent<ExpressClass>().coach_id).downloadState == DownloadState.Downloaded)) {
 					expressclassList.Add (MenuITS.allAssetManager.Infos[5].transform.GetChild(i).gameObject);
 				} else if (MenuITS.assetBundleDownload.checkIfLocal (MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[5].transform.GetChild(i).GetComponent<ExpressClass>().coach_id))) {
 					expressclassList.Add (MenuITS.allAssetManager.Infos[5].transform.GetChild(i).gameObject);
@@ -345,9 +345,9 @@ public class Game: MonoBehaviour {
 		for(int i=0;i<MenuITS.allAssetManager.Infos[0].transform.childCount;i++)
 		{
 			if (MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[0].transform.GetChild(i).GetComponent<AssetBundleClass>().id).GetComponent<EngineClass>().jobType == JobType.Goods) {
-				if ((MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[0].transform.GetChild(i).GetComponent<AssetBundleClass>().id).downloadState == AssetBundleDownloadState.Downloaded) || MenuITS.assetBundleDownload.checkIfLocal (MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[0].transform.GetChild(i).GetComponent<AssetBundleClass>().id))) {
+				if ((MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[0].transform.GetChild(i).GetComponent<AssetBundleClass>().id).downloadState == DownloadState.Downloaded) || MenuITS.assetBundleDownload.checkIfLocal (MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[0].transform.GetChild(i).GetComponent<AssetBundleClass>().id))) {
 
-					if ((MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[0].transform.GetChild(i).GetComponent<AssetBundleClass>().id).downloadState == AssetBundleDownloadState.Downloaded)) {
+					if ((MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[0].transform.GetChild(i).GetComponent<AssetBundleClass>().id).downloadState == DownloadState.Downloaded)) {
 						goodsEngineList.Add (MenuITS.allAssetManager.Infos[0].transform.GetChild(i).gameObject);
 					} else if (MenuITS.assetBundleDownload.checkIfLocal (MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[0].transform.GetChild(i).GetComponent<AssetBundleClass>().id))) {
 						goodsEngineList.Add (MenuITS.allAssetManager.Infos[0].transform.GetChild(i).gameObject);
@@ -358,9 +358,9 @@ public class Game: MonoBehaviour {
 		for(int i=0;i<MenuITS.allAssetManager.Infos[1].transform.childCount;i++)
 		{
 			if (MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[1].transform.GetChild(i).GetComponent<AssetBundleClass>().id).GetComponent<CoachClass>().coachType == CoachType.Goods) {
-				if ((MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[1].transform.GetChild(i).GetComponent<AssetBundleClass>().id).downloadState == AssetBundleDownloadState.Downloaded) || MenuITS.assetBundleDownload.checkIfLocal (MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[1].transform.GetChild(i).GetComponent<AssetBundleClass>().id))) {
+				if ((MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[1].transform.GetChild(i).GetComponent<AssetBundleClass>().id).downloadState == DownloadState.Downloaded) || MenuITS.assetBundleDownload.checkIfLocal (MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[1].transform.GetChild(i).GetComponent<AssetBundleClass>().id))) {
 
-					if ((MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[1].transform.GetChild(i).GetComponent<AssetBundleClass>().id).downloadState == AssetBundleDownloadState.Downloaded)) {
+					if ((MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[1].transform.GetChild(i).GetComponent<AssetBundleClass>().id).downloadState == DownloadState.Downloaded)) {
 						goodsCoachList.Add (MenuITS.allAssetManager.Infos[1].transform.GetChild(i).gameObject);
 					} else if (MenuITS.assetBundleDownload.checkIfLocal (MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos[1].transform.GetChild(i).GetComponent<AssetBundleClass>().id))) {
 						goodsCoachList.Add (MenuITS.allAssetManager.Infos[1].transform.GetChild(i).gameObject);
@@ -481,7 +481,7 @@ public class Game: MonoBehaviour {
 					AssetBundleClass engine_bundle = MenuITS.allAssetManager.GetAssetFromID(ran_index_engine);
 					AssetBundleClass coach_bundle = MenuITS.allAssetManager.GetAssetFromID(ran_index_coach);
 					Coach_id = coach_bundle.id;
-					if (engine_bundle.downloadState == AssetBundleDownloadState.Downloaded) {
+					if (engine_bundle.downloadState == DownloadState.Downloaded) {
 						engine_model = Instantiate<GameObject>((((GameObject)Resources.Load(engine_bundle.local_link)).transform.FindChild("EngineModel")).gameObject);
 						engine_power = Instantiate<GameObject>((((GameObject)Resources.Load(engine_bundle.local_link)).transform.FindChild("EnginePower")).gameObject);
 					} else if (MenuITS.assetBundleDownload.checkIfLocal(engine_bundle)) {
@@ -491,7 +491,7 @@ public class Game: MonoBehaviour {
 					while(engine_model == null) {
 						yield return null;
 					}
-					if (coach_bundle.downloadState == AssetBundleDownloadState.Downloaded) {
+					if (coach_bundle.downloadState == DownloadState.Downloaded) {
 						coach_model = Instantiate<GameObject>((((GameObject)Resources.Load(coach_bundle.local_link)).transform.FindChild("Coach")).gameObject);
 					} else if (MenuITS.assetBundleDownload.checkIfLocal(coach_bundle)) {
 						MenuITS.assetBundleDownload.downloadResultEvent+=OnDownloadComplete;

@@ -21,10 +21,10 @@ public class Gameinstantiator : MonoBehaviour{
     IEnumerator Start() {
 		routeinfo = null;
         routeinfo = MenuITS.allAssetManager.Infos[4].GetComponent<Routeinfo>();
-        // When the route's bundle for this tier has a download state other than No, every child of
+        // When the route's bundle for this tier has a download state other than Disk, every child of
         // "signal" gets a SignalController. Otherwise only the low-detail and medium terrain
         // objects are looked up.
-        if (routeinfo.routeClass[Game.gameData.tier].GetComponent<AssetBundleClass> ().downloadState != AssetBundleClass.State.No) {
+        if (routeinfo.routeClass[Game.gameData.tier].GetComponent<AssetBundleClass> ().downloadState != DownloadState.Disk) {
 
             signal = GameObject.Find("signal");
             signalChild = new GameObject[signal.transform.childCount];
@@ -71,7 +71,7 @@ public class Gameinstantiator : MonoBehaviour{
         // With graphics 0, or time 4, the medium terrain is hidden. With graphics 2 and time other
         // than 4, the high terrains are spawned one per frame.
         if (Game.gameData.tier == 0) {
-            // medium_terrain is only looked up in the branch above where downloadState is No. This
+            // medium_terrain is only looked up in the branch above where downloadState is Disk. This
             // block dereferences it for tier 0.
             if (PlayerPrefs.GetInt("graphics") == 0) {
                 medium_terrain.gameObject.SetActive(false);

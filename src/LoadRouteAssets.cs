@@ -63,9 +63,9 @@ public class LoadRouteAssets : MonoBehaviour
 		MenuITS.assetBundleDownload.downloadResultEvent += new AssetBundleDownload.DownloadResult (LoadedFromLocal);
 		MenuITS.assetBundleDownload.DownloadResultCompletedEvent += new AssetBundleDownload.DownloadResultCompleted (AllCompleted);
 		if(routeAssets == null ) {
-			// Only a bundle whose download state differs from the enum default is checked for a
+			// Only a bundle whose download state is not Disk (shipped in the game) is checked for a
 			// local copy.
-			if(routeinfo.routeClass[Game.gameData.tier].GetComponent<AssetBundleClass>().downloadState != default(AssetBundleClass.DOWNLOAD_STATE))
+			if(routeinfo.routeClass[Game.gameData.tier].GetComponent<AssetBundleClass>().downloadState != DownloadState.Disk)
 			{
 				if(MenuITS.assetBundleDownload.checkIfLocal(routeinfo.routeClass[Game.gameData.tier].GetComponent<AssetBundleClass>()))
 				{

@@ -190,7 +190,7 @@ public class MainMenu : MonoBehaviour
             // drawn.
             Game.gameData.engine_id = UnityEngine.Random.Range(1, MenuITS.allAssetManager.Infos[0].transform.childCount);
             engineData = MenuITS.allAssetManager.GetAssetFromID(Game.gameData.engine_id);
-            if (((engineData.downloadState != DownloadStates.Downloaded) && (!MenuITS.assetBundleDownload.checkIfLocal(engineData))) || (engineData.gameObject.GetComponent<EngineClass>().locked))
+            if (((engineData.downloadState != DownloadState.Downloaded) && (!MenuITS.assetBundleDownload.checkIfLocal(engineData))) || (engineData.gameObject.GetComponent<EngineClass>().locked))
                 engineData = null;
         }
         while (coachData == null)
@@ -199,7 +199,7 @@ public class MainMenu : MonoBehaviour
             // this never ends if no coach qualifies.
             Game.gameData.coach_id = UnityEngine.Random.Range(101, 100 + MenuITS.allAssetManager.Infos[1].transform.childCount);
             coachData = MenuITS.allAssetManager.GetAssetFromID(Game.gameData.coach_id);
-            if (((coachData.downloadState != DownloadStates.Downloaded) && (!MenuITS.assetBundleDownload.checkIfLocal(coachData))) || (coachData.gameObject.GetComponent<CoachClass>().locked))
+            if (((coachData.downloadState != DownloadState.Downloaded) && (!MenuITS.assetBundleDownload.checkIfLocal(coachData))) || (coachData.gameObject.GetComponent<CoachClass>().locked))
                 coachData = null;
         }
 
@@ -360,7 +360,7 @@ public class MainMenu : MonoBehaviour
                 for (int j = 0; j < childs.GetComponent<CityClass>().route_id.Count; j++)
                 {
                     // Assumes each route_id is a valid index into routeClass.
-                    if (routeinfo.routeClass[(childs.GetComponent<CityClass>().route_id[j])].GetComponent<AssetBundleClass>().downloadState == DownloadStates.Downloaded)
+                    if (routeinfo.routeClass[(childs.GetComponent<CityClass>().route_id[j])].GetComponent<AssetBundleClass>().downloadState == DownloadState.Downloaded)
                     {
                         childs.GetComponent<CityClass>().isAvailable = true;
                     }
@@ -570,7 +570,7 @@ public class MainMenu : MonoBehaviour
             {
                 if (fromObject.GetComponent<CityClass>().route_id[i] == toObject.GetComponent<CityClass>().route_id[j])
                 {
-                    if (routeinfo.routeClass[fromObject.GetComponent<CityClass>().route_id[i]].GetComponent<AssetBundleClass>().downloadState == DownloadStates.Downloaded)
+                    if (routeinfo.routeClass[fromObject.GetComponent<CityClass>().route_id[i]].GetComponent<AssetBundleClass>().downloadState == DownloadState.Downloaded)
                     {
                         Game.gameData.tier = fromObject.GetComponent<CityClass>().route_id[i];
                         getTier = true;

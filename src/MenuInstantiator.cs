@@ -460,7 +460,7 @@ public class MenuInstantiator : MonoBehaviour {
                     int count = MenuITS.allAssetManager.Infos[i].transform.childCount;
                     for (int j = 0; j < count; j++) {
                         if (tempInfo.transform.GetChild(j).GetComponent<AssetBundleClass>()) {
-                            if (tempInfo.transform.GetChild(j).GetComponent<AssetBundleClass>().downloadState != AssetDownloadState.Not_downloading &&
+                            if (tempInfo.transform.GetChild(j).GetComponent<AssetBundleClass>().downloadState != DownloadState.Disk &&
                                 MenuITS.assetBundleDownload.checkIfLocal(tempInfo.transform.GetChild(j).GetComponent<AssetBundleClass>())
                                 && tempInfo.transform.GetChild(j).GetComponent<AssetBundleClass>().version > MenuITS.allAssetManager.Infos[i].transform.GetChild(j).GetComponent<AssetBundleClass>().version) {
                                 UpdateCount++;

@@ -405,7 +405,7 @@ public class PlayerTrainManager : MonoBehaviour
 				StartCoroutine (Game.peopleManager.EnTrainPeople ());
 			}
 			if (!Game.gameData.is_OnlyEngine) {
-				if (MenuITS.allAssetManager.GetAssetFromID (Game.gameData.coach_id).GetComponent<CoachClass> ().coachType == COACH_TYPE.COACH) {
+				if (MenuITS.allAssetManager.GetAssetFromID (Game.gameData.coach_id).GetComponent<CoachClass> ().coachType == CoachType.COACH) {
 					messageSystem.messageQueue (23);
 				} else {
 					messageSystem.messageQueue (28);
@@ -423,7 +423,7 @@ public class PlayerTrainManager : MonoBehaviour
 			yield return new WaitForSeconds (10);
 			if (trainController.pathFinder.selected_path != null) {
 				if (!Game.gameData.is_OnlyEngine) {
-					if (MenuITS.allAssetManager.GetAssetFromID (Game.gameData.coach_id).GetComponent<CoachClass> ().coachType == COACH_TYPE.COACH) {
+					if (MenuITS.allAssetManager.GetAssetFromID (Game.gameData.coach_id).GetComponent<CoachClass> ().coachType == CoachType.COACH) {
 						messageSystem.messageQueue (24);
 					} else {
 						messageSystem.messageQueue (30);

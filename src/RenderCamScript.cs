@@ -108,7 +108,7 @@ public class RenderCamScript : MonoBehaviour
 			yield return new WaitForSeconds(2f);
 
 			bool signalRedCheck = false;
-            if (Game.playerTrainManager.trainController.pathFinder.selected_path != null && Game.playerTrainManager.stored_track_item[3] != null && Game.playerTrainManager.stored_track_item[3].GetComponent<SignalController>().state == SignalState.STOP 
+            if (Game.playerTrainManager.trainController.pathFinder.selected_path != null && Game.playerTrainManager.stored_track_item[3] != null && Game.playerTrainManager.stored_track_item[3].GetComponent<SignalController>().state == SignalState.Red 
                 && 	Game.playerTrainManager.dist_to_trackitem[3] < 300f && Game.playerTrainManager.dist_to_trackitem[3] > 0)
 				signalRedCheck = true;
 

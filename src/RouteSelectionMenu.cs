@@ -28,7 +28,7 @@ public class RouteSelectionMenu : MonoBehaviour
     public GameObject fromObject;
     public GameObject toObject;
     public List<GameObject> CityList = new List<GameObject>();
-    public List<RouteInfoMenu> CityList_Route = new List<RouteInfoMenu>();
+    public List<RouteInfoMainMenu> CityList_Route = new List<RouteInfoMainMenu>();
     public bool direction_forward = true;
     public List<string> availableFromStates = new List<string>();
     public List<string> availableToStates = new List<string>();
@@ -602,7 +602,7 @@ public class RouteSelectionMenu : MonoBehaviour
             Game.gamemode = GameMode.custom_mode;
         }
 
-        MenuITS.uiManager.DrawMenu(MenuType.QuickMode);
+        MenuITS.uiManager.DrawMenu(MenuType.QuickModeMenu);
     }
 
     /// <summary>
@@ -779,11 +779,11 @@ public class RouteSelectionMenu : MonoBehaviour
 
             // The path is searched forward first and backward only if no path was found. Toggle()
             // reads CityList_Route[0], so at least one path must exist.
-            TraverseTravelCity(fromObject.GetComponent<CityClass>(), toObject.GetComponent<CityClass>(), true, new RouteInfoMenu());
+            TraverseTravelCity(fromObject.GetComponent<CityClass>(), toObject.GetComponent<CityClass>(), true, new RouteInfoMainMenu());
 
             if (CityList_Route.Count == 0)
             {
-                TraverseTravelCity(fromObject.GetComponent<CityClass>(), toObject.GetComponent<CityClass>(), false, new RouteInfoMenu());
+                TraverseTravelCity(fromObject.GetComponent<CityClass>(), toObject.GetComponent<CityClass>(), false, new RouteInfoMainMenu());
             }
 
             Toggle();
@@ -826,10 +826,10 @@ public class RouteSelectionMenu : MonoBehaviour
     }
     /// <summary>
     /// Every path that reaches dest is recorded. The walk does not stop at dest and continues past
-    /// it along the line. Each recursive call gets its own RouteInfoMenu built from _Route, so
+    /// it along the line. Each recursive call gets its own RouteInfoMainMenu built from _Route, so
     /// branches do not share one list.
     /// </summary>
-    public void TraverseTravelCity(CityClass root, CityClass dest, bool direction, RouteInfoMenu _Route)
+    public void TraverseTravelCity(CityClass root, CityClass dest, bool direction, RouteInfoMainMenu _Route)
     {
         _Route.cities.Add(root);
 
@@ -845,7 +845,7 @@ public class RouteSelectionMenu : MonoBehaviour
                 // search fans out to every branch leaving it.
                 if (root.next_cities[0].stationid != -1)
                 {
-                    TraverseTravelCity(root.next_cities[0], dest, direction, new RouteInfoMenu(_Route));
+                    TraverseTravelCity(root.next_cities[0], dest, direction, new RouteInfoMainMenu(_Route));
                 }
                 else
                 {
@@ -875,7 +875,7 @@ public class RouteSelectionMenu : MonoBehaviour
                             {
                                 _direction = route_id_root == 0 ? false : true;
                             }
-                            TraverseTravelCity(root.next_cities[0].next_cities[i], dest, _direction, new RouteInfoMenu(_Route));
+                            TraverseTravelCity(root.next_cities[0].next_cities[i], dest, _direction, new RouteInfoMainMenu(_Route));
                         }
                     }
                 }
@@ -888,7 +888,7 @@ public class RouteSelectionMenu : MonoBehaviour
             {
                 if (root.previous_cities[0].stationid != -1)
                 {
-                    TraverseTravelCity(root.previous_cities[0], dest, direction, new RouteInfoMenu(_Route));
+                    TraverseTravelCity(root.previous_cities[0], dest, direction, new RouteInfoMainMenu(_Route));
                 }
                 else
                 {
@@ -917,7 +917,7 @@ public class RouteSelectionMenu : MonoBehaviour
                             {
                                 _direction = route_id_root == 0 ? false : true;
                             }
-                            TraverseTravelCity(root.previous_cities[0].next_cities[i], dest, _direction, new RouteInfoMenu(_Route));
+                            TraverseTravelCity(root.previous_cities[0].next_cities[i], dest, _direction, new RouteInfoMainMenu(_Route));
                         }
                     }
                 }

@@ -144,7 +144,7 @@ public class UIManager : MonoBehaviour {
         currentMenu = menuType;
 		// Logs one analytics event per menu switch. The category is the menu's enum name, the
 		// action is "Click", the label is "Menu" and the value is 0. For example, opening the
-		// store sends category "StoreManager".
+		// store sends category "DownloadManager".
 		Manager.Client.SendEventHit ("" + menuType.ToString(), "Click", "Menu", 0, false);
 		// The MenuType value doubles as the index into MenuList. Each enum member's number must
 		// match the slot of the screen object that carries the component named in its case.
@@ -154,22 +154,22 @@ public class UIManager : MonoBehaviour {
 		case (int)MenuType.MainMenu:
 			MenuList[(int)menuType].GetComponent<MainMenu>().DrawScreen();
 			break;
-		case (int)MenuType.EngineSelection:
+		case (int)MenuType.EngineSelectionMenu:
 			MenuList[(int)menuType].GetComponent<EngineSelectionMenu>().DrawScreen();
 			break;
-		case (int)MenuType.CoachSelection:
+		case (int)MenuType.CompartmentSelectionMenu:
 			MenuList[(int)menuType].GetComponent<CoachSelectionMenu>().DrawScreen();
 			break;
 		case (int)MenuType.QuickModeMenu:
 			MenuList[(int)menuType].GetComponent<QuickModeMenu> ().DrawScreen ();
 			break;
-		case (int)MenuType.OptionMenu:
+		case (int)MenuType.OptionsMenu:
 			MenuList[(int)menuType].GetComponent<OptionsMenu> ().DrawScreen ();
 			break;
 		case (int)MenuType.LoadingScreen:
 			MenuList[(int)menuType].GetComponent<LoadingScreen> ().DrawScreen ();
 			break;
-		case (int)MenuType.CareerSelection:
+		case (int)MenuType.CarrierSelectionMenu:
 			MenuList[(int)menuType].GetComponent<CareerSelectionMenu>().DrawScreen();
 			break;
 		case (int)MenuType.CareerLevelSelection:
@@ -178,10 +178,10 @@ public class UIManager : MonoBehaviour {
 		case (int)MenuType.RouteSelectionMenu:
 			MenuList[(int)menuType].GetComponent<RouteSelectionMenu>().DrawScreen();
 			break;
-        case (int)MenuType.ExpressModeMenu:
+        case (int)MenuType.Express:
             MenuList[(int)menuType].GetComponent<ExpressModeMenu>().DrawScreen();
             break;
-		case (int)MenuType.StoreManager:
+		case (int)MenuType.DownloadManager:
 			MenuList[(int)menuType].GetComponent<StoreManager>().DrawScreen();
 			break;
 		case (int)MenuType.DownloadList:

@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of car behind a compartment point; a Generator car gets the generator noise.
+/// </summary>
+public enum CoachModel
+{
+    Enginemodel, Mail, Generator
+}

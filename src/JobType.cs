@@ -1,0 +1,7 @@
+/// <summary>
+/// Work an engine does; goods engines haul the AI freight trains.
+/// </summary>
+public enum JobType
+{
+    Passenger, Goods
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Aspect of a signal; the value indexes InputController.signal_mat, so the order is fixed.
+/// </summary>
+public enum SignalState
+{
+    Red, Yellow, Green
+}

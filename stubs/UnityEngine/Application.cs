@@ -1,0 +1,62 @@
+// Stand-in for UnityEngine.Application (Unity engine): data path, URLs, quit, level loading, frame rate, reachability.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+
+    public static class Application
+    {
+        static string dataPath;
+        internal static NetworkReachability reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        // GAME_DATA_DIR, else a PlayerData folder under the working directory; created on first use.
+        public static string persistentDataPath
+        {
+            get
+            {
+                if (dataPath == null)
+                {
+                    string env = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+                    dataPath = Path.GetFullPath(string.IsNullOrEmpty(env) ? Path.Combine(Directory.GetCurrentDirectory(), "PlayerData") : env);
+                    Directory.CreateDirectory(dataPath);
+                }
+                return dataPath;
+            }
+        }
+
+        // Frame length is 1 / targetFrameRate seconds (30 frames a second when unset).
+        public static int targetFrameRate { get; set; } = -1;
+        public static NetworkReachability internetReachability { get { return reachability; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        public static bool isPlaying { get { return true; } }
+        public static bool isEditor { get { return false; } }
+
+        public static void OpenURL(string url)
+        {
+            Console.WriteLine("OpenURL: " + url);
+            Host.OpenedUrls.Add(url);
+        }
+
+        public static void Quit()
+        {
+            PlayerPrefs.Save();
+            Host.QuitRequested = true;
+        }
+
+        public static void LoadLevel(int index) { Host.RequestLoad(null, index); }
+        public static void LoadLevel(string name) { Host.RequestLoad(name, -1); }
+        public static int loadedLevel { get { return Host.loadedIndex; } }
+        public static string loadedLevelName { get { return Host.loadedName; } }
+
+        internal static void Reset()
+        {
+            dataPath = null;
+            targetFrameRate = -1;
+            reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// G5: progress and the update timer saved as Base64 and read back.
+public class SaveDataTests
+{
+    public SaveDataTests() { Host.Reset(); }
+
+    [Fact]
+    public void GamesaveStoresEachChaptersLevelInChapterComplete()
+    {
+        PlayerPrefs.SetInt("ChapterLevelSucess" + 0 + 0, 1);
+        PlayerPrefs.SetInt("ChapterLevelSucess" + 0 + 2, 1);
+        PlayerPrefs.SetInt("ChapterLevelSucess" + 1 + 4, 1);
+
+        MenuInstantiator.Gamesave();
+
+        SavedData read = new SavedData();
+        read.serializedString = PlayerPrefs.GetString("ChapterComplete");
+        read = (SavedData)read.DeSerialize();
+        Assert.Equal(MenuInstantiator.chapterData.Length, read.chapterClass.Count);
+        Assert.Equal(2, read.chapterClass[0].chapterLevels);
+        Assert.Equal(4, read.chapterClass[1].chapterLevels);
+        Assert.Equal(0, read.chapterClass[2].chapterLevels);
+    }
+
+    [Fact]
+    public void StoredTimeReadsBack()
+    {
+        TimeCalculation time = new TimeCalculation();
+        time.StoreTime();
+        time.Serialize(time);
+        PlayerPrefs.SetString("stored_time", time.serializedString);
+
+        TimeCalculation read = new TimeCalculation();
+        read.serializedString = PlayerPrefs.GetString("stored_time");
+        read = (TimeCalculation)read.DeSerialize();
+        Assert.Equal(time.storedTime, read.storedTime);
+        Assert.True(read.getDifference() < TimeSpan.FromDays(2));
+    }
+}
