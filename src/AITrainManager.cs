@@ -15,6 +15,7 @@ public class AITrainManager : MonoBehaviour {
     public int no_of_compartments;
     public int current_station;
     public int ai_train_id;
+    [System.NonSerialized]
     public GameObject last_AI_Compart;
     public bool soundActive;
     public float cruise_speed = 60f;
@@ -90,6 +91,7 @@ public class AITrainManager : MonoBehaviour {
             Game.trainManager.SwappingTrainOnepoint(GetComponent<TrackItem>());
         trainController.target_station = next;
         GameController.trackManager.unsubscribeAll(trainController);
+        StartCoroutine(trainController.pathFinder.findAllPaths());
         isWaiting = false;
     }
 

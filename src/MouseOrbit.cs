@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public class MouseOrbit : MonoBehaviour {
 
+    [System.NonSerialized]
     public Transform Target;
     public float Distance = 10f;
     public float xSpeed = 80f;

@@ -3,23 +3,21 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Passengers at the stations. SetPeople puts a copy of peopleSample (the scene's "PeopleSample"
-/// unless set) on every child point of a station's "people" object. At a stop, DeTrainPeople sends
-/// one passenger out of each open door to the nearest of those points and EnTrainPeople walks the
-/// waiting ones to the nearest open door (HumanMovement.possibleTargets, filled when the doors open).
+/// Passengers at the stations. SetPeople puts a copy of the scene's "PeopleSample" on every child
+/// point of a station's "people" object. At a stop, DeTrainPeople sends one passenger out of each
+/// open door to the nearest of those points and EnTrainPeople walks the waiting ones to the
+/// nearest open door (HumanMovement.possibleTargets, filled when the doors open).
 /// </summary>
 public class PeopleManager : MonoBehaviour {
 
-    public GameObject peopleSample;
-
+    private GameObject peopleSample;
     private GameObject peopleRoot;
     private List<HumanMovement> waiting = new List<HumanMovement>();
     private List<HumanMovement> spawned = new List<HumanMovement>();
 
     void Start()
     {
-        if (peopleSample == null)
-            peopleSample = GameObject.Find("PeopleSample");
+        peopleSample = GameObject.Find("PeopleSample");
     }
 
     private HumanMovement spawn(GameObject point)

@@ -81,8 +81,8 @@ public class TrackManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Re-checks the routes of every train but the one given (null: all): a train with a route
-    /// repaints its signals at once, a train without one searches at its next refresh.
+    /// Re-checks every train but the one given (null: all): a train holding its whole route
+    /// repaints its signals at once, any other train searches (or re-ranks its candidates) again.
     /// </summary>
     public void refreshAllTrains(TrainController except)
     {
@@ -91,9 +91,9 @@ public class TrackManager : MonoBehaviour {
         {
             if (all[i].trainController == null || all[i].trainController == except)
                 continue;
-            if (all[i].selected_path == null)
+            if (all[i].selected_path == null || all[i].state != PathFinderState.full_path)
             {
-                all[i].refreshState = RefreshState.not_refreshed;
+                all[i].StartCoroutine(all[i].findAllPaths());
                 continue;
             }
             try

@@ -60,6 +60,8 @@ public class TrainController : MonoBehaviour {
 
     private void buildCars()
     {
+        if (pathFinder == null)
+            Awake();
         cars = new List<Car>();
         switchTaken = new Dictionary<TrackItem, bool>();
         TrackItem item = GetComponent<TrackItem>();
@@ -71,6 +73,8 @@ public class TrainController : MonoBehaviour {
             c.compartment = item.GetComponent<CompartmentController>();
             c.track = c.walker.Spline;
             c.pos = c.written = c.walker.InitialDistance;
+            // The walker only places the car; all moving is done here.
+            c.walker.Speed = 0f;
             cars.Add(c);
             TrackItem[] next = c.compartment != null ? c.compartment.connected_items : connected_items;
             item = next.Length > 1 ? next[1] : null;
