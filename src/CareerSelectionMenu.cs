@@ -74,10 +74,9 @@ public class CareerSelectionMenu : MonoBehaviour
 
 	public void CareerPlayerPrefsInit()
 	{
-		// Seeds the key "ChapterLevelUnlock" + i + "0" with 1, but the presence test reads
-		// "ChapterLevelUnlock" + i, so the two keys differ.
+		// Seeds the key "ChapterLevelUnlock" + i + "0" with 1 once.
 		for (int i = 0; i < careerinfo.chapterClass.Length; i++)
-			if (!PlayerPrefs.HasKey ("ChapterLevelUnlock" + i))
+			if (!PlayerPrefs.HasKey ("ChapterLevelUnlock" + i + 0.ToString ()))
 				PlayerPrefs.SetInt ("ChapterLevelUnlock" + i + 0.ToString (), 1);
 	}
 

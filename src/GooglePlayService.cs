@@ -197,12 +197,12 @@ public class GooglePlayService : MonoBehaviour
             {
                 
 
-                // Reached when the snapshot has no description; an install with GameVersion up to
+                // Reached when the snapshot has no description; an install with gameversion up to
                 // 28 then calls Gamesave.
-                if (PlayerPrefs.GetInt("GameVersion") <= 28)
+                if (PlayerPrefs.GetInt("gameversion") <= 28)
                 {
                     MenuInstantiator.Gamesave();
-                    PlayerPrefs.SetInt("Gameversion", 29);
+                    PlayerPrefs.SetInt("gameversion", 29);
                 }
             }
 

@@ -61,7 +61,7 @@ public class MenuInstantiator : MonoBehaviour {
             StartCoroutine(googlePlayServiceObject.GetComponent<GooglePlayService>().LogIn());
         }
         if(Game.gamemode == GameMode.career_mode && PlayerPrefs.GetInt("CareerFinished")==1) {
-            if (PlayerPrefs.GetInt("Login") == 1 && PlayerPrefs.GetInt("MultipleDevice") == 1) {
+            if (PlayerPrefs.GetInt("login") == 1 && PlayerPrefs.GetInt("MultipleDevice") == 1) {
                 googlePlayServiceObject.GetComponent<GooglePlayService>().LoadSavedGames();
             } else {
                 

@@ -480,7 +480,7 @@ public class PlayerTrainManager : MonoBehaviour
 		GC.Collect ();
 		yield return new WaitForSeconds (2);
 		if (Game.gameData.tier == 0) {
-			SceneManager.LoadScene ("Trackset0");
+			SceneManager.LoadScene ("TrackSet0");
 		} else {
 			SceneManager.LoadScene ("TrackSet_Server");
 		}

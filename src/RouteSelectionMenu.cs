@@ -94,7 +94,7 @@ public class RouteSelectionMenu : MonoBehaviour
         //Load Bottom Bar.......
         BottomBarItems();
 
-        toDropDown.value = PlayerPrefs.GetInt("toRoutes");
+        toDropDown.value = PlayerPrefs.GetInt("ToRoutes");
         fromDropDown.value = PlayerPrefs.GetInt("FromRoutes");
         StateSelectionCalled();
 

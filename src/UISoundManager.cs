@@ -15,9 +15,8 @@ public class UISoundManager : MonoBehaviour
 	void Start () {
         SoundObject = gameObject;
         AS = SoundObject.GetComponents<AudioSource>();
-        // Returns 0 when no engineV value has been saved.
-        ev = PlayerPrefs.GetInt("engineV");
-        volumeFactor = ev;
+        // The engine volume the options screen saves.
+        volumeFactor = PlayerPrefs.GetFloat("sound0");
 		volumeControl(1);
 	}
 	

@@ -7,7 +7,7 @@ using Xunit;
 // G5: progress and the update timer saved as Base64 and read back.
 public class SaveDataTests
 {
-    public SaveDataTests() { Host.Reset(); }
+    public SaveDataTests() { GameRun.Fresh(); }
 
     [Fact]
     public void GamesaveStoresEachChaptersLevelInChapterComplete()
