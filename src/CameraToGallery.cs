@@ -166,7 +166,7 @@ public class CameraToGallery : MonoBehaviour
   {
       // The capture always covers the full screen.
       StartCoroutine(TakeSnapshot(Screen.width, Screen.height));
-      UIManager.adObject.bannerHide();
+      if (PlayerPrefs.GetInt("showAd") == 1) UIManager.adObject.bannerHide();
   }
 
   public void Share()

@@ -104,7 +104,7 @@ public class MainMenu : MonoBehaviour
     {
         // Declining the exit requests a fresh interstitial, since one may have just been shown
         // when the dialog opened.
-        UIManager.adObject.RequestInterstitial();
+        if (PlayerPrefs.GetInt("showAd") == 1) UIManager.adObject.RequestInterstitial();
         is_exitMenu = false;
         exitMenu.SetActive(false);
     }

@@ -283,11 +283,11 @@ public class RenderCamScript : MonoBehaviour
 			
 			//notification
 			Game.messagingSystem.PathFound(false);
-			UIManager.adObject.bannerShow();
+			if (PlayerPrefs.GetInt("showAd") == 1) UIManager.adObject.bannerShow();
 		} else
 		{
 			rendercam.SetActive(false);
-			UIManager.adObject.bannerHide();
+			if (PlayerPrefs.GetInt("showAd") == 1) UIManager.adObject.bannerHide();
 			Game.inputController.accbrakecontrols.HideorShowAccelerator(true);
 			isRenderCamActive = false;
 			RenderCamButton.SetActive(false);

@@ -136,7 +136,7 @@ public class UIManager : MonoBehaviour {
         previousMenu = currentMenu;
         // is_ads limits the interstitial request to one per UIManager instance. Later menu
         // switches skip it until is_ads is reset.
-        if (is_ads == false)
+        if (is_ads == false && PlayerPrefs.GetInt("showAd") == 1)
         {
             adObject.RequestInterstitial();
             is_ads = true;          

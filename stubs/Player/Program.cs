@@ -52,6 +52,7 @@ public static class Program
                 case "screen": Screen(); break;
                 case "prefs": foreach (var p in Host.PlayerPrefsSnapshot()) Console.WriteLine(p.Key + " = " + p.Value); break;
                 case "show": Show(arg); break;
+                case "answer": if (!AndroidDialog.Answer((AndroidDialogResult)Enum.Parse(typeof(AndroidDialogResult), arg, true))) Console.WriteLine("no dialog waits for an answer"); Host.RunFrame(); break;
                 case "quit": return false;
                 default: Console.WriteLine("unknown command: " + w[0]); break;
             }

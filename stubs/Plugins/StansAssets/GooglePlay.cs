@@ -1,4 +1,4 @@
-// Stand-in for Stan's Assets Google Play sign-in and saved games (GooglePlayConnection, GooglePlaySavedGamesManager and their result types); snapshots are files in GAME_CLOUD_DIR.
+// Stand-in for Stan's Assets Google Play sign-in and saved games (GooglePlayConnection, GooglePlaySavedGamesManager and their result types); snapshots are files in GAME_CLOUD_DIR, reached only while signed in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -104,10 +104,19 @@ public class GooglePlaySavedGamesManager : SA.Common.Pattern.Singleton<GooglePla
         return s;
     }
 
+    // Saved games answer only a signed-in player, as on a device.
+    static bool SignedIn(string call)
+    {
+        if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED) return true;
+        Console.WriteLine("[SavedGames] " + call + " failed: not signed in");
+        return false;
+    }
+
     public void CreateNewSnapshot(string name, string description, Texture2D coverImage, string data, long playedTime)
     {
         GP_SpanshotLoadResult result;
-        try
+        if (!SignedIn("save")) result = new GP_SpanshotLoadResult(false, null);
+        else try
         {
             SnapshotFile f = new SnapshotFile { Title = name ?? "", Description = description, Data = data, PlayedTime = playedTime,
                 CoverWidth = coverImage == null ? 0 : coverImage.width, CoverHeight = coverImage == null ? 0 : coverImage.height };
@@ -128,10 +137,10 @@ public class GooglePlaySavedGamesManager : SA.Common.Pattern.Singleton<GooglePla
     public void LoadAvailableSavedGames()
     {
         AvailableGameSaves = new List<GP_SnapshotMeta>();
-        bool ok = true;
+        bool ok = SignedIn("listing");
         try
         {
-            if (Directory.Exists(CloudDir))
+            if (ok && Directory.Exists(CloudDir))
                 foreach (FileInfo fi in new DirectoryInfo(CloudDir).GetFiles("snapshot_*.json").OrderByDescending(x => x.LastWriteTimeUtc).ThenBy(x => x.Name, StringComparer.Ordinal))
                     AvailableGameSaves.Add(ToSnapshot(JsonSerializer.Deserialize<SnapshotFile>(File.ReadAllText(fi.FullName))).meta);
         }
@@ -147,7 +156,8 @@ public class GooglePlaySavedGamesManager : SA.Common.Pattern.Singleton<GooglePla
     public void LoadSpanshotByName(string name)
     {
         GP_SpanshotLoadResult result;
-        try
+        if (!SignedIn("load")) result = new GP_SpanshotLoadResult(false, null);
+        else try
         {
             SnapshotFile f = JsonSerializer.Deserialize<SnapshotFile>(File.ReadAllText(PathOf(name)));
             Console.WriteLine("[SavedGames] loaded '" + f.Title + "' description '" + Short(f.Description) + "'");
