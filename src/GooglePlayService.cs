@@ -100,7 +100,6 @@ public class GooglePlayService : MonoBehaviour
     }
     public void LoadSavedGames()
     {
-        GooglePlaySavedGamesManager.ActionGameSaveLoaded += ActionGameSaveLoaded;
         GooglePlaySavedGamesManager.ActionAvailableGameSavesLoaded += ActionAvailableGameSavesLoaded;
         GooglePlaySavedGamesManager.Instance.LoadAvailableSavedGames();
 
@@ -128,6 +127,7 @@ public class GooglePlayService : MonoBehaviour
             // Index 0 is read again when the player answers, relying on the list being unchanged
             // since the dialog opened.
             GP_SnapshotMeta meta = GooglePlaySavedGamesManager.Instance.AvailableGameSaves[0];
+            GooglePlaySavedGamesManager.ActionGameSaveLoaded += ActionGameSaveLoaded;
             GooglePlaySavedGamesManager.Instance.LoadSpanshotByName(meta.Title);
         }
     }
@@ -145,7 +145,7 @@ public class GooglePlayService : MonoBehaviour
                 MenuInstantiator.saveData = (SavedData)MenuInstantiator.saveData.DeSerialize(PlayerPrefs.GetString("ChapterComplete"));
                 bool change = false;
                 // With MultipleDevice set, local prefs are not overwritten; a save is requested
-                // for each locally completed level whose index differs from the chapter's recorded
+                // once if any locally completed level's index differs from the chapter's recorded
                 // count.
                 if (PlayerPrefs.GetInt("MultipleDevice") == 1)
                 {
@@ -157,20 +157,17 @@ public class GooglePlayService : MonoBehaviour
                             if (PlayerPrefs.GetInt("ChapterLevelSucess" + i + j) == 1 && MenuInstantiator.saveData.chapterClass[i].chapterLevels != j)
                             {
                                 change = true;
-                                if (change == true)
-                                {
-                                    change = false;
-                                    ActionNewGameSaveRequest();
-                                }
                             }
                         }
                     }
+                    // One upload of this device's progress: Gamesave rebuilds "ChapterComplete" from the local levels.
+                    if (change) { MenuInstantiator.Gamesave(); ActionNewGameSaveRequest(); }
                 }
                 else
                 {
                     for (int i = 0; i < MenuInstantiator.chapterData.Length; ++i)
                     {
-                        if (MenuInstantiator.saveData.chapterClass[i].chapterLevels != 0)
+                        if (MenuInstantiator.saveData.chapterClass[i].chapterLevels >= 0)
                         {
                             // Inclusive bound: chapterLevels 3 marks levels 0 to 3 completed and
                             // unlocks levels 1 to 4.
@@ -182,8 +179,8 @@ public class GooglePlayService : MonoBehaviour
                         }
                         else
                         {
-                            // chapterLevels is 0 here, so this unlocks level 0 only.
-                            PlayerPrefs.SetInt("ChapterLevelUnlock" + i + MenuInstantiator.saveData.chapterClass[i].chapterLevels, 1);
+                            // No level of this chapter passed (-1), so this unlocks level 0 only.
+                            PlayerPrefs.SetInt("ChapterLevelUnlock" + i + 0, 1);
 
                         }
                     }

@@ -299,6 +299,7 @@ public class OptionsMenu : MonoBehaviour
         {
             int Index = i;
 
+            GoogleplayBtns[i].GetComponent<Button>().onClick.RemoveAllListeners();
             GoogleplayBtns[i].GetComponent<Button>().onClick.AddListener(() =>
             {
                 GooglePlayFun(Index, Index, false);
@@ -310,6 +311,7 @@ public class OptionsMenu : MonoBehaviour
         {
             int Index = i;
 
+            GooglemultiDevice[i].GetComponent<Button>().onClick.RemoveAllListeners();
             GooglemultiDevice[i].GetComponent<Button>().onClick.AddListener(() =>
             {
                 GooglePlayFun(Index, Index, true);

@@ -15,5 +15,5 @@ public class SavedData : SerializationHighbrow
 [System.Serializable]
 public class Chapterdata
 {
-    public int chapterLevels;
+    public int chapterLevels = -1;
 }

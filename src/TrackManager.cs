@@ -33,12 +33,11 @@ public class TrackManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// A platform of station from that takes this kind of train and leads to station to; a
-    /// platform with no train standing at it is preferred. Null when there is none.
+    /// A platform of station from that takes this kind of train, leads to station to and has no
+    /// train standing at it (a new train is placed there). Null when there is none.
     /// </summary>
     public TrackItem getStation(int from, int to, PlatformType type)
     {
-        TrackItem found = null;
         for (int i = 0; i < platforms.Count; i++)
         {
             PlatformController pc = platforms[i];
@@ -46,10 +45,8 @@ public class TrackManager : MonoBehaviour {
                 continue;
             if (!isOccupied(pc.GetComponent<TrackItem>()))
                 return pc.GetComponent<TrackItem>();
-            if (found == null)
-                found = pc.GetComponent<TrackItem>();
         }
-        return found;
+        return null;
     }
 
     /// <summary>

@@ -109,6 +109,8 @@ public static class Program
         foreach (Camera c in UnityEngine.Object.FindObjectsOfType<Camera>())
             if (c.enabled && c.gameObject.activeInHierarchy && (cam == null || c.depth > cam.depth)) cam = c;
         Vector3 start = ScreenPoint(cam, t.position);
+        RaycastHit dbg; bool hit = Physics.Raycast(cam.ScreenPointToRay(start), out dbg);
+        Console.WriteLine("DBG drag cam=" + cam.name + " depth=" + cam.depth + " at " + start + " hit=" + (hit ? dbg.collider.name : "none"));
         const int steps = 10;
         Host.SetMouse(0, true, start);
         Host.RunFrame();

@@ -24,7 +24,7 @@ public class SaveDataTests
         Assert.Equal(MenuInstantiator.chapterData.Length, read.chapterClass.Count);
         Assert.Equal(2, read.chapterClass[0].chapterLevels);
         Assert.Equal(4, read.chapterClass[1].chapterLevels);
-        Assert.Equal(0, read.chapterClass[2].chapterLevels);
+        Assert.Equal(-1, read.chapterClass[2].chapterLevels);
     }
 
     [Fact]

@@ -52,7 +52,7 @@ public static class UM_AdManager
     public static void LoadInterstitialAd()
     {
         interstitialLoaded = true;
-        Console.WriteLine("[Ads] LoadInterstitialAd");
+        Console.WriteLine("[Ads] LoadInterstitialAd" + (initialized ? "" : " (not initialised)"));
     }
 
     public static void ShowInterstitialAd()

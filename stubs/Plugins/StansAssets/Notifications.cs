@@ -9,11 +9,15 @@ public class UM_NotificationController : SA.Common.Pattern.Singleton<UM_Notifica
         public int Id;
         public string Title, Message;
         public int Seconds;
+        public override string ToString() { return "#" + Id + " '" + Title + "' '" + Message + "' in " + Seconds + " s"; }
     }
 
     // Notifications scheduled and not cancelled (they outlive scenes, as on a device); read by the Player and tests.
     public static readonly List<Scheduled> Notifications = new List<Scheduled>();
     static int lastId;
+
+    // The same list on the instance, for the Player's "show UM_NotificationController".
+    public List<Scheduled> Pending { get { return Notifications; } }
 
     public int ScheduleLocalNotification(string title, string message, int seconds)
     {
