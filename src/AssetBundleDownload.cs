@@ -106,12 +106,14 @@ public class AssetBundleDownload : MonoBehaviour
             {
                 DownloadInstance.progressvalue = 1f;
                 DownloadInstance.percentage = 100f;
-                // The progress screens see 100 % one frame before the result.
+                // The progress screens see 100 % a frame before the bundle is written (their
+                // "installing" step) and another frame before the result.
                 yield return null;
                 Release(abc.asset_name);
                 string path = LocalPath(abc);
                 Directory.CreateDirectory(Path.GetDirectoryName(path));
                 File.WriteAllBytes(path, www.bytes);
+                yield return null;
                 asset = LoadBundleAsset(abc, bundleType);
                 // A file that is no bundle is not kept as a local copy.
                 if (asset == null)

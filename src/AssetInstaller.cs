@@ -29,10 +29,10 @@ public class AssetInstaller : MonoBehaviour {
 
     public AssetBundleClass Current_InstallAsset;
     /// <summary>
-    /// Divisors paired index-for-index with downloadrangeText; index 0 shows counts as K via 10000,
-    /// index 1 as M via 100000000.
+    /// Divisors paired index-for-index with downloadrangeText; index 0 shows counts as K via 1000,
+    /// index 1 as M via 1000000.
     /// </summary>
-    public int[] downloadrange = new int[] { 10000, 100000000 };
+    public int[] downloadrange = new int[] { 1000, 1000000 };
     public Sprite[] categorySymbols;
     public string[] downloadrangeText = new string[] { "K", "M" };
 
@@ -337,7 +337,7 @@ public class AssetInstaller : MonoBehaviour {
     /// <param name="count"></param>
     public void GetDownloadCount(int id, int count)
     {
-        // Moves to the next unit once the scaled count reaches 1000; e.g. 10,000,000 / 10000 =
+        // Moves to the next unit once the scaled count reaches 1000; e.g. 1,000,000 / 1000 =
         // 1000 bumps the stored index from K to M. The index is kept in PlayerPrefs per id.
         if ((count / downloadrange[PlayerPrefs.GetInt("DownloadRange" + id)]) >= 1000)
         {

@@ -118,10 +118,9 @@ public class CoachSelectionMenu : MonoBehaviour {
 			
 			btns[i].name = "coachButton" + (i+1);
 
-			// Adds preferredHeight times (i+1), so the total grows as a triangular sum; with
-			// 100-high buttons and three coaches it comes to 100+200+300 = 600, which still hides
-			// the scrollbar at the 750 cutoff below.
-			totalButton_Height += (int)btns[i].GetComponent<LayoutElement>().preferredHeight * (i+1);
+			// Adds each button's height; with 100-high buttons and four coaches it comes to 400,
+			// which hides the scrollbar at the 750 cutoff below.
+			totalButton_Height += (int)btns[i].GetComponent<LayoutElement>().preferredHeight;
 
 			btns[i].gameObject.transform.parent=Button_Parent.transform;
 

@@ -203,6 +203,7 @@ public class DownloadList : MonoBehaviour
 			downloadstate = AssetDownloadState.Not_downloading;
 			// On failure startingDownload is not advanced, so the retry button below restarts this
 			// same item.
+			btns[startingDownload].transform.FindChild("Model_Status0").gameObject.SetActive(true);
 			btns[startingDownload].transform.FindChild("Model_Status0").GetComponent<Text>().text = "FREE";
 			btns[startingDownload].transform.FindChild("Status Symbol0").gameObject.SetActive(false);
 		}

@@ -496,6 +496,8 @@ public class ExpressModeMenu : MonoBehaviour {
 			Game.gameData.engine_id = expressinfo.expressClass [currentBtn].engine_id;
 			Game.gameData.coach_id = expressinfo.expressClass [currentBtn].coach_id;
 			Game.gameData.number_of_cars = no_of_carsValue;
+			Game.gameData.is_OnlyEngine = false;
+			Game.gameData.is_DoubleEngine = false;
 		
 			Game.gameData.expressName = expressinfo.expressClass [currentBtn].name.ToUpper ();
 			MenuITS.uiManager.DrawMenu (MenuType.RouteSelectionMenu);

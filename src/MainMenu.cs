@@ -57,8 +57,8 @@ public class MainMenu : MonoBehaviour
         // ButtonClicked is the button's position.
         for (int i = 0; i < 5; i++)
         {
-            // Clearing first keeps repeated DrawScreen calls from stacking listeners; the exit
-            // buttons below are not cleared, so each Init adds another handler to them.
+            // Clearing first keeps repeated DrawScreen calls from stacking listeners; the same is
+            // done for the exit buttons below.
             btns[i].onClick.RemoveAllListeners();
             // Copy the loop variable so each lambda captures its own index rather than the final
             // value of i.
@@ -66,6 +66,8 @@ public class MainMenu : MonoBehaviour
             btns[i].onClick.AddListener(() => ButtonClicked(j));
         }
 
+        exit_yes.onClick.RemoveAllListeners();
+        exit_no.onClick.RemoveAllListeners();
         exit_yes.onClick.AddListener(() => ExitYes());
         exit_no.onClick.AddListener(() => ExitNo());
     }
@@ -81,7 +83,7 @@ public class MainMenu : MonoBehaviour
     {
         // The first Escape opens the confirm dialog; a second Escape while it is open, or any
         // Escape during loading or before gameInfo exists, quits at once.
-        if (!is_exitMenu && !MenuITS.uiManager.loadingBarDisplay && MenuITS.allAssetManager.gameInfo != null)
+        if (!is_exitMenu && !MenuITS.uiManager.loadingBarDisplay && MenuITS.allAssetManager != null && MenuITS.allAssetManager.gameInfo != null)
         {
             is_exitMenu = true;
             exitMenu.SetActive(true);
@@ -186,18 +188,18 @@ public class MainMenu : MonoBehaviour
         // qualifies this loop never ends.
         while (engineData == null)
         {
-            // Random.Range on ints excludes the upper bound, so with 6 children ids 1..5 are
-            // drawn.
-            Game.gameData.engine_id = UnityEngine.Random.Range(1, MenuITS.allAssetManager.Infos[0].transform.childCount);
+            // Random.Range on ints excludes the upper bound, so with 6 children ids 1..6 are
+            // drawn from Range(1, 7).
+            Game.gameData.engine_id = UnityEngine.Random.Range(1, MenuITS.allAssetManager.Infos[0].transform.childCount + 1);
             engineData = MenuITS.allAssetManager.GetAssetFromID(Game.gameData.engine_id);
             if (((engineData.downloadState != DownloadState.Downloaded) && (!MenuITS.assetBundleDownload.checkIfLocal(engineData))) || (engineData.gameObject.GetComponent<EngineClass>().locked))
                 engineData = null;
         }
         while (coachData == null)
         {
-            // Coach ids start at 101; with 6 children ids 101..105 are drawn. As with engines,
+            // Coach ids start at 101; with 6 children ids 101..106 are drawn. As with engines,
             // this never ends if no coach qualifies.
-            Game.gameData.coach_id = UnityEngine.Random.Range(101, 100 + MenuITS.allAssetManager.Infos[1].transform.childCount);
+            Game.gameData.coach_id = UnityEngine.Random.Range(101, 101 + MenuITS.allAssetManager.Infos[1].transform.childCount);
             coachData = MenuITS.allAssetManager.GetAssetFromID(Game.gameData.coach_id);
             if (((coachData.downloadState != DownloadState.Downloaded) && (!MenuITS.assetBundleDownload.checkIfLocal(coachData))) || (coachData.gameObject.GetComponent<CoachClass>().locked))
                 coachData = null;
@@ -271,6 +273,8 @@ public class MainMenu : MonoBehaviour
             Game.gameData.weather = UnityEngine.Random.Range(0, MenuITS.uiManager.MenuList[3].GetComponent<QuickModeMenu>().weather_btns.Length);
         }
 
+        Game.gameData.is_OnlyEngine = false;
+        Game.gameData.is_DoubleEngine = false;
         Game.gamemode = GameMode.playnow;
     }
     #endregion
@@ -363,13 +367,12 @@ public class MainMenu : MonoBehaviour
                     if (routeinfo.routeClass[(childs.GetComponent<CityClass>().route_id[j])].GetComponent<AssetBundleClass>().downloadState == DownloadState.Downloaded)
                     {
                         childs.GetComponent<CityClass>().isAvailable = true;
+                        break;
                     }
                     else if (MenuITS.assetBundleDownload.checkIfLocal(routeinfo.routeClass[(childs.GetComponent<CityClass>().route_id[j])].GetComponent<AssetBundleClass>()))
                     {
                         childs.GetComponent<CityClass>().isAvailable = true;
-                        // Only the local branch breaks; after a Downloaded match a later
-                        // unavailable route resets isAvailable to false, so the last route
-                        // examined decides unless a local one is found.
+                        // The first present route makes the station available.
                         break;
                     }
                     else

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine.UI;
 using SA.Analytics.Google;
 
@@ -92,6 +93,8 @@ public class OptionsMenu : MonoBehaviour
     public bool googleplayElement, googleplayMultiElement;
     public GameObject[] googleplayObject = new GameObject[3];
     public GameObject googleplay_btns_select, googleplay_btns_select_multi;
+    // The latest move of each marker; an older move of the same marker stops when a newer starts.
+    Dictionary<RectTransform, int> markerMoves = new Dictionary<RectTransform, int>();
 
     public void Init()
     {
@@ -253,11 +256,13 @@ public class OptionsMenu : MonoBehaviour
             int Tmp = i;
             int Index = i;
 
+            advanced_btns1[Tmp].GetComponent<Button>().onClick.RemoveAllListeners();
             advanced_btns1[Tmp].GetComponent<Button>().onClick.AddListener(() =>
             {
                 AdvancedSelectBtn(Tmp, 0);
             });
 
+            advanced_btns2[Index].GetComponent<Button>().onClick.RemoveAllListeners();
             advanced_btns2[Index].GetComponent<Button>().onClick.AddListener(() =>
             {
                 AdvancedSelectBtn(Index, 1);
@@ -273,6 +278,7 @@ public class OptionsMenu : MonoBehaviour
         {
             int Index = i;
 
+            shadows[i].GetComponent<Button>().onClick.RemoveAllListeners();
             shadows[i].GetComponent<Button>().onClick.AddListener(() =>
             {
                 shadowsSelectBtn(Index, Index);
@@ -428,12 +434,14 @@ public class OptionsMenu : MonoBehaviour
                 advanced_is_selecting[index] = true;
             }
 
+            int move = markerMoves[pos] = (markerMoves.ContainsKey(pos) ? markerMoves[pos] : 0) + 1;
             if (toggle == 0)
             {
                 while (pos.anchoredPosition.x > pos1)
                 {
                     pos.anchoredPosition = new Vector2(pos.anchoredPosition.x - speed, pos.anchoredPosition.y);
                     yield return null;
+                    if (markerMoves[pos] != move) yield break;
                 }
                 pos.anchoredPosition = new Vector2(pos1, pos.anchoredPosition.y);
             }
@@ -446,11 +454,13 @@ public class OptionsMenu : MonoBehaviour
                 {
                     pos.anchoredPosition = new Vector2(pos.anchoredPosition.x + speed, pos.anchoredPosition.y);
                     yield return null;
+                    if (markerMoves[pos] != move) yield break;
                 }
                 while (pos.anchoredPosition.x > pos2)
                 {
                     pos.anchoredPosition = new Vector2(pos.anchoredPosition.x - speed, pos.anchoredPosition.y);
                     yield return null;
+                    if (markerMoves[pos] != move) yield break;
                 }
                 pos.anchoredPosition = new Vector2(pos2, pos.anchoredPosition.y);
             }
@@ -460,6 +470,7 @@ public class OptionsMenu : MonoBehaviour
                 {
                     pos.anchoredPosition = new Vector2(pos.anchoredPosition.x + speed, pos.anchoredPosition.y);
                     yield return null;
+                    if (markerMoves[pos] != move) yield break;
                 }
                 pos.anchoredPosition = new Vector2(pos3, pos.anchoredPosition.y);
             }
@@ -485,6 +496,8 @@ public class OptionsMenu : MonoBehaviour
         // Prefs hold volume in the 0..1 range while the sliders show ten times that. For example,
         // a stored 0.7 shows as 7. These values are set before any listener is added, so loading
         // does not write back to prefs.
+        engine_volume.GetComponent<Slider>().onValueChanged.RemoveAllListeners();
+        master_volume.GetComponent<Slider>().onValueChanged.RemoveAllListeners();
         engine_volume.GetComponent<Slider>().value = PlayerPrefs.GetFloat("sound0") * 10;
         master_volume.GetComponent<Slider>().value = PlayerPrefs.GetFloat("sound1") * 10;
 
@@ -520,6 +533,7 @@ public class OptionsMenu : MonoBehaviour
         for (int i = 0; i < 11; i++)
         {
             // Only a stored 1 turns a camera on. A missing key reads as 0, so the view starts off.
+            camera_toggles[i].GetComponent<Toggle>().onValueChanged.RemoveAllListeners();
             if (PlayerPrefs.GetInt("camera" + i) == 1)
             { camera_toggles[i].GetComponent<Toggle>().isOn = true; }
             else
@@ -630,6 +644,7 @@ public class OptionsMenu : MonoBehaviour
         for (int i = 0; i < 7; i++)
         {
             int Index = i;
+            support_btns[Index].GetComponent<Button>().onClick.RemoveAllListeners();
             support_btns[Index].GetComponent<Button>().onClick.AddListener(() =>
             {
                 SupportSelectBtn(Index);
@@ -685,6 +700,7 @@ public class OptionsMenu : MonoBehaviour
         {
             graphicsElement = false;
             int Index = i;
+            graphicsObject[Index].GetComponent<Button>().onClick.RemoveAllListeners();
             if (i != 2)
             {
                 graphicsObject[Index].GetComponent<Button>().onClick.AddListener(() =>

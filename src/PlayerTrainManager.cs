@@ -1084,13 +1084,13 @@ public class PlayerTrainManager : MonoBehaviour
 			if (!trainController.isReverse) {
 				dir = 1;
 			} else {
-				dir = -1;
+				dir = 1;
 			}
 		} else if (trainController.direction == Direction.backward) {
 			if (!trainController.isReverse) {
 				dir = -1;
 			} else {
-				dir = 1;
+				dir = -1;
 			}
 		}
 		if (player.trackItemType == TrackItemType.Train) {
@@ -1099,7 +1099,8 @@ public class PlayerTrainManager : MonoBehaviour
 			if (rounding < Realigning_pos.Count) {
 				if (player.GetComponent<TrainController> ().connected_items [1] != null) {
 					// Places the next vehicle behind this one at the coupling gap measured at
-					// start, in the sign of actual travel, so cars do not drift apart.
+					// start, on the side the train faces away from (also while backing up), so cars
+					// do not drift apart.
 					player.GetComponent<TrainController> ().connected_items [1].gameObject.GetComponent<SplineWalkerDistance> ().Distance = player.GetComponent<SplineWalkerDistance> ().Distance - Realigning_pos [rounding] * dir;
 					player = player.GetComponent<TrainController> ().connected_items [1];
 

@@ -126,8 +126,12 @@ public class RouteSelectionMenu : MonoBehaviour
         StateSelection(2, 1);
 
 
-        // These listeners are added on every Init and never removed in ClearScreen, so each
-        // reopening of the screen adds another set.
+        // Init runs on every opening, so the arrows' old listeners are removed before new ones
+        // are added; one tap steps one state.
+        from_Up.onClick.RemoveAllListeners();
+        from_Down.onClick.RemoveAllListeners();
+        to_UP.onClick.RemoveAllListeners();
+        to_Down.onClick.RemoveAllListeners();
         from_Up.onClick.AddListener(() =>
         {
             StateSelection(1, 0);

@@ -4,5 +4,5 @@
 /// </summary>
 public enum States
 {
-    AllStates = 0, Maharashtra, Goa, Karnataka, Kerala, Gujarat
+    AllStates = 0, Goa, Karnataka
 }

@@ -16,8 +16,12 @@ public static class Program
     {
         TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
         string dataDir = Environment.GetEnvironmentVariable("SERVER_DATA_DIR") ?? Path.Combine(Directory.GetCurrentDirectory(), "ServerData");
-        GameServer server = new GameServer(Path.Combine(AppContext.BaseDirectory, "AssetBundles"), dataDir);
-        Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.Start());
+        GameServer server = null;                      // a GAME_SERVER given from outside is used as it is (no server of ours)
+        if (Environment.GetEnvironmentVariable("GAME_SERVER") == null)
+        {
+            server = new GameServer(Path.Combine(AppContext.BaseDirectory, "AssetBundles"), dataDir);
+            Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.Start());
+        }
         Host.Reset();
         Scenes.Register();
         Host.LoadScene(0);
@@ -30,7 +34,7 @@ public static class Program
             if (!Run(line)) break;
         }
         PlayerPrefs.Save();
-        server.Stop();
+        if (server != null) server.Stop();
         return 0;
     }
 
@@ -38,17 +42,18 @@ public static class Program
     public static bool Run(string line)
     {
         string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-        string arg = w.Length > 1 ? w[1] : "";
+        string arg = w.Length > 1 ? line.Substring(w[0].Length).Trim() : "";                  // a path may hold spaces
+        string path = w.Length > 2 ? string.Join(" ", w, 1, w.Length - 2) : "", last = w[w.Length - 1]; // PATH then a number
         try
         {
             switch (w[0])
             {
                 case "wait": Host.RunSeconds(Number(arg)); break;
                 case "click": Tap(arg); break;
-                case "select": Component<Dropdown>(arg).value = (int)Number(w[2]); Host.RunFrame(); break;
-                case "slide": Component<Slider>(arg).value = Number(w[2]); Host.RunFrame(); break;
+                case "select": Component<Dropdown>(path).value = (int)Number(last); Host.RunFrame(); break;
+                case "slide": Component<Slider>(path).value = Number(last); Host.RunFrame(); break;
                 case "key": Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Host.RunFrames(2); break;
-                case "drag": Drag(arg, Number(w[2])); break;
+                case "drag": Drag(path, Number(last)); break;
                 case "screen": Screen(); break;
                 case "prefs": foreach (var p in Host.PlayerPrefsSnapshot()) Console.WriteLine(p.Key + " = " + p.Value); break;
                 case "show": Show(arg); break;
@@ -109,8 +114,6 @@ public static class Program
         foreach (Camera c in UnityEngine.Object.FindObjectsOfType<Camera>())
             if (c.enabled && c.gameObject.activeInHierarchy && (cam == null || c.depth > cam.depth)) cam = c;
         Vector3 start = ScreenPoint(cam, t.position);
-        RaycastHit dbg; bool hit = Physics.Raycast(cam.ScreenPointToRay(start), out dbg);
-        Console.WriteLine("DBG drag cam=" + cam.name + " depth=" + cam.depth + " at " + start + " hit=" + (hit ? dbg.collider.name : "none"));
         const int steps = 10;
         Host.SetMouse(0, true, start);
         Host.RunFrame();
@@ -123,24 +126,25 @@ public static class Program
         Host.RunFrames(2);
     }
 
-    // Where a world point shows on screen through this camera.
+    // Where a world point shows on screen through this camera (the inverse of Camera.ScreenPointToRay: its viewport
+    // rect and aspect).
     static Vector3 ScreenPoint(Camera cam, Vector3 world)
     {
         Vector3 local = cam.transform.InverseTransformPoint(world);
-        float w = UnityEngine.Screen.width, h = UnityEngine.Screen.height;
+        Rect r = cam.pixelRect;
         float nx, ny;
         if (cam.orthographic)
         {
-            nx = local.x / (cam.orthographicSize * w / h);
+            nx = local.x / (cam.orthographicSize * cam.aspect);
             ny = local.y / cam.orthographicSize;
         }
         else
         {
             float tan = (float)Math.Tan(cam.fieldOfView * 0.5f * Mathf.Deg2Rad);
-            nx = local.x / (local.z * tan * w / h);
+            nx = local.x / (local.z * tan * cam.aspect);
             ny = local.y / (local.z * tan);
         }
-        return new Vector3((nx + 1) * 0.5f * w, (ny + 1) * 0.5f * h, 0);
+        return new Vector3(r.x + (nx + 1) * 0.5f * r.width, r.y + (ny + 1) * 0.5f * r.height, 0);
     }
 
     // What is shown: every active Text and every active Button.

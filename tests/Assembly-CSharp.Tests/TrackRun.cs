@@ -1,0 +1,62 @@
+using System;
+using UnityEngine;
+
+// Track-scene helpers for the track tests: the player's ways into a run (menus, loading screen) and the driving done with
+// the Player's own drag command on the HUD levers.
+public static class TrackRun
+{
+    public static PlayerTrainManager Player { get { return Game.playerTrainManager; } }
+    public static TrainController Train { get { return Game.playerTrainManager.trainController; } }
+
+    // Runs frames until the condition holds; false when the game time runs out first.
+    public static bool RunUntil(Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds * 30; i++)
+        {
+            if (done()) return true;
+            Host.RunFrame();
+        }
+        return done();
+    }
+
+    // Main menu, optionally the gameplay switch that shows the brake lever, then Play now: the loading screen and the
+    // built-in route's scene; returns once the levers are shown (the train has boarded and has its path).
+    public static void QuickPlay(bool brakeLever = false)
+    {
+        GameRun.StartMenu();
+        if (brakeLever) UseBrakeLever();
+        GameRun.Click("PlayNow");
+        WaitForDrive();
+    }
+
+    public static void UseBrakeLever()
+    {
+        GameRun.Click("Settings");
+        GameRun.Click("GamePlay");
+        GameRun.Click("gameplay0/On");
+        Host.PressKey(KeyCode.Escape);
+        Host.RunFrames(2);
+    }
+
+    // Until the HUD levers show (doors closed, route known).
+    public static void WaitForDrive()
+    {
+        if (!RunUntil(() => Game.playerTrainManager != null && Game.inputController != null && Game.inputController.accbrakecontrols.accCollider.activeInHierarchy
+                && Train != null && Train.pathFinder.selected_path != null, 120))
+            throw new Exception("the train never got ready to drive");
+    }
+
+    public static void Drag(string lever, float dy) { Program.Run("drag " + lever + " " + dy); }
+
+    // Drives on to the next stop of the run and halts inside the platform window (throttle back; brake lever when shown).
+    public static void DriveToStation()
+    {
+        Drag("accCollider", 130);
+        if (!RunUntil(() => Player.dist_to_trackitem[2] < 40f, 300))
+            throw new Exception("the station never came near: " + Player.dist_to_trackitem[2]);
+        Drag("accCollider", -400);
+        if (Game.inputController.accbrakecontrols.brakeCollider.activeInHierarchy && PlayerTrainManager.Accelsimple != 0)
+            Drag("brakeCollider", 400);
+        RunUntil(() => PlayerTrainManager.speed == 0f, 60);
+    }
+}
