@@ -271,6 +271,8 @@ public class Game: MonoBehaviour {
 
 		} else
 			player.GetComponent<TrainController>().platformType=PlatformType.passenger;
+		engine_val = engine_model.GetComponent<TrainLength>().length;
+		dist_value = Mathf.Abs(player.GetComponent<SplineWalkerDistance>().InitialDistance - trainManager.FindlastItem(player.GetComponent<TrackItem>()).GetComponent<SplineWalkerDistance>().InitialDistance) - engine_val;
 		player.GetComponent<PlayerTrainManager>().train_length = engine_val + dist_value;
 
 		player.transform.parent = train.transform;

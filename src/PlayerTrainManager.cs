@@ -1159,8 +1159,8 @@ public class PlayerTrainManager : MonoBehaviour
 	public void CheckForStation ()
 	{
 		if (trainController.isReverse) {
-			// While reversing the acceptance window's two bounds swap. This runs on every call, so
-			// the bounds flip each frame for as long as the train reverses.
+			// While reversing the acceptance window's two bounds swap for this check, so the window
+			// stays put on the platform; they are swapped back at the end.
 			temp_station = min_value;
 			min_value = max_value;
 			max_value = temp_station;
@@ -1229,6 +1229,11 @@ public class PlayerTrainManager : MonoBehaviour
 			Game.messagingSystem.alertText [4].text = Mathf.RoundToInt (Mathf.Abs (dist_to_trackitem [2])) + string.Empty;
 		}
 		Game.link_spawnDistance = dist_to_trackitem [2];
+		if (trainController.isReverse) {
+			temp_station = min_value;
+			min_value = max_value;
+			max_value = temp_station;
+		}
 	}
 
 	public void onTrackItemCrossed (TrackItem _item)

@@ -1052,15 +1052,15 @@ public class TrainPathFinder : MonoBehaviour
                 CurvySpline track = trainController.current_track;
                 float position = trainController.current_position;
                 int start_point = 0;
-                // On a connecting spline the part already run is counted first, and summing then
+                // On a connecting spline the part still to run is counted first, and summing then
                 // starts from route item 0. Its position is used only as the start, and item 0
                 // itself adds nothing.
                 if (trainController.is_connecting_spline)
                 {
                     if (trainController.direction == Direction.forward)
-                        distance = trainController.current_position;
-                    else
                         distance = Mathf.Abs(track.Length - trainController.current_position);
+                    else
+                        distance = trainController.current_position;
                     track = selected_path.path[0].connected_track;
                     position = selected_path.path[0].track_position;
                     start_point = 1;
@@ -1111,9 +1111,9 @@ public class TrainPathFinder : MonoBehaviour
                     {
                         
                         if (trainController.direction == Direction.forward)
-                            distance = trainController.current_position;
-                        else
                             distance = Mathf.Abs(track.Length - trainController.current_position);
+                        else
+                            distance = trainController.current_position;
 
                         
                         track = selected_path.path[0].connected_track;
@@ -1160,9 +1160,9 @@ public class TrainPathFinder : MonoBehaviour
                 if (trainController.is_connecting_spline)
                 {
                     if (trainController.direction == Direction.forward)
-                        distance = trainController.current_position;
-                    else
                         distance = Mathf.Abs( track.Length - trainController.current_position);
+                    else
+                        distance = trainController.current_position;
 
                     
                     track = selected_path.path[0].connected_track;
@@ -1329,8 +1329,8 @@ public class TrainPathFinder : MonoBehaviour
                     {
 
                         
-                            // Unlike the other distance methods, forward counts the remainder up
-                            // to the spline's length here.
+                            // As in the other distance methods, forward counts the remainder up
+                            // to the spline's length.
                             if (trainController.direction == Direction.forward)
                                 distance = Mathf.Abs(track.Length - trainController.current_position);
                             else

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 // Track-scene helpers for the track tests: the player's ways into a run (menus, loading screen) and the driving done with
 // the Player's own drag command on the HUD levers.
@@ -29,6 +30,41 @@ public static class TrackRun
         WaitForDrive();
     }
 
+    // Drive mode: the first engine and coach (onEngine/onCoach may change them on their screens), the trip picked by city
+    // names, morning and clear weather; a route not yet on the device is downloaded from the store first.
+    public static void Drive(string from = "Palm Bay", string to = "Fort Halt", bool brakeLever = false, Action onEngine = null, Action onCoach = null)
+    {
+        GameRun.StartMenu();
+        if (brakeLever) UseBrakeLever();
+        GameRun.Click("Drive");
+        GameRun.Click("Custom");
+        if (onEngine != null) onEngine();
+        GameRun.Click("BottomBar/select");
+        if (onCoach != null) onCoach();
+        GameRun.Click("BottomBar/select");
+        Pick("From", from);
+        Pick("To", to);
+        if (GameRun.Text("BottomBar/select/label") == "Download")
+        {
+            GameRun.Click("BottomBar/select");
+            GameRun.Click("Install");
+            RunUntil(() => GameRun.Shown("Delete"), 10);
+            GameRun.Click("TopBar/back");
+        }
+        GameRun.Click("BottomBar/select");
+        GameRun.Click("time/Morning");
+        GameRun.Click("weather/Clear");
+        GameRun.Click("BottomBar/select");
+        WaitForDrive();
+    }
+
+    static void Pick(string dropdown, string city)
+    {
+        int i = Program.Component<Dropdown>(dropdown).options.FindIndex(o => o.text == city);
+        if (i < 0) throw new Exception(city + " is not in " + dropdown);
+        Program.Run("select " + dropdown + " " + i);
+    }
+
     public static void UseBrakeLever()
     {
         GameRun.Click("Settings");
@@ -52,7 +88,8 @@ public static class TrackRun
     public static void DriveToStation()
     {
         Drag("accCollider", 130);
-        if (!RunUntil(() => Player.dist_to_trackitem[2] < 40f, 300))
+        // Full brake (7 km/h a second) stops in 0.0146 v² track units.
+        if (!RunUntil(() => Player.dist_to_trackitem[2] < 15f + 0.0146f * PlayerTrainManager.speed * PlayerTrainManager.speed, 300))
             throw new Exception("the station never came near: " + Player.dist_to_trackitem[2]);
         Drag("accCollider", -400);
         if (Game.inputController.accbrakecontrols.brakeCollider.activeInHierarchy && PlayerTrainManager.Accelsimple != 0)

@@ -8,19 +8,7 @@ public class TrackTests
     [Fact]
     public void T17JunctionLoadsNextTierAndRunGoesOn()
     {
-        GameRun.StartMenu();
-        GameRun.Click("Drive");
-        GameRun.Click("Custom");
-        GameRun.Click("BottomBar/select");
-        GameRun.Click("BottomBar/select");
-        Program.Run("select To 2");
-        GameRun.Click("BottomBar/select");
-        GameRun.Click("Install");
-        TrackRun.RunUntil(() => GameRun.Shown("Delete"), 10);
-        GameRun.Click("TopBar/back");
-        GameRun.Click("BottomBar/select");
-        GameRun.Click("BottomBar/select");
-        TrackRun.WaitForDrive();
+        TrackRun.Drive("Palm Bay", "Hill View");
         System.Console.WriteLine("stations " + string.Join(",", Game.gameData.stationid));
         TrackRun.DriveToStation();
         System.Console.WriteLine("at " + TrackRun.Train.current_position + " dist " + TrackRun.Player.dist_to_trackitem[2]);
