@@ -86,12 +86,12 @@ public class CameraControls : MonoBehaviour
 
             // Reads prefs only for indices 0..totalCams-2, so index 11 always stays false; it is
             // reached only through StationCamera or a direct CameraScripts call.
+            cameraEnabledCount = 0;
             for (int i = 0; i < totalCams - 1; i++)
             {
                 if (PlayerPrefs.GetInt("camera" + i) == 1)
                 {
-                    // Static counter that is only incremented, so calling Init again keeps adding
-                    // to the previous total.
+                    // Counted afresh for each run (the counter is static).
                     cameraEnabledCount++;
                     isCameraEnabled[i] = true;
                 }

@@ -455,7 +455,7 @@ public class WeatherInitialiser : MonoBehaviour
                 {
                     tree[0].color = new Color32(25, 25, 25, byte.MaxValue);
                 }
-                NightLight.SetActive(value: false);
+                NightLight.SetActive(value: true);
                 Sky.SetActive(value: false);
                 dirLight.transform.parent.gameObject.SetActive(value: false);
                 RenderSettings.fog = false;

@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Program
@@ -54,6 +55,7 @@ public static class Program
                 case "slide": Component<Slider>(path).value = Number(last); Host.RunFrame(); break;
                 case "key": Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Host.RunFrames(2); break;
                 case "drag": Drag(path, Number(last)); break;
+                case "press": case "release": Pointer(arg, w[0] == "press"); break;
                 case "screen": Screen(); break;
                 case "prefs": foreach (var p in Host.PlayerPrefsSnapshot()) Console.WriteLine(p.Key + " = " + p.Value); break;
                 case "show": Show(arg); break;
@@ -126,6 +128,17 @@ public static class Program
         Host.RunFrames(2);
     }
 
+    // A finger put down on the HUD object at PATH and kept there (its pointer-down handlers, e.g. the horn), or lifted.
+    static void Pointer(string path, bool down)
+    {
+        foreach (Component c in Component<Transform>(path).GetComponents<Component>())
+        {
+            if (down && c is IPointerDownHandler) ((IPointerDownHandler)c).OnPointerDown(null);
+            if (!down && c is IPointerUpHandler) ((IPointerUpHandler)c).OnPointerUp(null);
+        }
+        Host.RunFrame();
+    }
+
     // Where a world point shows on screen through this camera (the inverse of Camera.ScreenPointToRay: its viewport
     // rect and aspect).
     static Vector3 ScreenPoint(Camera cam, Vector3 world)
@@ -166,13 +179,19 @@ public static class Program
     static void Show(string path)
     {
         var found = All().FirstOrDefault(p => p.Key == path || p.Key.EndsWith("/" + path));
-        if (found.Value == null) { Console.WriteLine("no object at " + path); return; }
+        if (found.Value == null)
+        {
+            Type statics = typeof(GameObject).Assembly.GetType("UnityEngine." + path);     // a static class such as RenderSettings (fog, ambient light)
+            if (statics == null) Console.WriteLine("no object at " + path);
+            else foreach (FieldInfo f in statics.GetFields(BindingFlags.Public | BindingFlags.Static)) Console.WriteLine("  " + f.Name + " = " + Describe(f.GetValue(null)));
+            return;
+        }
         GameObject g = found.Value;
         Console.WriteLine(found.Key + (g.activeSelf ? " active" : " inactive") + (g.activeInHierarchy ? "" : " (hidden)"));
         Console.WriteLine("  position " + g.transform.position + " euler " + g.transform.eulerAngles);
         foreach (Component c in g.GetComponents<Component>())
         {
-            Console.WriteLine("  " + c.GetType().Name);
+            Console.WriteLine("  " + c.GetType().Name + (c is Behaviour && !((Behaviour)c).enabled ? " (disabled)" : ""));
             foreach (MemberInfo m in c.GetType().GetMembers(BindingFlags.Public | BindingFlags.Instance))
             {
                 if (m.DeclaringType == typeof(Component) || m.DeclaringType == typeof(UnityEngine.Object) || m.DeclaringType == typeof(Behaviour) || m.DeclaringType == typeof(MonoBehaviour)) continue;
@@ -191,6 +210,8 @@ public static class Program
 
     static string Describe(object v)
     {
+        if (v is Color) { Color c = (Color)v; return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", c.r, c.g, c.b, c.a); }
+        if (v is Material && (Material)v != null && ((Material)v).mainTexture != null) return ((Material)v).name + " (texture " + ((Material)v).mainTexture.name + ")";
         if (v is UnityEngine.Object) return (UnityEngine.Object)v == null ? "null" : ((UnityEngine.Object)v).name;
         if (v is string || v == null || !(v is IEnumerable)) return v == null ? "null" : v.ToString();
         return "[" + string.Join(", ", ((IEnumerable)v).Cast<object>().Take(12).Select(Describe)) + "]";

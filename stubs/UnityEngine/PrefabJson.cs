@@ -357,7 +357,7 @@ namespace UnityEngine
                 if (c != null) Fill(c, null, g, 1, false);
                 return c;
             }
-            if (ft.IsAbstract || ft == typeof(Object)) return null;
+            if (ft.IsAbstract || ft == typeof(Object) || ft == typeof(RenderTexture)) return null;   // a render target is not art: none unless given
             var o = (Object)Activator.CreateInstance(ft, true);
             o.objName = name;
             return o;

@@ -1,8 +1,9 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-// Track-scene helpers for the track tests: the player's ways into a run (menus, loading screen) and the driving done with
+// Track-scene helpers for the track tests: the player's way into a run (menus, loading screen) and the driving done with
 // the Player's own drag command on the HUD levers.
 public static class TrackRun
 {
@@ -20,28 +21,29 @@ public static class TrackRun
         return done();
     }
 
-    // Main menu, optionally the gameplay switch that shows the brake lever, then Play now: the loading screen and the
-    // built-in route's scene; returns once the levers are shown (the train has boarded and has its path).
-    public static void QuickPlay(bool brakeLever = false)
+    // Drive mode: the gameplay switches given turned on in the settings, the first engine and coach (onEngine/onCoach may
+    // change them on their screens), the trip picked by city names, morning and clear weather; a route not yet on the
+    // device is installed from the store first. Returns once the levers show (boarded, route known).
+    public static void Drive(string from = "Palm Bay", string to = "Fort Halt", int[] gameplayOn = null, Action onEngine = null, Action onCoach = null)
     {
         GameRun.StartMenu();
-        if (brakeLever) UseBrakeLever();
-        GameRun.Click("PlayNow");
-        WaitForDrive();
-    }
-
-    // Drive mode: the first engine and coach (onEngine/onCoach may change them on their screens), the trip picked by city
-    // names, morning and clear weather; a route not yet on the device is downloaded from the store first.
-    public static void Drive(string from = "Palm Bay", string to = "Fort Halt", bool brakeLever = false, Action onEngine = null, Action onCoach = null)
-    {
-        GameRun.StartMenu();
-        if (brakeLever) UseBrakeLever();
+        if (gameplayOn != null)
+        {
+            GameRun.Click("Settings");
+            GameRun.Click("GamePlay");
+            foreach (int i in gameplayOn) GameRun.Click("gameplay" + i + "/On");
+            Host.PressKey(KeyCode.Escape);
+            Host.RunFrames(2);
+        }
         GameRun.Click("Drive");
         GameRun.Click("Custom");
         if (onEngine != null) onEngine();
         GameRun.Click("BottomBar/select");
-        if (onCoach != null) onCoach();
-        GameRun.Click("BottomBar/select");
+        if (GameRun.Text("BottomBar/bottomBarText") == "COACH SELECTION")
+        {
+            if (onCoach != null) onCoach();
+            GameRun.Click("BottomBar/select");
+        }
         Pick("From", from);
         Pick("To", to);
         if (GameRun.Text("BottomBar/select/label") == "Download")
@@ -65,35 +67,38 @@ public static class TrackRun
         Program.Run("select " + dropdown + " " + i);
     }
 
-    public static void UseBrakeLever()
-    {
-        GameRun.Click("Settings");
-        GameRun.Click("GamePlay");
-        GameRun.Click("gameplay0/On");
-        Host.PressKey(KeyCode.Escape);
-        Host.RunFrames(2);
-    }
-
     // Until the HUD levers show (doors closed, route known).
     public static void WaitForDrive()
     {
-        if (!RunUntil(() => Game.playerTrainManager != null && Game.inputController != null && Game.inputController.accbrakecontrols.accCollider.activeInHierarchy
-                && Train != null && Train.pathFinder.selected_path != null, 120))
+        if (!RunUntil(() => Game.playerTrainManager != null && Game.inputController != null && Train != null
+                && Game.inputController.accbrakecontrols.accCollider.activeInHierarchy && Train.pathFinder.selected_path != null, 120))
             throw new Exception("the train never got ready to drive");
     }
 
     public static void Drag(string lever, float dy) { Program.Run("drag " + lever + " " + dy); }
 
-    // Drives on to the next stop of the run and halts inside the platform window (throttle back; brake lever when shown).
-    public static void DriveToStation()
+    // Throttle open until the next stop is `margin` units beyond the braking distance, then throttle shut (and the brake
+    // lever, when shown) until the train stands.
+    public static void DriveToStation(float margin = 15f)
     {
         Drag("accCollider", 130);
         // Full brake (7 km/h a second) stops in 0.0146 v² track units.
-        if (!RunUntil(() => Player.dist_to_trackitem[2] < 15f + 0.0146f * PlayerTrainManager.speed * PlayerTrainManager.speed, 300))
+        if (!RunUntil(() => Player.dist_to_trackitem[2] < margin + 0.0146f * PlayerTrainManager.speed * PlayerTrainManager.speed, 300))
             throw new Exception("the station never came near: " + Player.dist_to_trackitem[2]);
+        Halt();
+    }
+
+    public static void Halt()
+    {
         Drag("accCollider", -400);
-        if (Game.inputController.accbrakecontrols.brakeCollider.activeInHierarchy && PlayerTrainManager.Accelsimple != 0)
-            Drag("brakeCollider", 400);
+        if (PlayerTrainManager.Accelsimple != 0) Drag("brakeCollider", 400);
         RunUntil(() => PlayerTrainManager.speed == 0f, 60);
+    }
+
+    public static int Number(string path) { return int.Parse(GameRun.Text(path)); }
+
+    public static SignalState[] RouteSignals(TrainPathFinder pf)
+    {
+        return pf.selected_path.path.Where(t => t.trackItemType == TrackItemType.Signal).Select(t => t.GetComponent<SignalController>().state).ToArray();
     }
 }
