@@ -20,9 +20,7 @@ namespace UnityEngine
             return LoadFromMemory(File.ReadAllBytes(path), Path.GetFileName(path));
         }
 
-        public static AssetBundle LoadFromMemory(byte[] binary) { return LoadFromMemory(binary, "memory"); }
-
-        internal static AssetBundle LoadFromMemory(byte[] binary, string bundleName)
+        static AssetBundle LoadFromMemory(byte[] binary, string bundleName)
         {
             try
             {
@@ -49,40 +47,14 @@ namespace UnityEngine
             return names;
         }
 
-        public bool Contains(string name) { return Find(name) >= 0; }
-
-        public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-
         public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
 
         // By full name or by file name without extension, case ignored. Asked for a component type, a prefab gives its root's component.
-        public Object LoadAsset(string name, Type type)
+        Object LoadAsset(string name, Type type)
         {
             if (unloaded) { Debug.LogError("AssetBundle.LoadAsset: the bundle " + this.name + " was unloaded"); return null; }
             int i = Find(name);
             return i < 0 ? null : AsType(Get(i), type);
-        }
-
-        public Object[] LoadAllAssets() { return LoadAllAssets(typeof(Object)); }
-
-        public T[] LoadAllAssets<T>() where T : Object
-        {
-            Object[] all = LoadAllAssets(typeof(T));
-            T[] r = new T[all.Length];
-            for (int i = 0; i < r.Length; i++) r[i] = (T)all[i];
-            return r;
-        }
-
-        public Object[] LoadAllAssets(Type type)
-        {
-            List<Object> r = new List<Object>();
-            if (unloaded) return r.ToArray();
-            for (int i = 0; i < entries.Count; i++)
-            {
-                Object o = AsType(Get(i), type);
-                if (o != null) r.Add(o);
-            }
-            return r.ToArray();
         }
 
         // With true, the assets loaded from it are destroyed too. The bundle itself is destroyed (== null).

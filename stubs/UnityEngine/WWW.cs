@@ -18,28 +18,19 @@ namespace UnityEngine
         static readonly List<WWW> pending = new List<WWW>();
 
         readonly string _url;
-        readonly string cacheFile; // LoadFromCacheOrDownload: where a downloaded body is kept
         readonly CancellationTokenSource cts = new CancellationTokenSource();
         Task<byte[]> task;
         bool done;
         string _error;
         byte[] _bytes;
-        AssetBundle bundle;
 
-        public WWW(string url) : this(url, null, null) { }
-
-        WWW(string url, string cacheFile, string cachedFile)
+        public WWW(string url)
         {
             _url = url;
-            this.cacheFile = cacheFile;
-            if (cachedFile != null) task = Task.FromResult(File.ReadAllBytes(cachedFile));
-            else
-            {
-                string err;
-                Uri target = Target(url, out err);
-                if (target == null) { Finish(null, err); return; }
-                task = target.IsFile ? Task.Run(() => File.ReadAllBytes(target.LocalPath)) : Fetch(target, cts.Token);
-            }
+            string err;
+            Uri target = Target(url, out err);
+            if (target == null) { Finish(null, err); return; }
+            task = target.IsFile ? Task.Run(() => File.ReadAllBytes(target.LocalPath)) : Fetch(target, cts.Token);
             pending.Add(this);
         }
 
@@ -59,16 +50,6 @@ namespace UnityEngine
             }
         }
 
-        // The bundle in the downloaded body (made once); null before it is done or on an error.
-        public AssetBundle assetBundle
-        {
-            get
-            {
-                if (bundle == null && done && _error == null && _bytes != null) bundle = AssetBundle.LoadFromMemory(_bytes, UrlName(_url));
-                return bundle;
-            }
-        }
-
         public override bool keepWaiting { get { return !done; } }
 
         public void Dispose()
@@ -81,15 +62,6 @@ namespace UnityEngine
 
         // Form encoding: space as '+', other reserved characters as %XX.
         public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
-
-        // From Caching's folder if this version of the url's bundle is there, else downloaded and kept there.
-        public static WWW LoadFromCacheOrDownload(string url, int version) { return LoadFromCacheOrDownload(url, version, 0u); }
-
-        public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
-        {
-            string file = Caching.PathFor(url, version);
-            return File.Exists(file) ? new WWW(url, null, file) : new WWW(url, file, null);
-        }
 
         static HttpClient Client
         {
@@ -137,15 +109,6 @@ namespace UnityEngine
             return b.Uri;
         }
 
-        internal static string UrlName(string url)
-        {
-            Uri u;
-            string path = url != null && Uri.TryCreate(url, UriKind.Absolute, out u) ? u.AbsolutePath : (url ?? "");
-            string name = Path.GetFileName(path.TrimEnd('/'));
-            foreach (char c in Path.GetInvalidFileNameChars()) name = name.Replace(c, '_');
-            return name.Length == 0 ? "index" : name;
-        }
-
         void Finish(byte[] body, string err)
         {
             _bytes = body;
@@ -153,7 +116,7 @@ namespace UnityEngine
             done = true;
         }
 
-        // End of frame: wait for this frame's requests and finish them; keep downloaded bundles in the cache.
+        // End of frame: wait for this frame's requests and finish them.
         internal static void CompletePending()
         {
             WWW[] list = pending.ToArray();
@@ -164,7 +127,6 @@ namespace UnityEngine
                 {
                     byte[] body = w.task.GetAwaiter().GetResult();
                     w.Finish(body, null);
-                    if (w.cacheFile != null) Caching.Store(w.cacheFile, body);
                 }
                 catch (HttpStatusException e) { w.Finish(e.body, e.Message); }
                 catch (Exception e) { w.Finish(null, e is TaskCanceledException ? "Request timeout" : e.Message); }
