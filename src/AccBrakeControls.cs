@@ -166,12 +166,14 @@ public class AccBrakeControls : MonoBehaviour
 
 	/// <summary>
 	/// Same drawing as shaftMovement, but it runs without an active drag, so values set from code
-	/// show on the levers.
+	/// show on the levers and are where the next drag starts.
 	/// </summary>
 	public void autoShaftMovement()
 	{
 		try
 		{
+			oldAccCounter = accCounter;
+			oldBrakeCounter = brakeCounter;
 			accCounterTranslation = accCounter / 100f;
 			if (accCounter <= 100f || accCounter >= 0f)
 			{

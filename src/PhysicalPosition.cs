@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Keeps an engine or coach model on its two walking points: reference[0] is the front point,
-/// reference[1] the rear one. The model stands at the front point, facing away from the rear.
+/// reference[1] the rear one. The model stands at the front point, facing away from the rear,
+/// until a crash turns the points' walkers off and leaves the model to its rigidbody.
 /// </summary>
 public class PhysicalPosition : MonoBehaviour {
 
@@ -10,7 +11,7 @@ public class PhysicalPosition : MonoBehaviour {
 
     void LateUpdate()
     {
-        if (reference.Length < 2 || reference[0] == null || reference[1] == null)
+        if (reference.Length < 2 || reference[0] == null || reference[1] == null || !reference[0].GetComponent<SplineWalkerDistance>().enabled)
             return;
         Vector3 front = reference[0].transform.position;
         Vector3 heading = front - reference[1].transform.position;

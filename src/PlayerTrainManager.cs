@@ -1320,6 +1320,7 @@ public class PlayerTrainManager : MonoBehaviour
 		trainController.mysplinewalkerdistance.Speed = 0;
 		Game.inputController.accbrakecontrols.accCounter = 0;
 		Game.inputController.accbrakecontrols.brakeCounter = 0;
+		Game.inputController.accbrakecontrols.autoShaftMovement ();
 	}
 
 	public float decelaration (float speed)

@@ -257,6 +257,19 @@ public class TrainController : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// Another train's front or tail box met this train's (TrainManager.AddCrashCollider): both trains crash.
+    /// </summary>
+    void OnTriggerEnter(Collider other)
+    {
+        TrackItem hit = other.GetComponent<TrackItem>();
+        if (!enabled || hit == null || other.transform.parent == transform.parent)
+            return;
+        Game.crashManager.CrashEffect(gameObject);
+        if (hit.getTrainController() != null && hit.getTrainController().enabled)
+            Game.crashManager.CrashEffect(other.gameObject);
+    }
+
     public void FlushNextTrackItems()
     {
         for (int i = 0; i < 4; i++)

@@ -443,6 +443,8 @@ public class TrainManager : MonoBehaviour
             // The template parent is destroyed once all coaches are copied from it.
             Destroy(coachModel_parent.gameObject);//destroy the prefab train model
         }
+        // Crash boxes at the train's two ends: the engine point and the last point behind it.
+        AddCrashCollider(enginepoints, FindlastItem(enginepoints.GetComponent<TrackItem>()).gameObject);
         return enginepoints;
     }
 }

@@ -819,14 +819,12 @@ public class TrainPathFinder : MonoBehaviour
         }
 
 
+        // The subscription path with the fewest distinct trains; a non-player train gives up with
+        // null when even that one has more than two.
+        int selected_index = -1;
+        int min_subscribed_trains = 100;
         for (int i = 0; i < paths.Count; i++)
         {
-            // Reset on each pass, so only path i is rated here. A non-player train gives up with
-            // null unless path i is a subscription path with at most two distinct trains. For
-            // example, with a first path rated free-of-subscription the result is null at once,
-            // and later paths are never looked at.
-            int selected_index = -1;
-            int min_subscribed_trains = 100;
             if (paths[i].path_details.path_state == PathSelectState.subscription)
             {
                 paths[i].path_details.makeDisticnt();
@@ -837,22 +835,20 @@ public class TrainPathFinder : MonoBehaviour
                 }
 
             }
-            if (trainController.isPlayer != true)
+        }
+        if (trainController.isPlayer != true)
+        {
+            if (min_subscribed_trains > 2)
             {
-                if (min_subscribed_trains > 2)
-                {
-                        return null;
-                }
-
-            }
-            if (selected_index != -1)
-            {
-                if (trainController.isPlayer)
-                    Debug.Log("seelcted path: " + i + "subscription");
-                return paths[selected_index];
+                    return null;
             }
 
-            
+        }
+        if (selected_index != -1)
+        {
+            if (trainController.isPlayer)
+                Debug.Log("seelcted path: " + selected_index + "subscription");
+            return paths[selected_index];
         }
         for (int i = 0; i < paths.Count; i++)
         {

@@ -380,14 +380,13 @@ public class TrainSoundManager : MonoBehaviour
         var t = "" + number;
         var f = t.Length;
         
-        // Adds len - f zeros and then the number once per remaining position, so this matches only
-        // when the number has one digit.
+        // Adds len - f zeros and then the number once.
         for (int i = 0; i < len; i++)
         {
             if (i < len - f)
                 s += "0";
             else
-                s += "" + number;
+            { s += "" + number; break; }
         }
 
         difference = (int)trainController.track_item[0].gameObject.transform.parent.transform.FindChild(s).GetComponent<CurvySplineSegment>().Length;
@@ -528,6 +527,7 @@ public IEnumerator IntersectSound()
     {
         //in all situations
                bool isPlaying = false;
+               float speed = Mathf.Abs(trainController.current_speed);   // the bands below, for the choice and the pitch, are in the controller's speed
 
                  Debug.Log(" interactionSound Called");
 

@@ -1,5 +1,6 @@
 // Stand-in for the game's Unity scenes (Unity host): builds each scene's root objects, the ones the game's code shows the
 // scene holds; everything else comes from the game's code, its Resources and its bundles. Used by the Player and the tests.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -43,6 +44,15 @@ public static class Scenes
         Host.CreateRootFromJson("{\"name\": \"LoadRouteAssets\", \"components\": [{\"type\": \"LoadRouteAssets\", \"fields\": {\"routeinfo\": null}}]}");
     }
 
+    // The driver's messages of the MessageMenu, by number (MessageSystem.kind[n].phrase); 5 and 6 get the station's name.
+    static readonly string[] Messages = {
+        "", "SIGNAL AT CAUTION: BE READY TO STOP", "RED SIGNAL PASSED", "SIGNAL CLEAR", "", "REACHED", "APPROACHING STATION", "",
+        "STATION MISSED: PENALTY", "STOPPED AT A RED SIGNAL: WAIT FOR CLEARANCE", "OVERSPEEDING: SLOW DOWN",
+        "STATION MISSED: SIMULATION FAILED", "EMERGENCY BRAKE APPLIED", "BUFFER STOP HIT: SIMULATION FAILED",
+        "", "", "", "", "", "", "", "", "SIMULATION SUCCESSFUL",
+        "PASSENGERS BOARDING", "PASSENGERS BOARDED: PROCEED", "NO ROUTE YET: WAIT FOR THE SIGNAL", "", "JUNCTION AHEAD: SLOW DOWN",
+        "LOADING GOODS", "JUNCTION AHEAD", "GOODS LOADED: PROCEED", "RED SIGNAL PASSED: SIMULATION FAILED", "BUFFER STOP HIT: TRAIN STOPPED" };
+
     // What every track scene holds: the track registry, crash handler, the canvas the loading screen moves under,
     // the message panel, the stop marker, the log line and the passengers.
     static void BuildTrackRoots()
@@ -50,7 +60,8 @@ public static class Scenes
         Host.CreateRoot("TrackManager", typeof(TrackManager));
         Host.CreateRoot("CrashManager", typeof(CrashManager));
         Host.CreateRoot("Canvas", typeof(RectTransform), typeof(Canvas));
-        Host.CreateRootFromJson("{\"name\": \"MessageMenu\", \"components\": [{\"type\": \"MessageSystem\", \"fields\": {\"messagePanel\": \"#messagePanel\", \"messageText\": \"#messagePanel/messageText\"}}],"
+        Host.CreateRootFromJson("{\"name\": \"MessageMenu\", \"components\": [{\"type\": \"MessageSystem\", \"fields\": {\"messagePanel\": \"#messagePanel\", \"messageText\": \"#messagePanel/messageText\","
+            + " \"kind\": [" + string.Join(", ", Messages.Select(m => "{\"phrase\": \"" + m + "\"}")) + "]}}],"
             + " \"children\": [{\"name\": \"messagePanel\", \"children\": [{\"name\": \"messageText\", \"components\": [{\"type\": \"Text\"}]}]}]}");
         Host.CreateRoot("Stopper");
         Host.CreateRoot("logtext", typeof(Text));

@@ -20,6 +20,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
+        public bool playOnAwake = true;   // as in Unity: plays its clip when it comes alive or is enabled again
         public bool mute;
         public float spatialBlend;
         public AudioRolloffMode rolloffMode;
@@ -71,6 +72,8 @@ namespace UnityEngine
         }
 
         bool Live { get { return enabled && gameObject.activeInHierarchy; } }
+
+        void OnEnable() { if (playOnAwake && clip != null) Play(); }
 
         // From Play until Stop, or until the clip's length has played (never, when looping); also during a one-shot.
         // Disabling the source or its object stops it, as in Unity.

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Bounds (Unity engine): axis-aligned box (centre, extents) with size, min, max and Contains.
+// Stand-in for UnityEngine.Bounds (Unity engine): axis-aligned box (centre, extents) with size, min, max, Contains and Intersects.
 namespace UnityEngine
 {
     public struct Bounds
@@ -18,6 +18,13 @@ namespace UnityEngine
         {
             Vector3 lo = min, hi = max;
             return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
+        }
+
+        // Touching faces count as overlapping.
+        public bool Intersects(Bounds b)
+        {
+            Vector3 lo = min, hi = max, blo = b.min, bhi = b.max;
+            return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
         }
     }
 }

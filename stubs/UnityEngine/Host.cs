@@ -1,5 +1,5 @@
-// Stand-in for the Unity player's main loop (Unity engine): scene builders, the frame loop and message order, destroys,
-// scene loads and reset. Driven by the Player and the tests; nothing in the game's scripts calls it.
+// Stand-in for the Unity player's main loop (Unity engine): scene builders, the frame loop and message order (with the
+// physics step's trigger messages after each FixedUpdate, Physics.Step), destroys, scene loads and reset. Driven by the Player and the tests; nothing in the game's scripts calls it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -155,6 +155,7 @@ namespace UnityEngine
             {
                 fixedAccum -= Time.fixedDeltaTime;
                 Broadcast(Msg.FixedUpdate);
+                Physics.Step();
             }
             Broadcast(Msg.Update);
             Coroutines.Run(false);

@@ -1,5 +1,9 @@
-// Stand-in for UnityEngine.Physics and RaycastHit (Unity engine): ray casts against the world bounds of enabled colliders.
+// Stand-in for UnityEngine.Physics and RaycastHit (Unity engine): ray casts against the world bounds of enabled colliders,
+// and the trigger part of Unity's physics step (Host runs it after each FixedUpdate): OnTriggerEnter when bounds start to overlap.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -37,6 +41,42 @@ namespace UnityEngine
                 hitInfo = new RaycastHit { collider = c, distance = t, point = o + d * t };
             }
             return found;
+        }
+
+        // Colliders (by instance id, smaller first) whose bounds overlapped at the last step.
+        static HashSet<(int, int)> touching = new HashSet<(int, int)>();
+
+        // As Unity's physics step: two enabled colliders on active objects, one of them a trigger and one with a Rigidbody
+        // on its object or a parent, that start to overlap send OnTriggerEnter(other) to the scripts of both objects
+        // (disabled scripts too, as in Unity). Nothing else is simulated.
+        internal static void Step()
+        {
+            var now = new HashSet<(int, int)>();
+            Collider[] all = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).OrderBy(c => c.GetInstanceID()).ToArray();
+            bool[] body = all.Select(c => c.GetComponentInParent<Rigidbody>() != null).ToArray();
+            for (int i = 0; i < all.Length; i++)
+                for (int j = i + 1; j < all.Length; j++)
+                {
+                    if (!(all[i].isTrigger || all[j].isTrigger) || !(body[i] || body[j]) || !all[i].bounds.Intersects(all[j].bounds)) continue;
+                    var pair = (all[i].GetInstanceID(), all[j].GetInstanceID());
+                    now.Add(pair);
+                    if (touching.Contains(pair)) continue;
+                    TriggerEnter(all[i], all[j]);
+                    TriggerEnter(all[j], all[i]);
+                }
+            touching = now;
+        }
+
+        static void TriggerEnter(Collider to, Collider other)
+        {
+            if (to == null || other == null) return;
+            foreach (MonoBehaviour m in to.gameObject.GetComponents<MonoBehaviour>())
+            {
+                MethodInfo f = m.GetType().GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(Collider) }, null);
+                if (f == null) continue;
+                try { f.Invoke(m, BindingFlags.DoNotWrapExceptions, null, new object[] { other }, null); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
         }
 
         // Slab test: distance at which the ray enters the box; false if it misses, points away or starts inside.
