@@ -228,9 +228,9 @@ public class RenderCamScript : MonoBehaviour
 				}
 
 				previous_state = view_state; // saving last state 
+				previousTarget = currentTarget;
 				RenderCamRefresh(RenderCamView.aerial); // setting to default view
 						
-				previousTarget = currentTarget;
 				currentTarget = mytarget;
 				
 				float upHeight = Vector3.Distance(previousTarget.transform.position , currentTarget.transform.position ) / 5f; // Modifiable

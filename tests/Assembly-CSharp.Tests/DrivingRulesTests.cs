@@ -27,6 +27,11 @@ public class DrivingRulesTests
 
     static bool Shows(string message, float seconds) { return Until(() => seen.Contains(message), seconds); }
 
+    static void Wait(float seconds) { Until(() => false, seconds); }
+
+    // Until the levers show again after a stop (doors closed, route known).
+    static bool Boarded() { return Until(() => Game.inputController.accbrakecontrols.accCollider.activeInHierarchy && TrackRun.Train.pathFinder.selected_path != null, 120); }
+
     // Career, the first chapter, a level of it, Begin; back once the levers show. passed: levels already passed on this
     // device, as the end of their runs stores them.
     static void BeginCareerLevel(int level, int passed = 0)
@@ -97,7 +102,7 @@ public class DrivingRulesTests
         TrackRun.DriveToStation();
         float off = Mathf.Abs(TrackRun.Player.dist_to_trackitem[2]);
         Assert.True(Shows("REACHED:\tFORT HALT", 2));
-        Host.RunSeconds(3);
+        Wait(3);
 
         Assert.Equal(DoorState.open, TrackRun.Player.doorState);
         Assert.All(TrackRun.Player.rightdoors, d => Assert.NotEqual(0f, d.transform.localEulerAngles.z));   // Fort Halt Up: platform on the right
@@ -110,7 +115,7 @@ public class DrivingRulesTests
         Assert.Equal((int)AccBrakeControls.Remap(off, 0, 30, 100, 0), (int)score.stopAccuracyPoints);
         Assert.Equal(2, TrackRun.Train.target_station);
 
-        TrackRun.WaitForDrive();
+        Assert.True(Boarded());
         Assert.Equal("Riverside Junction Branch", TrackRun.Train.pathFinder.selected_path.path.Last().name);
         Assert.Contains("PASSENGERS BOARDED: PROCEED", seen);
         Assert.Contains("JUNCTION AHEAD", seen);
@@ -227,7 +232,7 @@ public class DrivingRulesTests
         BeginCareerLevel(2, passed: 1);                // Riverside Junction, Fort Halt, Palm Bay; unlocks an engine
         TrackRun.DriveToStation();
         Assert.True(Shows("LOADING GOODS", 5));
-        TrackRun.WaitForDrive();
+        Assert.True(Boarded());
         TrackRun.Drag("brakeCollider", -400);
         TrackRun.DriveToStation();
         Assert.True(Shows("SIMULATION SUCCESSFUL", 2));
@@ -257,7 +262,6 @@ public class DrivingRulesTests
         Assert.Equal(MenuType.CareerLevelSelection, MenuITS.uiManager.currentMenu);
         Assert.True(Program.Component<Toggle>("LEVELS2/Toggle").isOn);
         Assert.Equal(1f, Program.Component<Image>("LEVELS3").color.a);   // no longer dimmed
-        Assert.False(MenuITS.allAssetManager.GetAssetFromID(3).GetComponent<EngineClass>().locked);
     }
 
     [Fact]

@@ -1,145 +1,105 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
+// T12, T13, T18 and the shared-switch rule: the other trains Game.SpawnEnemy puts on the built-in route, the
+// waiting-for-train view and the crash, from the menus through the loading screen, driven with the HUD levers.
 public class OtherTrainsTests
 {
-    static void P(string s) { Console.WriteLine("H15 " + s); }
-
-    static string Describe(TrainController t)
+    static TrainController[] OtherTrains()
     {
-        var pf = t.pathFinder;
-        return t.name + "@" + (t.current_track == null ? "-" : t.current_track.name) + ":" + (int)t.current_position + " v=" + t.current_speed.ToString("0.0") + " dir=" + t.direction + " tgt=" + t.target_station
-            + " st=" + pf.state + " dep=" + (pf.dependantTrain == null ? "-" : pf.dependantTrain.name) + " path=" + (pf.selected_path == null ? "-" : string.Join(",", pf.selected_path.path.Select(x => x.name)));
+        return Game.AITrains.Where(g => g != null && g.activeInHierarchy).Select(g => g.GetComponent<TrainController>()).ToArray();
     }
 
-    [Fact]
-    public void ScratchTea()
-    {
-        TrackRun.Drive("Riverside Junction", "Tea Gardens");
-        P("stations " + string.Join(",", Game.gameData.stationid));
-        for (int leg = 0; leg < 3; leg++)
-        {
-            foreach (var t in UnityEngine.Object.FindObjectsOfType<TrainController>()) P("leg" + leg + " " + Describe(t));
-            try { TrackRun.DriveToStation(); } catch (Exception e) { P("EX " + e.Message); }
-            Host.RunSeconds(15);
-            foreach (var t in UnityEngine.Object.FindObjectsOfType<TrainController>()) P("after" + leg + " " + Describe(t));
-            P("cam=" + Game.renderCamScript.isRenderCamActive + " text=" + Game.camTargetCount.text + " rt=" + Game.RenderCamText.text + " next=" + Game.next_station_index);
-        }
-    }
+    static ConnectingTrack Crossover { get { return GameObject.Find("Riverside Crossover").GetComponent<ConnectingTrack>(); } }
 
-    static void Log(string tag)
-    {
-        foreach (var t in UnityEngine.Object.FindObjectsOfType<TrainController>()) P(tag + " " + Describe(t));
-        P(tag + " cam=" + Game.renderCamScript.isRenderCamActive + " text=" + Game.camTargetCount.text + " rt=" + Game.RenderCamText.text + " next=" + Game.next_station_index + " t=" + Time.time);
-    }
-
-    [Fact]
-    public void ScratchDrive()
+    // Palm Bay to Riverside Junction with the Fort Halt stop: the player waits 70 s at Palm Bay, then drives to Fort
+    // Halt. Meanwhile the train that left Fort Halt for Riverside Junction has turned there and booked its way back
+    // over the crossover and the junction, which the player's next leg also needs.
+    static void DriveToFortHaltBehindTheReturningTrain()
     {
         TrackRun.Drive("Palm Bay", "Riverside Junction");
-        P("stations " + string.Join(",", Game.gameData.stationid));
-        Log("start");
+        Host.RunSeconds(70);
         TrackRun.DriveToStation();
-        Log("fort");
-        for (int i = 0; i < 6; i++) { Host.RunSeconds(5); Log("w" + i); }
-        TrackRun.Drag("accCollider", 130);
-        for (int i = 0; i < 20; i++) { Host.RunSeconds(3); Log("d" + i); }
-    }
-
-    [Theory]
-    [InlineData("Palm Bay", "Riverside Junction", 20)]
-    [InlineData("Palm Bay", "Riverside Junction", 40)]
-    [InlineData("Palm Bay", "Riverside Junction", 60)]
-    [InlineData("Palm Bay", "Riverside Junction", 80)]
-    [InlineData("Fort Halt", "Riverside Junction", 30)]
-    [InlineData("Fort Halt", "Riverside Junction", 60)]
-    [InlineData("Fort Halt", "Riverside Junction", 90)]
-    [InlineData("Riverside Junction", "Palm Bay", 40)]
-    [InlineData("Riverside Junction", "Palm Bay", 80)]
-    public void ScratchDelay(string from, string to, int delay) { delayStart = delay; ScratchTrips(from, to); }
-    static int delayStart;
-
-    [Theory]
-    [InlineData("Palm Bay", "Riverside Junction")]
-    [InlineData("Palm Bay", "Fort Halt")]
-    [InlineData("Fort Halt", "Riverside Junction")]
-    [InlineData("Fort Halt", "Palm Bay")]
-    [InlineData("Riverside Junction", "Fort Halt")]
-    [InlineData("Riverside Junction", "Palm Bay")]
-    public void ScratchTrips(string from, string to)
-    {
-        TrackRun.Drive(from, to);
-        P(from + ">" + to + " stations " + string.Join(",", Game.gameData.stationid));
-        string seen = "";
-        bool crashed = false;
-        Func<bool> watch = () =>
-        {
-            if (Game.renderCamScript.isRenderCamActive && !seen.Contains(Game.camTargetCount.text)) { seen += "|" + Game.camTargetCount.text + "@" + (int)Time.time; Log("VIEW"); }
-            foreach (var t in UnityEngine.Object.FindObjectsOfType<TrainController>()) if (!t.enabled && !crashed) { crashed = true; Log("CRASH"); }
-            foreach (var pf in UnityEngine.Object.FindObjectsOfType<TrainPathFinder>())
-                if (!pf.trainController.isPlayer && pf.selected_path == null && pf.isPossibilitiesFound && pf.paths.Count > 1 && pf.paths[0].path_details != null
-                    && pf.paths[0].path_details.path_state != PathSelectState.subscription && pf.paths.Skip(1).Any(x => x.path_details != null && x.path_details.path_state == PathSelectState.subscription && x.path_details.trains.Distinct().Count() <= 2))
-                    { if (!seen.Contains("S66" + pf.name)) { seen += "|S66" + pf.name + "@" + (int)Time.time + ":" + string.Join("/", pf.paths.Select(x => x.path_details.path_state + ">" + x.path.Last().name)); } }
-            return false;
-        };
-        for (int leg = 1; leg < Game.gameData.stationid.Count; leg++)
-        {
-            Log("leg" + leg);
-            TrackRun.RunUntil(() => { watch(); return Game.inputController.accbrakecontrols.accCollider.activeInHierarchy; }, 120);
-            if (leg == 1) TrackRun.RunUntil(watch, delayStart);
-            TrackRun.Drag("accCollider", 130);
-            TrackRun.RunUntil(() => { watch(); return TrackRun.Player.dist_to_trackitem[2] < 15f + 0.0146f * PlayerTrainManager.speed * PlayerTrainManager.speed; }, 300);
-            TrackRun.Drag("accCollider", -400);
-            TrackRun.RunUntil(() => { watch(); return PlayerTrainManager.speed == 0f; }, 60);
-            Log("at" + leg);
-            TrackRun.RunUntil(watch, 15);
-        }
-        Log("end");
-        P("RESULT " + from + ">" + to + " delay=" + delayStart + " views=" + seen + " crashed=" + crashed + " closed=" + !Game.renderCamScript.isRenderCamActive);
+        Assert.True(TrackRun.RunUntil(() => Game.renderCamScript.isRenderCamActive, 60), "the waiting view never opened");
     }
 
     [Fact]
-    public void ScratchReverse()
-    {
-        TrackRun.Drive("Fort Halt", "Riverside Junction");
-        Log("start");
-        GameRun.Click("FwdRev/Reverse");
-        TrackRun.Drag("accCollider", 130);
-        for (int i = 0; i < 40; i++)
-        {
-            Host.RunSeconds(3);
-            Log("r" + i);
-            if (UnityEngine.Object.FindObjectsOfType<TrainController>().Any(t => !t.enabled)) { Log("CRASH"); break; }
-        }
-        foreach (var rb in UnityEngine.Object.FindObjectsOfType<Rigidbody>()) P("rb " + rb.name + " parent=" + rb.transform.parent?.name + " f=" + rb.GetAccumulatedForce());
-    }
-
-    [Fact]
-    public void ScratchFly()
-    {
-        TrackRun.Drive("Palm Bay", "Riverside Junction");
-        Host.RunSeconds(60);
-        TrackRun.DriveToStation();
-        TrackRun.RunUntil(() => Game.renderCamScript.isRenderCamActive, 60);
-        P("open t=" + Time.time + " rcs at " + Game.renderCamScript.transform.position + " player " + Game.player.transform.position);
-        for (int i = 0; i < 120; i++)
-        {
-            Host.RunFrame();
-            if (i % 5 == 0) P("f" + i + " target=" + Game.RenderCamTarget.transform.position + " parent=" + Game.RenderCamTarget.transform.parent?.name + " rt=" + Game.RenderCamText.text);
-        }
-    }
-
-    [Fact]
-    public void ScratchWatch()
+    public void T12OtherTrainsRunTheirPathsAndStopAtStations()
     {
         TrackRun.Drive();
-        for (int i = 0; i < 40; i++)
+        TrainController[] others = OtherTrains();
+        Assert.True(others.Length >= 2, "other trains: " + others.Length);
+        Assert.All(others, t => Assert.False(string.IsNullOrEmpty(t.GetComponent<AITrainManager>().expressName)));
+        // One that has its whole route to its target platform: it runs there, stops and goes on from there.
+        TrainController ai = others.First(t => t.pathFinder.state == PathFinderState.full_path && t.pathFinder.selected_path.path.Count > 0);
+        TrackItem platform = ai.pathFinder.selected_path.path.Last();
+        int target = ai.target_station;
+        Assert.Equal(target, platform.GetComponent<PlatformController>().station_id);
+        CompartmentController[] cars = ai.transform.parent.GetComponentsInChildren<CompartmentController>();
+        float length = Mathf.Abs(ai.current_position - cars.Last().current_position);
+        Assert.True(TrackRun.RunUntil(() => ai.current_speed != 0f, 10), ai.name + " never started");
+        Assert.True(TrackRun.RunUntil(() => ai.current_speed == 0f && ai.current_track == platform.connected_track && Mathf.Abs(ai.current_position - platform.track_position) < 5f, 150),
+            ai.name + " never stopped at " + platform.name + ": " + ai.current_position);
+        // The cars followed their engine along the track, each model on its own two points.
+        Assert.Equal(length, Mathf.Abs(ai.current_position - cars.Last().current_position), 1);
+        Assert.All(ai.transform.parent.GetComponentsInChildren<PhysicalPosition>(), p => Assert.Equal(p.reference[0].transform.position, p.transform.position));
+        Assert.True(TrackRun.RunUntil(() => !ai.gameObject.activeInHierarchy || (ai.target_station != target && ai.current_speed != 0f), 120), ai.name + " never went on from " + platform.name);
+    }
+
+    [Fact]
+    public void T13WaitingViewShowsTheTrainTheDriverWaitsFor()
+    {
+        DriveToFortHaltBehindTheReturningTrain();
+        TrainController other = TrackRun.Train.pathFinder.dependantTrain;
+        Assert.NotNull(other);
+        Assert.Equal(0f, PlayerTrainManager.speed);
+        Assert.Equal("waiting for " + other.name, Game.camTargetCount.text);
+        // The next signal is red and the other train holds a switch of the player's route.
+        Assert.Equal(SignalState.Red, TrackRun.Player.stored_track_item[3].GetComponent<SignalController>().state);
+        Assert.Contains(TrackRun.Train.pathFinder.selected_path.path, i => i.trackItemType == TrackItemType.trackchange && i.getSubscribedItem(0) == other.GetComponent<TrackItem>());
+        // Aerial view of it, named without its row number, then the view closes once the way is free.
+        string name = other.GetComponent<AITrainManager>().expressName;
+        Assert.True(TrackRun.RunUntil(() => Game.RenderCamText.text == "Aerial view - " + name.Substring(0, name.Length - 1), 10), Game.RenderCamText.text);
+        Assert.True(TrackRun.RunUntil(() => !Game.renderCamScript.isRenderCamActive, 90), "the view stayed open");
+        Assert.Null(TrackRun.Train.pathFinder.dependantTrain);
+        Assert.Equal(string.Empty, Game.camTargetCount.text.Trim());
+        Assert.True(Game.inputController.accbrakecontrols.accCollider.activeInHierarchy);
+    }
+
+    [Fact]
+    public void SharedSwitchIsSetForTheFirstTrainWhileTheNextWaits()
+    {
+        DriveToFortHaltBehindTheReturningTrain();
+        TrackItem other = TrackRun.Train.pathFinder.dependantTrain.GetComponent<TrackItem>();
+        TrackItem me = TrackRun.Train.GetComponent<TrackItem>();
+        // Both are queued at the crossover; the first one crosses over and has it set its way.
+        Assert.Equal(other, Crossover.subscription[0].train);
+        Assert.Contains(Crossover.subscription, s => s.train == me && !s.switched);
+        Assert.True(Crossover.switchTracks);
+        // Once it has gone over, the crossover is the player's and set straight on.
+        Assert.True(TrackRun.RunUntil(() => Crossover.subscription.Count > 0 && Crossover.subscription[0].train == me, 90));
+        Assert.False(Crossover.switchTracks);
+        Assert.DoesNotContain(Crossover.subscription, s => s.train == other);
+    }
+
+    [Fact]
+    public void T18TrainsMeetingOnOneTrackCrash()
+    {
+        // From Fort Halt; the train at Palm Bay waits for the player's platform. The player backs up into it.
+        TrackRun.Drive("Fort Halt", "Riverside Junction");
+        TrainController waiting = OtherTrains().First(t => t.current_track == TrackRun.Train.current_track && t.current_position < TrackRun.Train.current_position);
+        TrainController[] bystanders = OtherTrains().Where(t => t != waiting).ToArray();
+        GameRun.Click("FwdRev/Reverse");
+        TrackRun.Drag("accCollider", 130);
+        Assert.True(TrackRun.RunUntil(() => !TrackRun.Train.enabled, 150), "no crash: " + TrackRun.Train.current_position);
+        Host.RunSeconds(2);
+        // Both trains' pieces get physics; the other trains run on.
+        foreach (TrainController t in new[] { TrackRun.Train, waiting })
         {
-            foreach (var t in UnityEngine.Object.FindObjectsOfType<TrainController>()) P("t" + i * 5 + " " + Describe(t));
-            P("cam=" + Game.renderCamScript.isRenderCamActive + " text=" + Game.camTargetCount.text + " rt=" + Game.RenderCamText.text);
-            Host.RunSeconds(5);
+            Assert.False(t.enabled);
+            Assert.All(t.transform.parent.GetComponentsInChildren<MeshRenderer>(), m => Assert.NotEqual(Vector3.zero, m.GetComponent<Rigidbody>().GetAccumulatedForce()));
         }
+        Assert.All(bystanders, t => Assert.True(t.enabled));
     }
 }
