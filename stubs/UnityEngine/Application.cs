@@ -33,7 +33,6 @@ namespace UnityEngine
         public static NetworkReachability internetReachability { get { return reachability; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
 
         public static void OpenURL(string url)
         {
@@ -49,7 +48,6 @@ namespace UnityEngine
 
         public static void LoadLevel(int index) { Host.RequestLoad(null, index); }
         public static void LoadLevel(string name) { Host.RequestLoad(name, -1); }
-        public static int loadedLevel { get { return Host.loadedIndex; } }
         public static string loadedLevelName { get { return Host.loadedName; } }
 
         internal static void Reset()

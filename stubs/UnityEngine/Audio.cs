@@ -21,10 +21,8 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public bool playOnAwake = true;   // as in Unity: plays its clip when it comes alive or is enabled again
-        public bool mute;
         public float spatialBlend;
         public AudioRolloffMode rolloffMode;
-        public float minDistance = 1f;
         public float maxDistance = 500f;
         float _volume = 1f, _pitch = 1f;
         bool playing;

@@ -11,6 +11,5 @@ namespace UnityEngine
             set { if (on == value) return; on = value; Host.RefreshComponent(this); }
         }
 
-        public bool isActiveAndEnabled { get { return on && !ReferenceEquals(go, null) && go.activeInHierarchy; } }
     }
 }

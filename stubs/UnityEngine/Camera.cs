@@ -43,8 +43,6 @@ namespace UnityEngine
                 return new Rect(x0 * TargetWidth, y0 * TargetHeight, (x1 - x0) * TargetWidth, (y1 - y0) * TargetHeight);
             }
         }
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
 
         // Width over height of the viewport unless set.
         public float aspect
@@ -57,7 +55,6 @@ namespace UnityEngine
             }
             set { _aspect = value; }
         }
-        public void ResetAspect() { _aspect = -1f; }
 
         // Ray from the near plane through a screen pixel (z ignored).
         public Ray ScreenPointToRay(Vector3 pos)

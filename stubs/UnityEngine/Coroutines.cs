@@ -29,7 +29,6 @@ namespace UnityEngine
     {
         public bool isDone { get; protected internal set; }
         public float progress { get; protected internal set; }
-        public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
     }
 

@@ -22,7 +22,6 @@ namespace UnityEngine
 
         public static bool QuitRequested { get; set; }
         public static readonly List<string> OpenedUrls = new List<string>();      // every Application.OpenURL, in order
-        public static NetworkReachability Reachability { get { return Application.reachability; } set { Application.reachability = value; } }
 
         static partial void ResetServices();
         static partial void EndFrameServices();

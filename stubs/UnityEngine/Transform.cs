@@ -70,7 +70,6 @@ namespace UnityEngine
             for (Transform t = this; !ReferenceEquals(t, null); t = t.parentT) if (ReferenceEquals(t, p)) return true;
             return false;
         }
-        public int GetSiblingIndex() { return ReferenceEquals(parentT, null) ? 0 : parentT.children.FindIndex(x => ReferenceEquals(x, this)); }
         public void SetSiblingIndex(int index)
         {
             if (ReferenceEquals(parentT, null)) return;
@@ -78,8 +77,6 @@ namespace UnityEngine
             Host.RemoveRef(sib, this);
             sib.Insert(System.Math.Max(0, System.Math.Min(index, sib.Count)), this);
         }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         // Child by name, or by path "a/b/c" through the children (inactive ones too).
         public Transform Find(string name)
@@ -134,7 +131,6 @@ namespace UnityEngine
             return new Vector3(Div(v.x, ls.x, 0f), Div(v.y, ls.y, 0f), Div(v.z, ls.z, 0f));
         }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         static float Div(float a, float b, float fallback) { return b == 0f ? fallback : a / b; }
 
