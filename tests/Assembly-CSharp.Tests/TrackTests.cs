@@ -30,7 +30,7 @@ public class TrackTests
         var up = tm.tracks[0].track_items;
         Assert.Contains(up, t => t.name == "Fort Halt Up");
         Assert.True(up.Zip(up.Skip(1), (a, b) => a.track_position <= b.track_position).All(x => x));
-        Assert.Equal(7, tm.platforms.Count);
+        Assert.Equal(9, tm.platforms.Count);
         PlatformController palmBay = tm.platforms.First(p => p.name == "Palm Bay Up");
         Assert.Equal(new[] { 1, 2 }, palmBay.possible_targets_ids.OrderBy(i => i));
     }
