@@ -83,14 +83,6 @@ public class DrivingRulesTests
 
     static string Report(string row) { return GameRun.Text("ReportMenu/Panel/Container/" + row + "/Value"); }
 
-    static string Printed(Action act)
-    {
-        TextWriter old = Console.Out;
-        StringWriter w = new StringWriter();
-        Console.SetOut(w);
-        try { act(); } finally { Console.SetOut(old); }
-        return w.ToString();
-    }
 
     [Fact]
     public void T6StopInThePlatformWindowOpensThePlatformSideDoorsMovesPassengersScoresAndSetsTheNextTarget()
@@ -309,8 +301,8 @@ public class DrivingRulesTests
         Assert.False(GameRun.Shown("Resume"));
         Assert.Equal(1280f, Program.Component<Image>("Frame/Picture/Image").sprite.texture.width);
 
-        Assert.Contains("[Gallery] SaveImageToGalalry image 1280x720", Printed(() => GameRun.Click("Save")));
-        string shared = Printed(() => GameRun.Click("Share"));
+        Assert.Contains("[Gallery] SaveImageToGalalry image 1280x720", GameRun.Printed(() => GameRun.Click("Save")));
+        string shared = GameRun.Printed(() => GameRun.Click("Share"));
         Assert.Contains("[Share] 'Share' 'Driving HARBOUR DIESEL in ", shared);
         Assert.DoesNotContain("[Gallery]", shared);      // saved once already
         Assert.Equal(0f, Time.timeScale);

@@ -60,6 +60,16 @@ public static class GameRun
     // The active Text at that path (as the Player's screen command shows it).
     public static string Text(string path) { return Program.Component<UnityEngine.UI.Text>(path).text; }
 
+    // What the game prints while act runs (the plug-in stand-ins print each call they get).
+    public static string Printed(Action act)
+    {
+        TextWriter old = Console.Out;
+        StringWriter w = new StringWriter();
+        Console.SetOut(w);
+        try { act(); } finally { Console.SetOut(old); }
+        return w.ToString();
+    }
+
     public static bool Shown(string name)
     {
         GameObject g = GameObject.Find(name);

@@ -32,14 +32,6 @@ public class MenuJobsTests
     // Back to the menu scene, as the pause and report screens go.
     static void BackToMenu() { Application.LoadLevel(0); Wait(3); }
 
-    static string Printed(Action act)
-    {
-        TextWriter old = Console.Out;
-        StringWriter w = new StringWriter();
-        Console.SetOut(w);
-        try { act(); } finally { Console.SetOut(old); }
-        return w.ToString();
-    }
 
     [Fact]
     public void M3_PlayNowPicksAmongEveryPresentUnlockedEngineCoachAndStation()
@@ -94,7 +86,7 @@ public class MenuJobsTests
         Assert.True(GameRun.Shown("EngineSelectionMenu"));
         Wait(1);
         Tap("back", "back");                           // the main menu drawn three times: one exit prompt, one handler
-        string ads = Printed(() => { Program.Run("key Escape"); Tap("exitMenu/No"); });
+        string ads = GameRun.Printed(() => { Program.Run("key Escape"); Tap("exitMenu/No"); });
         Assert.Single(ads.Split('\n'), l => l.Contains("LoadInterstitialAd"));
     }
 

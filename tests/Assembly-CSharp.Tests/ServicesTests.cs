@@ -8,15 +8,6 @@ using Xunit;
 // M17, M18, G1 to G4: cloud save, unlock reminders, ads, analytics, frame-rate check, side bar.
 public class ServicesTests
 {
-    // What the game prints while act runs (the plug-in stand-ins print each call they get).
-    static string Printed(Action act)
-    {
-        TextWriter old = Console.Out;
-        StringWriter w = new StringWriter();
-        Console.SetOut(w);
-        try { act(); } finally { Console.SetOut(old); }
-        return w.ToString();
-    }
 
     // The first career level begun from the menu and passed: stored as PlayerTrainManager stores a successful end, then
     // back to the menu as the report screen goes.
@@ -65,7 +56,7 @@ public class ServicesTests
     [Fact]
     public void M18_ReminderNamesTheNextUnlock()
     {
-        string printed = Printed(() => GameRun.StartMenu());
+        string printed = GameRun.Printed(() => GameRun.StartMenu());
         CareerLevelUnlocked next = MenuITS.allAssetManager.Infos[2].GetComponent<CareerInfo>().career_unlocks[0];
         string engine = MenuITS.allAssetManager.Infos[0].GetComponent<EngineInfo>().engineClass[next.unlock_id - 1].nameValue.ToUpper();
         Assert.Contains("'Unlock new " + engine + " engine right now.' in 86400 s", printed);
@@ -75,7 +66,7 @@ public class ServicesTests
     [Fact]
     public void G1_AdsFollowTheShowAdSetting()
     {
-        string shown = Printed(() =>
+        string shown = GameRun.Printed(() =>
         {
             GameRun.StartMenu();
             Program.Run("key Escape");
@@ -86,7 +77,7 @@ public class ServicesTests
 
         PlayerPrefs.SetInt("showAd", 0);
         PlayerPrefs.Save();
-        string none = Printed(() =>
+        string none = GameRun.Printed(() =>
         {
             GameRun.StartMenu(keepData: true);
             Program.Run("key Escape");
