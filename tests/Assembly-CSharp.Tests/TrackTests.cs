@@ -124,16 +124,24 @@ public class TrackTests
     [Fact]
     public void T17JunctionCityLoadsTheNextTierAndTheRunGoesOn()
     {
-        TrackRun.Drive("Fort Halt", "Hill View");
-        Assert.Equal(new[] { 1, 2, 3 }, Game.gameData.stationid);
+        TrackRun.Drive("Fort Halt", "Tea Gardens");
+        Assert.Equal(new[] { 1, 2, 3, 4 }, Game.gameData.stationid);
         TrackRun.DriveToStation();
 
         Assert.True(TrackRun.RunUntil(() => Application.loadedLevelName == "TrackSet_Server", 30));
         TrackRun.WaitForDrive();
         Assert.Equal(1, Game.gameData.tier);
-        Assert.Equal(new[] { 2, 3 }, Game.gameData.stationid);
+        Assert.Equal(new[] { 2, 3, 4 }, Game.gameData.stationid);
         Assert.Equal("Riverside Junction Up", Game.currentStation.name);
         Assert.Equal("Hill View Up", TrackRun.Train.pathFinder.selected_path.path.Last().name);
+
+        // The next station of the new tier is left again.
+        TrackRun.DriveToStation();
+        TrackRun.WaitForDrive();
+        Assert.Equal("Tea Gardens Up", TrackRun.Train.pathFinder.selected_path.path.Last().name);
+        float hillView = TrackRun.Train.current_position;
+        TrackRun.Drag("accCollider", 130);
+        Assert.True(TrackRun.RunUntil(() => TrackRun.Train.current_position > hillView + 20f, 30));
     }
 
     [Fact]
