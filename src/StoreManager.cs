@@ -43,9 +43,6 @@ public class StoreManager : MonoBehaviour
         topBar.back.SetActive(true);
         topBar.back.GetComponent<Button>().onClick.RemoveAllListeners();
         topBar.back.GetComponent<Button>().onClick.AddListener(() => BackButton());
-        // Opening the store shows what the update check counted, so the badge goes.
-        PlayerPrefs.SetInt("updateCount", 0);
-        MenuITS.uiManager.mainmenu.StoreCountImage.gameObject.SetActive(false);
         ShowList(category);
     }
 
