@@ -52,7 +52,7 @@ public class CamRotate : MonoBehaviour
 	/// <summary>
 	/// Wraps by one turn at most, then clamps, so 370 becomes 10 before the clamp.
 	/// </summary>
-	private float ClampAngle(float angle, float min, float max)
+	public static float ClampAngle(float angle, float min, float max)
 	{
 		if (angle < -360f)
 		{

@@ -35,22 +35,10 @@ public class MouseOrbit : MonoBehaviour {
             x += Input.GetTouch(0).deltaPosition.x * xSpeed * 0.02f;
             y -= Input.GetTouch(0).deltaPosition.y * ySpeed * 0.02f;
         }
-        x = ClampAngle(x, xMinLimit, xMaxLimit);
-        y = ClampAngle(y, yMinLimit, yMaxLimit);
+        x = CamRotate.ClampAngle(x, xMinLimit, xMaxLimit);
+        y = CamRotate.ClampAngle(y, yMinLimit, yMaxLimit);
         Quaternion rotation = Quaternion.Euler(y, x, 0f);
         transform.rotation = rotation;
         transform.position = rotation * new Vector3(0f, 0f, -Distance) + Target.position;
-    }
-
-    /// <summary>
-    /// Wraps by one turn at most, then clamps.
-    /// </summary>
-    private float ClampAngle(float angle, float min, float max)
-    {
-        if (angle < -360f)
-            angle += 360f;
-        if (angle > 360f)
-            angle -= 360f;
-        return Mathf.Clamp(angle, min, max);
     }
 }
