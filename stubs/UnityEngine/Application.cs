@@ -6,8 +6,6 @@ namespace UnityEngine
 {
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-
     public static class Application
     {
         static string dataPath;
@@ -31,8 +29,6 @@ namespace UnityEngine
         // Frame length is 1 / targetFrameRate seconds (30 frames a second when unset).
         public static int targetFrameRate { get; set; } = -1;
         public static NetworkReachability internetReachability { get { return reachability; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isPlaying { get { return true; } }
 
         public static void OpenURL(string url)
         {
@@ -48,7 +44,6 @@ namespace UnityEngine
 
         public static void LoadLevel(int index) { Host.RequestLoad(null, index); }
         public static void LoadLevel(string name) { Host.RequestLoad(name, -1); }
-        public static string loadedLevelName { get { return Host.loadedName; } }
 
         internal static void Reset()
         {

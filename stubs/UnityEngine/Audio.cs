@@ -27,7 +27,7 @@ namespace UnityEngine
         float _volume = 1f, _pitch = 1f;
         bool playing;
         int owner; // instance id that started playing: a clone made by Instantiate is not playing
-        float position, since, oneShotUntil = float.NegativeInfinity;
+        float position, since;
 
         public float volume { get { return _volume; } set { _volume = Mathf.Clamp01(value); } }
 
@@ -52,7 +52,6 @@ namespace UnityEngine
             owner = GetInstanceID();
             playing = false;
             position = 0f;
-            oneShotUntil = float.NegativeInfinity;
         }
 
         float Played { get { Own(); return playing ? position + (Time.time - since) * Math.Abs(_pitch) : position; } }
@@ -73,16 +72,16 @@ namespace UnityEngine
 
         void OnEnable() { if (playOnAwake && clip != null) Play(); }
 
-        // From Play until Stop, or until the clip's length has played (never, when looping); also during a one-shot.
+        // From Play until Stop, or until the clip's length has played (never, when looping).
         // Disabling the source or its object stops it, as in Unity.
         public bool isPlaying
         {
             get
             {
                 Own();
-                if (!Live) { playing = false; position = 0f; oneShotUntil = float.NegativeInfinity; }
+                if (!Live) { playing = false; position = 0f; }
                 if (playing && (clip == null || (!loop && Played >= clip.length))) { playing = false; position = 0f; }
-                return playing || Time.time < oneShotUntil;
+                return playing;
             }
         }
 
@@ -99,16 +98,6 @@ namespace UnityEngine
         {
             playing = false;
             position = 0f;
-            oneShotUntil = float.NegativeInfinity;
-        }
-
-        public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
-
-        public void PlayOneShot(AudioClip c, float volumeScale)
-        {
-            if (c == null || _pitch == 0f || !Live) return;
-            Own();
-            oneShotUntil = Math.Max(oneShotUntil, Time.time + c.length / Math.Abs(_pitch));
         }
 
         // As Unity: a temporary "One shot audio" object at the point, destroyed when the clip has played.

@@ -27,10 +27,7 @@ namespace UnityEngine
     {
         public float mass = 1f;
         public bool useGravity = true;
-        public bool isKinematic;
         public RigidbodyConstraints constraints;
-        public Vector3 velocity;
-        public Vector3 angularVelocity;
         Vector3 force, torque;
 
         public bool freezeRotation
@@ -42,6 +39,5 @@ namespace UnityEngine
         public void AddForce(Vector3 f) { force += f; }
         public void AddTorque(Vector3 t) { torque += t; }
         public Vector3 GetAccumulatedForce() { return force; }
-        public Vector3 GetAccumulatedTorque() { return torque; }
     }
 }

@@ -36,7 +36,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string invokeName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal double until;
@@ -50,9 +49,9 @@ namespace UnityEngine
         static readonly List<Coroutine> all = new List<Coroutine>();
         static bool endPhase;
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string invokeName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner, routine = routine, invokeName = invokeName };
+            var co = new Coroutine { owner = owner, routine = routine };
             co.stack.Push(routine);
             all.Add(co);
             Step(co);
@@ -108,7 +107,7 @@ namespace UnityEngine
             {
                 if (co.done) continue;
                 if (co.owner == null) { co.done = true; continue; }
-                if (co.invokeName == null && !co.owner.go.activeInHierarchy) continue;
+                if (!co.owner.go.activeInHierarchy) continue;
                 if (Ready(co)) Step(co);
             }
             all.RemoveAll(c => c.done);
@@ -124,18 +123,7 @@ namespace UnityEngine
         internal static void StopAll(MonoBehaviour owner, bool withInvokes)
         {
             foreach (Coroutine co in all)
-                if (ReferenceEquals(co.owner, owner) && (withInvokes || co.invokeName == null)) co.done = true;
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string name)
-        {
-            foreach (Coroutine co in all)
-                if (ReferenceEquals(co.owner, owner) && co.invokeName != null && (name == null || co.invokeName == name)) co.done = true;
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            return all.Exists(co => !co.done && ReferenceEquals(co.owner, owner) && co.invokeName != null && (name == null || co.invokeName == name));
+                if (ReferenceEquals(co.owner, owner)) co.done = true;
         }
 
         internal static void Clear() { all.Clear(); }

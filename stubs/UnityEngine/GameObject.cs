@@ -48,8 +48,6 @@ namespace UnityEngine
             Host.RefreshTree(this);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         // ---- components ----
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
@@ -181,7 +179,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Host.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();

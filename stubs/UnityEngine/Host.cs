@@ -15,8 +15,6 @@ namespace UnityEngine
         internal static readonly List<Component> components = new List<Component>();
         internal static readonly List<KeyValuePair<Object, double>> pendingDestroys = new List<KeyValuePair<Object, double>>();
         internal static int suspend;            // > 0 while a scene or root is being built: no messages yet
-        internal static string loadedName = "";
-        internal static int loadedIndex = -1;
         static readonly Dictionary<string, KeyValuePair<int, Action>> scenes = new Dictionary<string, KeyValuePair<int, Action>>();
         static string pendingScene;
 
@@ -59,8 +57,6 @@ namespace UnityEngine
         {
             if (name == null) return;
             foreach (GameObject g in roots.ToArray()) if (!g.keepOnLoad) DestroyNow(g);
-            loadedName = name;
-            loadedIndex = scenes[name].Key;
             Time.levelLoadD = Time.timeD;
             suspend++;
             try { scenes[name].Value(); }
@@ -272,8 +268,6 @@ namespace UnityEngine
             fixedAccum = 0f;
             QuitRequested = false;
             OpenedUrls.Clear();
-            loadedName = "";
-            loadedIndex = -1;
             Time.Reset();
             Application.Reset();
             Resources.Reset();
@@ -318,15 +312,6 @@ namespace UnityEngine
             if (m == null) return null;
             try { return m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, null, null); }
             catch (Exception e) { Debug.LogException(e); return null; }
-        }
-
-        // Invoke(name): false when the script has no such method.
-        internal static bool Send(Component c, string name)
-        {
-            MethodInfo m = Find(c.GetType(), name);
-            if (m == null) return false;
-            Call(c, m);
-            return true;
         }
     }
 }

@@ -32,23 +32,11 @@ namespace UnityEngine
             Input.releaseNext.Add(key);
         }
 
-        public static void SetKey(KeyCode key, bool held)
-        {
-            Input.releaseNext.Remove(key);
-            Input.SetKey(key, held);
-        }
-
         // Button 0 left, 1 right, 2 middle; the position is in screen pixels from the bottom left.
         public static void SetMouse(int button, bool held, Vector3 position) { Input.SetMouse(button, held, position); }
 
         // The touches of the coming frame only.
         public static void SetTouches(params Touch[] touches) { Input.current = touches == null ? new Touch[0] : (Touch[])touches.Clone(); }
-
-        public static void SetScreen(int width, int height)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
 
         // Every PlayerPrefs key with its value (int, float or string), sorted by key.
         public static SortedDictionary<string, object> PlayerPrefsSnapshot()

@@ -70,13 +70,6 @@ namespace UnityEngine
             for (Transform t = this; !ReferenceEquals(t, null); t = t.parentT) if (ReferenceEquals(t, p)) return true;
             return false;
         }
-        public void SetSiblingIndex(int index)
-        {
-            if (ReferenceEquals(parentT, null)) return;
-            List<Transform> sib = parentT.children;
-            Host.RemoveRef(sib, this);
-            sib.Insert(System.Math.Max(0, System.Math.Min(index, sib.Count)), this);
-        }
 
         // Child by name, or by path "a/b/c" through the children (inactive ones too).
         public Transform Find(string name)

@@ -250,7 +250,7 @@ public class DrivingRulesTests
 
         GameRun.Click("ReportMenu/Panel/OK");
         Host.RunSeconds(3);
-        Assert.Equal("Menu", Application.loadedLevelName);
+        Assert.True(GameRun.Shown("mainCanvas"));                // the menu scene
         Assert.Equal(MenuType.CareerLevelSelection, MenuITS.uiManager.currentMenu);
         Assert.True(Program.Component<Toggle>("LEVELS2/Toggle").isOn);
         Assert.Equal(1f, Program.Component<Image>("LEVELS3").color.a);   // no longer dimmed
@@ -286,7 +286,7 @@ public class DrivingRulesTests
         GameRun.Click("PauseButton");
         GameRun.Click("Exit");
         Host.RunSeconds(3);
-        Assert.Equal("Menu", Application.loadedLevelName);
+        Assert.True(GameRun.Shown("mainCanvas"));                // the menu scene
         Assert.Equal(1f, Time.timeScale);
         Assert.True(GameRun.Shown("Career"));
     }

@@ -59,7 +59,7 @@ public class MenuJobsTests
             Assert.False(engine.GetComponent<EngineClass>().locked);
             Assert.True(MenuITS.assetBundleDownload.checkIfLocal(MenuITS.allAssetManager.GetAssetFromID(Game.gameData.coach_id)));
             Assert.Equal(GameMode.playnow, Game.gamemode);
-            Assert.Equal("TrackSet0", Application.loadedLevelName);
+            Assert.True(GameRun.Shown("cloning_lowdetail"));         // the built-in route's scene
             string from = GameRun.Text("LoadingScreen(Clone)/fromStation"), to = GameRun.Text("LoadingScreen(Clone)/toStation");
             Assert.NotEqual(from, to);
             engines.Add(Game.gameData.engine_id); coaches.Add(Game.gameData.coach_id); stations.Add(from); stations.Add(to);
@@ -103,7 +103,7 @@ public class MenuJobsTests
         Wait(1);
         Assert.True(GameRun.Shown("RouteSelectionMenu"));
         Tap("select", "select");
-        Assert.Equal("TrackSet0", Application.loadedLevelName);
+        Assert.True(GameRun.Shown("cloning_lowdetail"));         // the built-in route's scene
         Assert.False(CoachShown());
 
         BackToMenu();
@@ -276,7 +276,7 @@ public class MenuJobsTests
         Select("From", "Hill View");
         Select("To", "Tea Gardens");
         Tap("select", "select");
-        Assert.Equal("TrackSet_Server", Application.loadedLevelName);
+        Assert.True(GameRun.Shown("LoadRouteAssets"));           // the downloaded routes' scene
         Assert.True(Game.loadingScreenMenu != null);
         Assert.Equal("Hill View", GameRun.Text("LoadingScreen(Clone)/fromStation"));
     }

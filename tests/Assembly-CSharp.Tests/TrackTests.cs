@@ -18,7 +18,7 @@ public class TrackTests
     {
         TrackRun.Drive();
 
-        Assert.Equal("TrackSet0", Application.loadedLevelName);
+        Assert.True(GameRun.Shown("cloning_lowdetail"));         // the built-in route's scene
         Assert.False(Game.loadingScreenMenu.activeSelf);
         Assert.Equal("GameScene", Game.inputController.transform.parent.name);
         Assert.Equal("GameScene", Game.messagingSystem.transform.parent.name);
@@ -128,7 +128,7 @@ public class TrackTests
         Assert.Equal(new[] { 1, 2, 3, 4 }, Game.gameData.stationid);
         TrackRun.DriveToStation();
 
-        Assert.True(TrackRun.RunUntil(() => Application.loadedLevelName == "TrackSet_Server", 30));
+        Assert.True(TrackRun.RunUntil(() => GameRun.Shown("LoadRouteAssets"), 30));
         TrackRun.WaitForDrive();
         Assert.Equal(1, Game.gameData.tier);
         Assert.Equal(new[] { 2, 3, 4 }, Game.gameData.stationid);

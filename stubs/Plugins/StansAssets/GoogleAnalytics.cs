@@ -8,12 +8,10 @@ namespace SA.Analytics.Google
     {
         // Every hit sent, in order ("event category/action/label[/value]", "screen name", "view name"); read by the Player and tests.
         public static readonly List<string> Hits = new List<string>();
-        public static bool IsTracking;
         public static readonly Client Client = new Client();
 
         public static void StartTracking()
         {
-            IsTracking = true;
             Console.WriteLine("[Analytics] StartTracking");
         }
 

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Text.Json;
 using UnityEngine;
 
-public enum GPConnectionState { STATE_UNCONFIGURED, STATE_DISCONNECTED, STATE_CONNECTING, STATE_CONNECTED }
+public enum GPConnectionState { STATE_DISCONNECTED, STATE_CONNECTING, STATE_CONNECTED }
 
 public class GooglePlayResult : SA.Common.Models.Result
 {
@@ -21,7 +21,6 @@ public class GooglePlayConnectionResult
 public class GP_SnapshotMeta
 {
     public string Title, Description;
-    public long PlayedTime;
 }
 
 public class GP_Snapshot
@@ -70,9 +69,6 @@ public class GooglePlaySavedGamesManager : SA.Common.Pattern.Singleton<GooglePla
         public string Title { get; set; }
         public string Description { get; set; }
         public string Data { get; set; }
-        public long PlayedTime { get; set; }
-        public int CoverWidth { get; set; }
-        public int CoverHeight { get; set; }
     }
 
     // The cloud folder: GAME_CLOUD_DIR, else "CloudSaves" under the working directory (apart from the device data).
@@ -100,7 +96,7 @@ public class GooglePlaySavedGamesManager : SA.Common.Pattern.Singleton<GooglePla
     static GP_Snapshot ToSnapshot(SnapshotFile f)
     {
         GP_Snapshot s = new GP_Snapshot { stringData = f.Data };
-        s.meta.Title = f.Title; s.meta.Description = f.Description; s.meta.PlayedTime = f.PlayedTime;
+        s.meta.Title = f.Title; s.meta.Description = f.Description;
         return s;
     }
 
@@ -118,8 +114,7 @@ public class GooglePlaySavedGamesManager : SA.Common.Pattern.Singleton<GooglePla
         if (!SignedIn("save")) result = new GP_SpanshotLoadResult(false, null);
         else try
         {
-            SnapshotFile f = new SnapshotFile { Title = name ?? "", Description = description, Data = data, PlayedTime = playedTime,
-                CoverWidth = coverImage == null ? 0 : coverImage.width, CoverHeight = coverImage == null ? 0 : coverImage.height };
+            SnapshotFile f = new SnapshotFile { Title = name ?? "", Description = description, Data = data };
             Directory.CreateDirectory(CloudDir);
             File.WriteAllText(PathOf(name), JsonSerializer.Serialize(f));
             Console.WriteLine("[SavedGames] saved '" + f.Title + "' description '" + Short(description) + "' data '" + Short(data) + "'");

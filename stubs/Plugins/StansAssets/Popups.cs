@@ -1,7 +1,7 @@
 // Stand-in for Stan's Assets Android pop-ups (AndroidToast, AndroidMessage, AndroidDialog, ImmersiveMode): prints them; a dialog waits for AndroidDialog.Answer.
 using System;
 
-public enum AndroidDialogResult { YES, NO, CLOSED }
+public enum AndroidDialogResult { YES, NO }
 
 public static class AndroidToast
 {
