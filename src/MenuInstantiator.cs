@@ -206,7 +206,6 @@ public class MenuInstantiator : MonoBehaviour {
             }
 
             pushNotification();
-            gameObject.AddComponent<PushNotification>().checkIfOpenedViaNotification();
             if(isVersionChanged!=0) {
                 AndroidToast.ShowToastNotification("You are using the latest version of ITS. All downloaded assets incompatible with this version have been removed.", 10);
 
