@@ -161,7 +161,11 @@ public class GooglePlayService : MonoBehaviour
                         }
                     }
                     // One upload of this device's progress: Gamesave rebuilds "ChapterComplete" from the local levels.
-                    if (change) { MenuInstantiator.Gamesave(); ActionNewGameSaveRequest(); }
+                    if (change)
+                    {
+                        MenuInstantiator.Gamesave();
+                        ActionNewGameSaveRequest();
+                    }
                 }
                 else
                 {

@@ -330,7 +330,11 @@ public class OptionsMenu : MonoBehaviour
         if (!isMulti)
         {
             PlayerPrefs.SetInt("google", toggle);
-            if (toggle == 0) { GooglePlayService gps = MenuInstantiator.googlePlayServiceObject.GetComponent<GooglePlayService>(); gps.StartCoroutine(gps.LogOut()); }
+            if (toggle == 0)
+            {
+                GooglePlayService gps = MenuInstantiator.googlePlayServiceObject.GetComponent<GooglePlayService>();
+                gps.StartCoroutine(gps.LogOut());
+            }
             StartCoroutine(MoveSelect(index, toggle, false, false, true));
 
             //Sets Anlaytics For googlePlay Selection
