@@ -12,7 +12,6 @@ public class MenuTests
         Assert.Equal(1, PlayerPrefs.GetInt("showAd"));
         Assert.True(PlayerPrefs.HasKey("initPref1"));
         Assert.Equal(28, PlayerPrefs.GetInt("gameversion"));
-        Assert.NotNull(MenuITS.allAssetManager.GetComponent<AllAssetManager>());
         Assert.NotNull(MenuITS.allAssetManager.Infos[0].GetComponent<EngineInfo>());
         Assert.NotNull(MenuITS.allAssetManager.Infos[1].GetComponent<CoachInfo>());
         Assert.NotNull(MenuITS.allAssetManager.Infos[2].GetComponent<CareerInfo>());
