@@ -28,17 +28,17 @@ public class SaveDataTests
     }
 
     [Fact]
-    public void StoredTimeReadsBack()
+    public void FirstStartStoresTheUpdateCheckTimeARestartReadsItBack()
     {
-        TimeCalculation time = new TimeCalculation();
-        time.StoreTime();
-        time.Serialize(time);
-        PlayerPrefs.SetString("stored_time", time.serializedString);
-
+        GameRun.StartMenu();
+        string stored = PlayerPrefs.GetString("stored_time");
         TimeCalculation read = new TimeCalculation();
-        read.serializedString = PlayerPrefs.GetString("stored_time");
+        read.serializedString = stored;
         read = (TimeCalculation)read.DeSerialize();
-        Assert.Equal(time.storedTime, read.storedTime);
-        Assert.True(read.getDifference() < TimeSpan.FromDays(2));
+        Assert.True(read.getDifference() < TimeSpan.FromMinutes(1));
+        PlayerPrefs.Save();
+
+        GameRun.StartMenu(keepData: true);
+        Assert.Equal(stored, PlayerPrefs.GetString("stored_time"));     // under two days: no new check, the time stays
     }
 }
