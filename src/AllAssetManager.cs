@@ -20,16 +20,11 @@ public class AllAssetManager : MonoBehaviour
     /// </summary>
     public AssetBundleClass GetAssetFromID(int id)
     {
-        for (int i = 0; i < Infos.Length; i++)
+        List<AssetBundleClass> assets = Assets();
+        for (int i = 0; i < assets.Count; i++)
         {
-            if (Infos[i] == null)
-                continue;
-            for (int j = 0; j < Infos[i].transform.childCount; j++)
-            {
-                AssetBundleClass abc = Infos[i].transform.GetChild(j).GetComponent<AssetBundleClass>();
-                if (abc != null && abc.id == id)
-                    return abc;
-            }
+            if (assets[i].id == id)
+                return assets[i];
         }
         return null;
     }
@@ -121,6 +116,20 @@ public class AllAssetManager : MonoBehaviour
 
     public void deleteAsset(AssetBundleType type)
     {
+        List<AssetBundleClass> assets = Assets();
+        for (int i = 0; i < assets.Count; i++)
+        {
+            if (assets[i].assetType == type)
+                MenuITS.assetBundleDownload.deleteLocalData(assets[i]);
+        }
+    }
+
+    /// <summary>
+    /// Every AssetBundleClass among the children of the infos.
+    /// </summary>
+    List<AssetBundleClass> Assets()
+    {
+        List<AssetBundleClass> result = new List<AssetBundleClass>();
         for (int i = 0; i < Infos.Length; i++)
         {
             if (Infos[i] == null)
@@ -128,10 +137,11 @@ public class AllAssetManager : MonoBehaviour
             for (int j = 0; j < Infos[i].transform.childCount; j++)
             {
                 AssetBundleClass abc = Infos[i].transform.GetChild(j).GetComponent<AssetBundleClass>();
-                if (abc != null && abc.assetType == type)
-                    MenuITS.assetBundleDownload.deleteLocalData(abc);
+                if (abc != null)
+                    result.Add(abc);
             }
         }
+        return result;
     }
 
     /// <summary>
