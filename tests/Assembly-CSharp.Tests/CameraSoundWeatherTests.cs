@@ -155,6 +155,7 @@ public class CameraSoundWeatherTests
     public void T15EngineFollowsTheThrottleAndTheHornPlaysWhileHeld()
     {
         TrackRun.Drive(gameplayOn: new[] { 0 });                      // the brake lever shown
+        Assert.False(Sound.hornSound.isPlaying);                       // no horn until pressed
         Assert.Equal(0.9f, Sound.engine.pitch, 3);
         Assert.Equal(0.2f, Sound.engine.volume, 3);
         TrackRun.Drag("accCollider", 130);
@@ -166,10 +167,14 @@ public class CameraSoundWeatherTests
         Assert.True(Sound.engine.pitch > pitch && Sound.engine.volume > volume);
 
         Program.Run("press Horn");
-        Host.RunSeconds(5);                                            // longer than the horn clip: it loops while held
+        Host.RunSeconds(1);
         Assert.True(Sound.hornSound.isPlaying);
         Program.Run("release Horn");
         Assert.False(Sound.hornSound.isPlaying);
+        Program.Run("press Horn");
+        Host.RunSeconds(4);                                            // longer than the horn clip: it ends by itself
+        Assert.False(Sound.hornSound.isPlaying);
+        Program.Run("release Horn");
 
         float released = Sound.brake_sound.volume;
         TrackRun.Drag("accCollider", -400);

@@ -65,6 +65,10 @@ public class OtherTrainsTests
         Assert.Null(TrackRun.Train.pathFinder.dependantTrain);
         Assert.Equal(string.Empty, Game.camTargetCount.text.Trim());
         Assert.True(Game.inputController.accbrakecontrols.accCollider.activeInHierarchy);
+        // The train it showed sounds the horn as it leaves its next stop; the horn ends by itself.
+        AudioSource horn = TrackRun.Player.soundManager.hornSound;
+        Assert.True(TrackRun.RunUntil(() => horn.isPlaying, 30));
+        Assert.True(TrackRun.RunUntil(() => !horn.isPlaying, 4));
     }
 
     [Fact]
