@@ -212,7 +212,9 @@ public class CameraSoundWeatherTests
         Assert.InRange(nearest.TrainSpeed, 0.01f, 0.3f);               // slow: the first track layer, pitch and volume by speed
         Assert.InRange(nearest.TrackSounds[0].pitch, 0.38f, 1.45f);
         Assert.True(nearest.TrackSounds[0].volume > 0.5f);
-        Func<int, float> special = i => UnityEngine.Object.FindObjectsOfType<CompartmentSoundManager>().Max(c => c.special_Sound[i].volume);
+        Assert.All(nearest.TrackSounds, a => Assert.True(a.isPlaying));
+        // The loudest bridge (0) or tunnel (1) sound that plays.
+        Func<int, float> special = i => UnityEngine.Object.FindObjectsOfType<CompartmentSoundManager>().Max(c => c.special_Sound[i].isPlaying ? c.special_Sound[i].volume : 0f);
         Assert.True(TrackRun.RunUntil(() => WeatherInitialiser.bridgeSound_ON, 120));
         Host.RunFrame();
         Assert.Equal(1f, special(0));
