@@ -89,6 +89,7 @@ public class DrivingRulesTests
     {
         Drive("Palm Bay", "Riverside Junction");
         Assert.Equal(new[] { 0, 1, 2 }, Game.gameData.stationid);
+        Assert.All(TrackRun.Player.rightdoors, d => Assert.Equal(180f, d.transform.localEulerAngles.z));   // right doors shut
         TrackRun.Drag("accCollider", 130);
         Assert.True(Shows("APPROACHING STATION:\tFORT HALT", 120));
         TrackRun.DriveToStation();
@@ -97,7 +98,7 @@ public class DrivingRulesTests
         Wait(3);
 
         Assert.Equal(DoorState.open, TrackRun.Player.doorState);
-        Assert.All(TrackRun.Player.rightdoors, d => Assert.NotEqual(0f, d.transform.localEulerAngles.z));   // Fort Halt Up: platform on the right
+        Assert.All(TrackRun.Player.rightdoors, d => Assert.Equal(d.GetComponent<DoorScript>().clockwise ? 270f : 90f, d.transform.localEulerAngles.z));   // Fort Halt Up: platform on the right
         Assert.All(TrackRun.Player.leftdoors, d => Assert.Equal(0f, d.transform.localEulerAngles.z));
         HumanMovement[] walking = UnityEngine.Object.FindObjectsOfType<HumanMovement>().Where(h => h.playingAnim == "walk").ToArray();
         Assert.Contains(walking, h => h.target.name.StartsWith("right_door"));                               // boarding
@@ -108,6 +109,7 @@ public class DrivingRulesTests
         Assert.Equal(2, TrackRun.Train.target_station);
 
         Assert.True(Boarded());
+        Assert.True(Until(() => TrackRun.Player.rightdoors.All(d => d.transform.localEulerAngles.z == 180f), 2));   // shut again
         Assert.Equal("Riverside Junction Branch", TrackRun.Train.pathFinder.selected_path.path.Last().name);
         Assert.Contains("PASSENGERS BOARDED: PROCEED", seen);
         Assert.Contains("JUNCTION AHEAD", seen);
