@@ -119,11 +119,9 @@ public class ServicesTests
     [Fact]
     public void G4_SideBarHidesAndShows()
     {
-        GameRun.StartMenu();
-        GameRun.Click("Settings");
-        GameRun.Click("gameplay3/On");                 // auto-hide side bar on
-        Transform bar = Host.CreateRootFromJson("{ \"name\": \"sidebar\", \"components\": [ { \"type\": \"AutoHide\" } ] }").transform;
-        Host.RunFrames(405);                           // untouched for 400 frames: the bar slides out
+        TrackRun.Drive(gameplayOn: new[] { 3 });       // auto-hide side bar on
+        Transform bar = Game.inputController.SideButtonParent.transform;
+        Assert.True(TrackRun.RunUntil(() => bar.localPosition.x < 0f, 15));   // untouched for 400 frames: the bar slides out
         float x = bar.localPosition.x;
         Assert.InRange(x, -179f, -1f);
         Host.SetMouse(0, true, new Vector3(20, 300, 0));   // a touch at the left edge brings it back from where it is
