@@ -212,6 +212,7 @@ public static class Program
     {
         if (v is Color) { Color c = (Color)v; return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", c.r, c.g, c.b, c.a); }
         if (v is Material && (Material)v != null && ((Material)v).mainTexture != null) return ((Material)v).name + " (texture " + ((Material)v).mainTexture.name + ")";
+        if (v is Dropdown.OptionData) return ((Dropdown.OptionData)v).text;
         if (v is UnityEngine.Object) return (UnityEngine.Object)v == null ? "null" : ((UnityEngine.Object)v).name;
         if (v is string || v == null || !(v is IEnumerable)) return v == null ? "null" : v.ToString();
         return "[" + string.Join(", ", ((IEnumerable)v).Cast<object>().Take(12).Select(Describe)) + "]";
