@@ -108,13 +108,15 @@ public static class Program
         Host.RunFrame();
     }
 
-    // Mouse down on the object's spot on screen, moved by dy pixels over frames, then up.
+    // Mouse down on the object's spot on screen (through the camera of highest depth that shows it), moved by dy pixels
+    // over frames, then up.
     static void Drag(string path, float dy)
     {
         Transform t = Component<Transform>(path);
-        Camera cam = Camera.main;
+        Camera cam = null;
         foreach (Camera c in UnityEngine.Object.FindObjectsOfType<Camera>())
-            if (c.enabled && c.gameObject.activeInHierarchy && (cam == null || c.depth > cam.depth)) cam = c;
+            if (c.enabled && c.gameObject.activeInHierarchy && Shows(c, t.position) && (cam == null || c.depth > cam.depth)) cam = c;
+        if (cam == null) throw new Exception("no camera shows " + path);
         Vector3 start = ScreenPoint(cam, t.position);
         const int steps = 10;
         Host.SetMouse(0, true, start);
@@ -158,6 +160,15 @@ public static class Program
             ny = local.y / (local.z * tan);
         }
         return new Vector3(r.x + (nx + 1) * 0.5f * r.width, r.y + (ny + 1) * 0.5f * r.height, 0);
+    }
+
+    // Whether the point lies in the camera's view (between its clip planes, inside its viewport).
+    static bool Shows(Camera cam, Vector3 world)
+    {
+        float z = cam.transform.InverseTransformPoint(world).z;
+        Vector3 p = ScreenPoint(cam, world);
+        Rect r = cam.pixelRect;
+        return z >= cam.nearClipPlane && z <= cam.farClipPlane && p.x >= r.x && p.x <= r.x + r.width && p.y >= r.y && p.y <= r.y + r.height;
     }
 
     // What is shown: every active Text and every active Button.

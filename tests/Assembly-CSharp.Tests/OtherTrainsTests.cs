@@ -61,6 +61,17 @@ public class OtherTrainsTests
         // Aerial view of it, named without its row number, then the view closes once the way is free.
         string name = other.GetComponent<AITrainManager>().expressName;
         Assert.True(TrackRun.RunUntil(() => Game.RenderCamText.text == "Aerial view - " + name.Substring(0, name.Length - 1), 10), Game.RenderCamText.text);
+        // Its switch turns it onboard and back; minimize hides it behind RenderCamButton, which brings it back.
+        Program.Run("drag RenderCamSwitch 0");
+        Assert.Equal("Onboard view - " + name.Substring(0, name.Length - 1), Game.RenderCamText.text);
+        Program.Run("drag RenderCamSwitch 0");
+        Assert.StartsWith("Aerial view - ", Game.RenderCamText.text);
+        Camera view = Game.renderCamScript.rendercam.GetComponent<Camera>();
+        Program.Run("drag minimize 0");
+        Assert.False(view.enabled);
+        GameRun.Click("RenderCamButton");
+        Assert.True(view.enabled);
+        Assert.False(GameRun.Shown("RenderCamButton"));
         Assert.True(TrackRun.RunUntil(() => !Game.renderCamScript.isRenderCamActive, 90), "the view stayed open");
         Assert.Null(TrackRun.Train.pathFinder.dependantTrain);
         Assert.Equal(string.Empty, Game.camTargetCount.text.Trim());
