@@ -56,6 +56,7 @@ public static class Program
                 case "key": Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Host.RunFrames(2); break;
                 case "drag": Drag(path, Number(last)); break;
                 case "press": case "release": Pointer(arg, w[0] == "press"); break;
+                case "fps": Host.DeviceFrameRate = (int)Number(arg); break;
                 case "screen": Screen(); break;
                 case "prefs": foreach (var p in Host.PlayerPrefsSnapshot()) Console.WriteLine(p.Key + " = " + p.Value); break;
                 case "show": Show(arg); break;

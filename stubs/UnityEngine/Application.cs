@@ -28,7 +28,7 @@ namespace UnityEngine
             }
         }
 
-        // Frame length is 1 / targetFrameRate seconds (30 frames a second when unset).
+        // Frame length is 1 / targetFrameRate seconds (30 frames a second when unset), no shorter than the device manages (Host.DeviceFrameRate).
         public static int targetFrameRate { get; set; } = -1;
         public static NetworkReachability internetReachability { get { return reachability; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }

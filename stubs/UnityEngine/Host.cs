@@ -130,7 +130,9 @@ namespace UnityEngine
             }
         }
 
-        static int FrameRate { get { return Application.targetFrameRate > 0 ? Application.targetFrameRate : 30; } }
+        // The most frames a second the device manages (0: as many as the game asks for).
+        public static int DeviceFrameRate { get; set; }
+        static int FrameRate { get { int r = Application.targetFrameRate > 0 ? Application.targetFrameRate : 30; return DeviceFrameRate > 0 ? Math.Min(r, DeviceFrameRate) : r; } }
 
         public static void RunFrame()
         {
@@ -271,6 +273,7 @@ namespace UnityEngine
             suspend = 0;
             fixedAccum = 0f;
             QuitRequested = false;
+            DeviceFrameRate = 0;
             OpenedUrls.Clear();
             loadedName = "";
             loadedIndex = -1;

@@ -105,13 +105,13 @@ public class ServicesTests
     }
 
     [Fact]
-    public void G3_SlowRunLowersGraphics()
+    public void G3_SlowDeviceLowersGraphicsOnItsFirstRun()
     {
         GameRun.StartMenu();
         Assert.Equal(1, PlayerPrefs.GetInt("graphics"));
-        Application.targetFrameRate = 20;              // the device manages 20 frames a second
-        new GameObject("Checkframerate").AddComponent<CheckFrameRate>();   // as Game does in the track scene
-        Host.RunSeconds(25);
+        Program.Run("fps 20");                         // the device manages 20 frames a second
+        GameRun.Click("PlayNow");
+        Host.RunSeconds(60);
         Assert.Equal(0, PlayerPrefs.GetInt("graphics"));
         Assert.Null(GameObject.Find("Checkframerate"));
     }
