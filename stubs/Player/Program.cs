@@ -56,6 +56,7 @@ public static class Program
                 case "key": Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Host.RunFrames(2); break;
                 case "drag": Drag(path, Number(last)); break;
                 case "press": case "release": Pointer(arg, w[0] == "press"); break;
+                case "touch": Touch(w.Skip(1).Select(Number).ToArray()); break;
                 case "fps": Host.DeviceFrameRate = (int)Number(arg); break;
                 case "screen": Screen(); break;
                 case "prefs": foreach (var p in Host.PlayerPrefsSnapshot()) Console.WriteLine(p.Key + " = " + p.Value); break;
@@ -129,6 +130,27 @@ public static class Program
         }
         Host.SetMouse(0, false, start + new Vector3(0, dy, 0));
         Host.RunFrames(2);
+    }
+
+    // Fingers (X Y DX DY for each of one or two) put down, moved by DX, DY over frames and lifted; the first finger is also
+    // the mouse, as on a device.
+    static void Touch(float[] n)
+    {
+        const int steps = 10;
+        for (int f = 0; f <= steps + 1; f++)
+        {
+            Touch[] touches = new Touch[n.Length / 4];
+            for (int i = 0; i < touches.Length; i++)
+            {
+                Vector2 d = new Vector2(n[4 * i + 2], n[4 * i + 3]) / steps;
+                touches[i] = new Touch { fingerId = i, position = new Vector2(n[4 * i], n[4 * i + 1]) + d * Math.Min(f, steps),
+                    deltaPosition = f == 0 || f > steps ? new Vector2(0, 0) : d,
+                    phase = f == 0 ? TouchPhase.Began : f > steps ? TouchPhase.Ended : TouchPhase.Moved };
+            }
+            Host.SetTouches(touches);
+            Host.SetMouse(0, f <= steps, touches[0].position);
+            Host.RunFrame();
+        }
     }
 
     // A finger put down on the HUD object at PATH and kept there (its pointer-down handlers, e.g. the horn), or lifted.

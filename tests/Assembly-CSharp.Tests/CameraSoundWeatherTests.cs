@@ -42,16 +42,6 @@ public class CameraSoundWeatherTests
     static string Parent { get { return Cam.transform.parent == null ? "" : Cam.transform.parent.name; } }
     static bool On<T>() where T : Behaviour { return Cam.GetComponent<T>().enabled; }
 
-    // One frame of touches: each finger moved by its delta to its position.
-    static void Touch(params Vector2[] positionAndDelta)
-    {
-        var t = new UnityEngine.Touch[positionAndDelta.Length / 2];
-        for (int i = 0; i < t.Length; i++)
-            t[i] = new UnityEngine.Touch { fingerId = i, position = positionAndDelta[2 * i], deltaPosition = positionAndDelta[2 * i + 1], phase = TouchPhase.Moved };
-        Host.SetTouches(t);
-        Host.RunFrame();
-    }
-
     // ---- T14 cameras ----
 
     [Fact]
@@ -100,19 +90,21 @@ public class CameraSoundWeatherTests
     {
         TrackRun.Drive();
         Assert.Equal(50f, Cam.fieldOfView);
-        Touch(new Vector2(600, 300), new Vector2(-10, 0), new Vector2(700, 300), new Vector2(10, 0));   // spread by 20 px
+        Program.Run("touch 600 300 -10 0 700 300 10 0");             // two fingers spread by 20 px
         Assert.Equal(44f, Cam.fieldOfView, 3);
-        for (int i = 0; i < 20; i++) Touch(new Vector2(600, 300), new Vector2(-50, 0), new Vector2(700, 300), new Vector2(50, 0));
+        Program.Run("touch 400 300 -300 0 900 300 300 0");
         Assert.Equal(15f, Cam.fieldOfView);                            // the driver's view zooms in no further than 15
+        Program.Run("touch 300 300 200 0 900 300 -200 0");
+        Assert.Equal(50f, Cam.fieldOfView);                            // and out no further than 50
         GameRun.Click("CameraButton");
         Assert.Equal(60f, Cam.fieldOfView);                            // the second cab view zooms out no further than 60
-        Touch(new Vector2(600, 300), new Vector2(10, 0), new Vector2(700, 300), new Vector2(-10, 0));
+        Program.Run("touch 600 300 10 0 700 300 -10 0");
         Assert.Equal(60f, Cam.fieldOfView);
         for (int i = 0; i < 9; i++) GameRun.Click("CameraButton");     // back in the driver's view
 
-        Touch(new Vector2(300, 300), new Vector2(10, 0));              // one finger: 10 px turn the view 8 degrees
+        Program.Run("touch 300 300 10 0");                             // one finger: 10 px turn the view 8 degrees
         Assert.Equal(8f, Cam.transform.localEulerAngles.y, 3);
-        for (int i = 0; i < 10; i++) Touch(new Vector2(300, 300), new Vector2(10, 10));
+        Program.Run("touch 300 300 100 100");
         Assert.Equal(20f, Cam.transform.localEulerAngles.y, 3);        // yaw up to 20 degrees, pitch from -5 to 25
         Assert.Equal(355f, Cam.transform.localEulerAngles.x, 3);
     }
