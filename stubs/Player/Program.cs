@@ -56,6 +56,8 @@ public static class Program
                 case "key": Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Host.RunFrames(2); break;
                 case "drag": Drag(path, Number(last)); break;
                 case "press": case "release": Pointer(arg, w[0] == "press"); break;
+                case "touch": Touch(w.Skip(1).Select(Number).ToArray()); break;
+                case "fps": Host.DeviceFrameRate = (int)Number(arg); break;
                 case "screen": Screen(); break;
                 case "prefs": foreach (var p in Host.PlayerPrefsSnapshot()) Console.WriteLine(p.Key + " = " + p.Value); break;
                 case "show": Show(arg); break;
@@ -108,13 +110,15 @@ public static class Program
         Host.RunFrame();
     }
 
-    // Mouse down on the object's spot on screen, moved by dy pixels over frames, then up.
+    // Mouse down on the object's spot on screen (through the camera of highest depth that shows it), moved by dy pixels
+    // over frames, then up.
     static void Drag(string path, float dy)
     {
         Transform t = Component<Transform>(path);
-        Camera cam = Camera.main;
+        Camera cam = null;
         foreach (Camera c in UnityEngine.Object.FindObjectsOfType<Camera>())
-            if (c.enabled && c.gameObject.activeInHierarchy && (cam == null || c.depth > cam.depth)) cam = c;
+            if (c.enabled && c.gameObject.activeInHierarchy && Shows(c, t.position) && (cam == null || c.depth > cam.depth)) cam = c;
+        if (cam == null) throw new Exception("no camera shows " + path);
         Vector3 start = ScreenPoint(cam, t.position);
         const int steps = 10;
         Host.SetMouse(0, true, start);
@@ -126,6 +130,27 @@ public static class Program
         }
         Host.SetMouse(0, false, start + new Vector3(0, dy, 0));
         Host.RunFrames(2);
+    }
+
+    // Fingers (X Y DX DY for each of one or two) put down, moved by DX, DY over frames and lifted; the first finger is also
+    // the mouse, as on a device.
+    static void Touch(float[] n)
+    {
+        const int steps = 10;
+        for (int f = 0; f <= steps + 1; f++)
+        {
+            Touch[] touches = new Touch[n.Length / 4];
+            for (int i = 0; i < touches.Length; i++)
+            {
+                Vector2 d = new Vector2(n[4 * i + 2], n[4 * i + 3]) / steps;
+                touches[i] = new Touch { fingerId = i, position = new Vector2(n[4 * i], n[4 * i + 1]) + d * Math.Min(f, steps),
+                    deltaPosition = f == 0 || f > steps ? new Vector2(0, 0) : d,
+                    phase = f == 0 ? TouchPhase.Began : f > steps ? TouchPhase.Ended : TouchPhase.Moved };
+            }
+            Host.SetTouches(touches);
+            Host.SetMouse(0, f <= steps, touches[0].position);
+            Host.RunFrame();
+        }
     }
 
     // A finger put down on the HUD object at PATH and kept there (its pointer-down handlers, e.g. the horn), or lifted.
@@ -158,6 +183,15 @@ public static class Program
             ny = local.y / (local.z * tan);
         }
         return new Vector3(r.x + (nx + 1) * 0.5f * r.width, r.y + (ny + 1) * 0.5f * r.height, 0);
+    }
+
+    // Whether the point lies in the camera's view (between its clip planes, inside its viewport).
+    static bool Shows(Camera cam, Vector3 world)
+    {
+        float z = cam.transform.InverseTransformPoint(world).z;
+        Vector3 p = ScreenPoint(cam, world);
+        Rect r = cam.pixelRect;
+        return z >= cam.nearClipPlane && z <= cam.farClipPlane && p.x >= r.x && p.x <= r.x + r.width && p.y >= r.y && p.y <= r.y + r.height;
     }
 
     // What is shown: every active Text and every active Button.
@@ -212,6 +246,7 @@ public static class Program
     {
         if (v is Color) { Color c = (Color)v; return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", c.r, c.g, c.b, c.a); }
         if (v is Material && (Material)v != null && ((Material)v).mainTexture != null) return ((Material)v).name + " (texture " + ((Material)v).mainTexture.name + ")";
+        if (v is Dropdown.OptionData) return ((Dropdown.OptionData)v).text;
         if (v is UnityEngine.Object) return (UnityEngine.Object)v == null ? "null" : ((UnityEngine.Object)v).name;
         if (v is string || v == null || !(v is IEnumerable)) return v == null ? "null" : v.ToString();
         return "[" + string.Join(", ", ((IEnumerable)v).Cast<object>().Take(12).Select(Describe)) + "]";
