@@ -168,9 +168,10 @@ namespace UnityEngine
 
         static float fixedAccum;
 
+        // Only behaviours enabled when the pass begins: one enabled during it runs from the next pass on, as in Unity.
         static void Broadcast(Msg msg)
         {
-            foreach (Component c in components.ToArray())
+            foreach (Component c in components.Where(x => x.running).ToArray())
             {
                 if (c.destroyed || !c.started || !c.running) continue;
                 MethodInfo m = Messages.Get(c.GetType(), msg);

@@ -206,6 +206,16 @@ public class MenuJobsTests
     }
 
     [Fact]
+    public void M9_OneEscapeOnTimeAndWeatherGoesBackOneScreen()
+    {
+        GameRun.StartMenu();
+        ToRoutes();
+        Tap("select");
+        Program.Run("key Escape");
+        Assert.True(GameRun.Shown("RouteSelectionMenu"));
+    }
+
+    [Fact]
     public void M10_CareerChaptersShowProgressAndOpenLevelsOrOfferTheDownload()
     {
         GameRun.StartMenu();
