@@ -132,6 +132,10 @@ public class OptionsMenu : MonoBehaviour
         CameraMenuInit();
         SupportMenuInit();
         GooglePlayInit();
+
+        csRefresh.onClick.RemoveAllListeners();
+        csRefresh.onClick.AddListener(() =>
+        { ComingSooRefresh(); });
     }
 
     public void Update()

@@ -340,4 +340,15 @@ public class MenuJobsTests
         Assert.Contains("facebook.com/groups/", Host.OpenedUrls[5]);
         Assert.Contains("Credits:" + GameRun.Text("CreditsText"), record);
     }
+
+    [Fact]
+    public void M13_ComingSoonRefreshFetchesTheRecordAgain()
+    {
+        GameRun.StartMenu();
+        Tap("Settings", "ComingSoon");
+        Wait(1);
+        string printed = GameRun.Printed(() => { Tap("ComingSoonPanel/Refresh"); Wait(1); });
+        Assert.Contains("log downloaded", printed);
+        Assert.True(GameRun.Shown("update_text"));
+    }
 }
