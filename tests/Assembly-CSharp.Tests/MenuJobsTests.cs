@@ -25,6 +25,7 @@ public class MenuJobsTests
     static void ToEngines() { Tap("Drive", "Custom"); Wait(1); }
     static void ToCoaches() { ToEngines(); Tap("select"); Wait(1); }
     static void ToRoutes() { ToCoaches(); Tap("select"); Wait(1); }
+    static void ToLevels() { Tap("Career"); Wait(1); Tap("select"); Wait(1); }
 
     // The store page the menu opened: install from the server, then back to that menu.
     static void Install() { Tap("Install"); Wait(3); Tap("back"); Wait(1); }
@@ -236,10 +237,7 @@ public class MenuJobsTests
     public void M11_CareerLevelIsLockedUntilThePreviousIsPassedAndBeginStartsIt()
     {
         GameRun.StartMenu();
-        Tap("Career");
-        Wait(1);
-        Tap("select");
-        Wait(1);
+        ToLevels();
         Tap("LEVELS2");
         Wait(1);
         Assert.Equal("LOCKED", GameRun.Text("select/label"));
@@ -251,6 +249,19 @@ public class MenuJobsTests
         Assert.Equal(GameMode.career_mode, Game.gamemode);
         Assert.Equal("Palm Bay", GameRun.Text("LoadingScreen(Clone)/fromStation"));
         Assert.Equal("09:00", GameRun.Text("LoadingScreen(Clone)/time/time"));
+    }
+
+    [Fact]
+    public void M11_BackFromCareerLevelsTakesTheLevelsRewardPanelAway()
+    {
+        GameRun.StartMenu();
+        ToLevels();
+        Tap("LEVELS2");
+        Wait(1);
+        Assert.True(GameRun.Shown("unlock"));
+        Tap("back");
+        Wait(1);
+        Assert.False(GameRun.Shown("unlock"));
     }
 
     [Fact]
