@@ -122,6 +122,7 @@ public class AssetBundleDownload : MonoBehaviour
             else
             {
                 Debug.Log("download failed: " + abc.asset_name + " " + www.error);
+                MenuInstantiator.ServerBusyToast();
             }
         }
         Deliver(abc, asset, bundleType);

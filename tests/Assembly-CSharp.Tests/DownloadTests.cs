@@ -168,13 +168,13 @@ public class DownloadTests
     }
 
     [Fact]
-    public void InstallWithServerStoppedFailsCleanly()
+    public void M14_InstallWithServerStoppedTellsThePlayerAndFailsCleanly()
     {
         GameRun.Fresh();                               // the test server runs, so it does not take GAME_SERVER back
         using (new OtherServer(null))
         {
             GameRun.StartMenu();                       // the update check fails too; the menus work
-            InstallFromStore("engine3");
+            Assert.Contains("[Toast] Our servers might be Busy", GameRun.Printed(() => InstallFromStore("engine3")));
             Assert.True(GameRun.Shown("Install"));
             Assert.False(GameRun.Shown("Installed"));
             Assert.False(MenuITS.assetBundleDownload.checkIfLocal(MenuITS.allAssetManager.GetAssetFromID(3)));
