@@ -25,6 +25,7 @@ public class MenuJobsTests
     static void ToEngines() { Tap("Drive", "Custom"); Wait(1); }
     static void ToCoaches() { ToEngines(); Tap("select"); Wait(1); }
     static void ToRoutes() { ToCoaches(); Tap("select"); Wait(1); }
+    static void ToLevels() { Tap("Career"); Wait(1); Tap("select"); Wait(1); }
 
     // The store page the menu opened: install from the server, then back to that menu.
     static void Install() { Tap("Install"); Wait(3); Tap("back"); Wait(1); }
@@ -206,6 +207,16 @@ public class MenuJobsTests
     }
 
     [Fact]
+    public void M9_OneEscapeOnTimeAndWeatherGoesBackOneScreen()
+    {
+        GameRun.StartMenu();
+        ToRoutes();
+        Tap("select");
+        Program.Run("key Escape");
+        Assert.True(GameRun.Shown("RouteSelectionMenu"));
+    }
+
+    [Fact]
     public void M10_CareerChaptersShowProgressAndOpenLevelsOrOfferTheDownload()
     {
         GameRun.StartMenu();
@@ -226,10 +237,7 @@ public class MenuJobsTests
     public void M11_CareerLevelIsLockedUntilThePreviousIsPassedAndBeginStartsIt()
     {
         GameRun.StartMenu();
-        Tap("Career");
-        Wait(1);
-        Tap("select");
-        Wait(1);
+        ToLevels();
         Tap("LEVELS2");
         Wait(1);
         Assert.Equal("LOCKED", GameRun.Text("select/label"));
@@ -241,6 +249,19 @@ public class MenuJobsTests
         Assert.Equal(GameMode.career_mode, Game.gamemode);
         Assert.Equal("Palm Bay", GameRun.Text("LoadingScreen(Clone)/fromStation"));
         Assert.Equal("09:00", GameRun.Text("LoadingScreen(Clone)/time/time"));
+    }
+
+    [Fact]
+    public void M11_BackFromCareerLevelsTakesTheLevelsRewardPanelAway()
+    {
+        GameRun.StartMenu();
+        ToLevels();
+        Tap("LEVELS2");
+        Wait(1);
+        Assert.True(GameRun.Shown("unlock"));
+        Tap("back");
+        Wait(1);
+        Assert.False(GameRun.Shown("unlock"));
     }
 
     [Fact]
@@ -329,5 +350,16 @@ public class MenuJobsTests
         Assert.StartsWith("mailto:", Host.OpenedUrls[3]);
         Assert.Contains("facebook.com/groups/", Host.OpenedUrls[5]);
         Assert.Contains("Credits:" + GameRun.Text("CreditsText"), record);
+    }
+
+    [Fact]
+    public void M13_ComingSoonRefreshFetchesTheRecordAgain()
+    {
+        GameRun.StartMenu();
+        Tap("Settings", "ComingSoon");
+        Wait(1);
+        string printed = GameRun.Printed(() => { Tap("ComingSoonPanel/Refresh"); Wait(1); });
+        Assert.Contains("log downloaded", printed);
+        Assert.True(GameRun.Shown("update_text"));
     }
 }
