@@ -120,7 +120,7 @@ namespace UnityEngine
                 if (ReferenceEquals(co.owner, owner) && ReferenceEquals(co.routine, routine)) co.done = true;
         }
 
-        internal static void StopAll(MonoBehaviour owner, bool withInvokes)
+        internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine co in all)
                 if (ReferenceEquals(co.owner, owner)) co.done = true;

@@ -197,7 +197,7 @@ namespace UnityEngine
                 Messages.Call(c, Messages.Get(c.GetType(), Msg.Awake));
                 if (c.destroyed || !g.activeInHierarchy) return;
             }
-            if (!on && c is MonoBehaviour) Coroutines.StopAll((MonoBehaviour)c, false);
+            if (!on && c is MonoBehaviour) Coroutines.StopAll((MonoBehaviour)c);
             bool want = on && (!(c is Behaviour) || ((Behaviour)c).on);
             if (want == c.running) return;
             c.running = want;
@@ -243,7 +243,7 @@ namespace UnityEngine
             if (c.destroyed) return;
             if (c.running) { c.running = false; Messages.Call(c, Messages.Get(c.GetType(), Msg.OnDisable)); }
             if (c.awoken) Messages.Call(c, Messages.Get(c.GetType(), Msg.OnDestroy));
-            if (c is MonoBehaviour) Coroutines.StopAll((MonoBehaviour)c, true);
+            if (c is MonoBehaviour) Coroutines.StopAll((MonoBehaviour)c);
             c.destroyed = true;
         }
 
