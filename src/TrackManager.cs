@@ -34,7 +34,8 @@ public class TrackManager : MonoBehaviour {
 
     /// <summary>
     /// A platform of station from that takes this kind of train, leads to station to and has no
-    /// train standing at it (a new train is placed there). Null when there is none.
+    /// train standing at it and no route holding it either way round (a new train is placed
+    /// there). Null when there is none.
     /// </summary>
     public TrackItem getStation(int from, int to, PlatformType type)
     {
@@ -71,7 +72,7 @@ public class TrackManager : MonoBehaviour {
         for (int i = 0; i < tt.track_items.Count; i++)
         {
             TrackItem t = tt.track_items[i];
-            if ((t.trackItemType == TrackItemType.Train || t.trackItemType == TrackItemType.Compartment) && Mathf.Abs(t.track_position - station.track_position) < 100f)
+            if ((t.trackItemType == TrackItemType.Train || t.trackItemType == TrackItemType.Compartment || (t.trackItemType == TrackItemType.station && t.getSubscribedNumber() > 0)) && Mathf.Abs(t.track_position - station.track_position) < 100f)
                 return true;
         }
         return false;

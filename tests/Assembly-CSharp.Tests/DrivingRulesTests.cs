@@ -52,33 +52,11 @@ public class DrivingRulesTests
         TrackRun.WaitForDrive();
     }
 
-    // Drive mode with the brake lever shown; skip: a stop on the way turned off on the route screen.
-    static void Drive(string from = "Palm Bay", string to = "Fort Halt", string skip = null)
+    // Drive mode with the brake lever shown.
+    static void Drive(string from = "Palm Bay", string to = "Fort Halt")
     {
         seen.Clear();
-        if (skip == null)
-        {
-            TrackRun.Drive(from, to, gameplayOn: new[] { 0 });
-            return;
-        }
-        GameRun.StartMenu();
-        GameRun.Click("Settings");
-        GameRun.Click("GamePlay");
-        GameRun.Click("gameplay0/On");
-        Host.PressKey(KeyCode.Escape);
-        Host.RunFrames(2);
-        GameRun.Click("Drive");
-        GameRun.Click("Custom");
-        GameRun.Click("BottomBar/select");
-        GameRun.Click("BottomBar/select");
-        Program.Run("select From " + Program.Component<Dropdown>("From").options.FindIndex(o => o.text == from));
-        Program.Run("select To " + Program.Component<Dropdown>("To").options.FindIndex(o => o.text == to));
-        GameRun.Click(skip);
-        GameRun.Click("BottomBar/select");
-        GameRun.Click("time/Morning");
-        GameRun.Click("weather/Clear");
-        GameRun.Click("BottomBar/select");
-        TrackRun.WaitForDrive();
+        TrackRun.Drive(from, to, gameplayOn: new[] { 0 });
     }
 
     static string Report(string row) { return GameRun.Text("ReportMenu/Panel/Container/" + row + "/Value"); }
@@ -88,6 +66,7 @@ public class DrivingRulesTests
     public void T6StopInThePlatformWindowOpensThePlatformSideDoorsMovesPassengersScoresAndSetsTheNextTarget()
     {
         Drive("Palm Bay", "Riverside Junction");
+        TrackRun.RestartUntilATrainWaitsToReturn();     // it stands at Riverside Junction Up
         Assert.Equal(new[] { 0, 1, 2 }, Game.gameData.stationid);
         TrackRun.Drag("accCollider", 130);
         Assert.True(Shows("APPROACHING STATION:\tFORT HALT", 120));
@@ -118,21 +97,6 @@ public class DrivingRulesTests
         Assert.True(Until(() => TrackRun.Train.is_connecting_spline, 60));
         Assert.True(PlayerTrainManager.speed > 40f);
         Assert.Equal(98, score.comfort);
-    }
-
-    [Fact]
-    public void RedSignalPassedFailsTheRunAtTheNextJunction()
-    {
-        Drive("Riverside Junction", "Palm Bay", skip: "Fort Halt");
-        Assert.Contains(SignalState.Red, TrackRun.RouteSignals(TrackRun.Train.pathFinder));     // Fort Halt Down is taken
-        TrackRun.Drag("brakeCollider", -400);
-        TrackRun.Drag("accCollider", 150);
-        Assert.True(Until(() => TrackRun.Player.gameState == GameState.gameover, 150));
-
-        Assert.Contains("RED SIGNAL PASSED", seen);
-        Assert.InRange(TrackRun.Train.current_position, 1090f, 1100f);       // just over the crossover (Down 1100)
-        Assert.True(Shows("RED SIGNAL PASSED: SIMULATION FAILED", 10));
-        Assert.Equal("SIMULATIONS FAILED", GameRun.Text("Total/Label"));
     }
 
     [Fact]

@@ -2,8 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// T12, T13, T18 and the shared-switch rule: the other trains Game.SpawnEnemy puts on the built-in route, the
-// waiting-for-train view and the crash, from the menus through the loading screen, driven with the HUD levers.
+// T12, T13, T18 and the shared-switch rule: the other trains Game.SpawnEnemy puts on the routes (never on a platform
+// the player's route holds), the waiting-for-train view and the crash, from the menus through the loading screen, driven with the HUD levers.
 public class OtherTrainsTests
 {
     static TrainController[] OtherTrains()
@@ -12,17 +12,6 @@ public class OtherTrainsTests
     }
 
     static ConnectingTrack Crossover { get { return GameObject.Find("Riverside Crossover").GetComponent<ConnectingTrack>(); } }
-
-    // Palm Bay to Riverside Junction with the Fort Halt stop: the player waits 70 s at Palm Bay, then drives to Fort
-    // Halt. Meanwhile the train that left Fort Halt for Riverside Junction has turned there and booked its way back
-    // over the crossover and the junction, which the player's next leg also needs.
-    static void DriveToFortHaltBehindTheReturningTrain()
-    {
-        TrackRun.Drive("Palm Bay", "Riverside Junction");
-        Host.RunSeconds(70);
-        TrackRun.DriveToStation();
-        Assert.True(TrackRun.RunUntil(() => Game.renderCamScript.isRenderCamActive, 60), "the waiting view never opened");
-    }
 
     [Fact]
     public void T12OtherTrainsRunTheirPathsAndStopAtStations()
@@ -48,9 +37,37 @@ public class OtherTrainsTests
     }
 
     [Fact]
+    public void NoOtherTrainStartsOnAPlatformThePlayersRouteHolds()
+    {
+        // Engine only, Riverside Junction to Tea Gardens through Hill View (not a stop): the route holds Hill View Up
+        // before the other trains are placed, so none starts there and the way is clear to Tea Gardens.
+        TrackRun.Drive("Riverside Junction", "Tea Gardens", onEngine: () => GameRun.Click("EngineOnly/Toggle"));
+        TrainPathFinder pf = TrackRun.Train.pathFinder;
+        Assert.Equal("Tea Gardens Up", pf.selected_path.path.Last().name);
+        Assert.Contains(pf.selected_path.path, i => i.name == "Hill View Up");
+        Assert.DoesNotContain(SignalState.Red, TrackRun.RouteSignals(pf));
+        TrackRun.DriveToStation();
+        Assert.True(TrackRun.RunUntil(() => TrackRun.Player.gameState == GameState.gameover, 10));
+        Assert.Equal("SIMULATION SUCCESSFUL", TrackRun.Player.messageSystem.messageText.text);
+    }
+
+    [Fact]
+    public void NoOtherTrainStartsOnTheOtherSideOfAPlatformThePlayersRouteHolds()
+    {
+        // Fort Halt to Riverside Junction on a start with a second train at Riverside Junction: the route holds the Up
+        // platform, so that train starts at the Branch, not on the Up platform's side for trains going back.
+        TrackRun.Drive("Fort Halt", "Riverside Junction");
+        Assert.Equal("Branch", TrackRun.RestartUntilATrainWaitsToReturn(16).current_track.name);
+        Assert.Equal("Riverside Junction Up", TrackRun.Train.pathFinder.selected_path.path.Last().name);
+        TrackRun.DriveToStation();
+        Assert.True(TrackRun.RunUntil(() => TrackRun.Player.gameState == GameState.gameover, 10));
+        Assert.Equal("SIMULATION SUCCESSFUL", TrackRun.Player.messageSystem.messageText.text);
+    }
+
+    [Fact]
     public void T13WaitingViewShowsTheTrainTheDriverWaitsFor()
     {
-        DriveToFortHaltBehindTheReturningTrain();
+        TrackRun.DriveToFortHaltBehindTheReturningTrain();
         TrainController other = TrackRun.Train.pathFinder.dependantTrain;
         Assert.NotNull(other);
         Assert.Equal(0f, PlayerTrainManager.speed);
@@ -70,7 +87,7 @@ public class OtherTrainsTests
     [Fact]
     public void SharedSwitchIsSetForTheFirstTrainWhileTheNextWaits()
     {
-        DriveToFortHaltBehindTheReturningTrain();
+        TrackRun.DriveToFortHaltBehindTheReturningTrain();
         TrackItem other = TrackRun.Train.pathFinder.dependantTrain.GetComponent<TrackItem>();
         TrackItem me = TrackRun.Train.GetComponent<TrackItem>();
         // Both are queued at the crossover; the first one crosses over and has it set its way.

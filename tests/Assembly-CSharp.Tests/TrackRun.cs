@@ -75,6 +75,35 @@ public static class TrackRun
             throw new Exception("the train never got ready to drive");
     }
 
+    // Each start draws the other trains anew: Pause, Restart and the levers again, until a train waits at Riverside
+    // Junction's Up or Branch platform to go back towards Fort Halt (at most `starts` starts). Returns that train.
+    public static TrainController RestartUntilATrainWaitsToReturn(int starts = 10)
+    {
+        Func<TrainController> back = () => Game.AITrains.Where(g => g != null).Select(g => g.GetComponent<TrainController>())
+            .FirstOrDefault(t => t.current_track.name != "Down" && t.direction == Direction.backward);
+        for (int i = 0; i < starts && back() == null; i++)
+        {
+            GameRun.Click("PauseButton");
+            GameRun.Click("Restart");
+            Host.RunFrames(2);
+            WaitForDrive();
+        }
+        if (back() == null) throw new Exception("no start put a train at Riverside Junction to go back");
+        return back();
+    }
+
+    // Palm Bay to Riverside Junction with the Fort Halt stop, leaving Palm Bay 80 s late: by the Fort Halt stop the train
+    // from Riverside Junction holds its way back over the crossover that the player's next leg needs, and the waiting
+    // view opens.
+    public static void DriveToFortHaltBehindTheReturningTrain()
+    {
+        Drive("Palm Bay", "Riverside Junction");
+        RestartUntilATrainWaitsToReturn();
+        Host.RunSeconds(80);
+        DriveToStation();
+        if (!RunUntil(() => Game.renderCamScript.isRenderCamActive, 60)) throw new Exception("the waiting view never opened");
+    }
+
     public static void Drag(string lever, float dy) { Program.Run("drag " + lever + " " + dy); }
 
     // Throttle open until the next stop is `margin` units beyond the braking distance, then throttle shut (and the brake

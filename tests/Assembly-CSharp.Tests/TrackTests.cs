@@ -168,15 +168,14 @@ public class TrackTests
     }
 
     [Fact]
-    public void NoRouteIsClearedPastARedSignalWhileTheNextPlatformIsHeld()
+    public void NoRouteIsClearedPastARedSignalWhileAnotherTrainHoldsTheWay()
     {
-        TrackRun.Drive();
+        TrackRun.DriveToFortHaltBehindTheReturningTrain();
         TrainPathFinder pf = TrackRun.Train.pathFinder;
-        Assert.Equal("Fort Halt Up", pf.selected_path.path.Last().name);
         Assert.NotNull(pf.dependantTrain);
         Assert.Contains(SignalState.Red, TrackRun.RouteSignals(pf));
 
-        Assert.True(TrackRun.RunUntil(() => !TrackRun.RouteSignals(pf).Contains(SignalState.Red), 60));
+        Assert.True(TrackRun.RunUntil(() => !TrackRun.RouteSignals(pf).Contains(SignalState.Red), 90));
         Assert.Null(pf.dependantTrain);
         Assert.Equal(new[] { SignalState.Green, SignalState.Green, SignalState.Yellow }, TrackRun.RouteSignals(pf));
     }
