@@ -521,15 +521,14 @@ public class MainMenu : MonoBehaviour
             else
             {
                 int route_id = 0;
-                for (int i = 0; i < root.previous_cities[0].previous_cities.Count;i++ )
+                // A junction lists every branch, root's too, in next_cities, parallel to route_id.
+                for (int i = 0; i < root.previous_cities[0].next_cities.Count;i++ )
                 {
-                    if(root == root.previous_cities[0].previous_cities[i])
+                    if(root == root.previous_cities[0].next_cities[i])
                     {
                         route_id = root.previous_cities[0].route_id[i];
                     }
                 }
-                // The backward branch matches root against previous_cities but fans out over
-                // next_cities.
                 for (int i = 0; i < root.previous_cities[0].next_cities.Count; i++)
                 {
                     if (root != root.previous_cities[0].next_cities[i])

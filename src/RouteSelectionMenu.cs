@@ -898,11 +898,11 @@ public class RouteSelectionMenu : MonoBehaviour
                 {
 
                     int route_id_root = 0;
-                    // In the backward case, the arrival route is found through previous_cities,
-                    // but the fan-out walks next_cities with the same route_id indices.
-                    for (int i = 0; i < root.previous_cities[0].previous_cities.Count; i++)
+                    // As going forward, the arrival route is found among the junction's
+                    // next_cities, the list that route_id runs parallel to and the fan-out walks.
+                    for (int i = 0; i < root.previous_cities[0].next_cities.Count; i++)
                     {
-                        if (root == root.previous_cities[0].previous_cities[i])
+                        if (root == root.previous_cities[0].next_cities[i])
                         {
                             route_id_root = root.previous_cities[0].route_id[i];
                         }
