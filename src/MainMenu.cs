@@ -36,6 +36,8 @@ public class MainMenu : MonoBehaviour
     public Routeinfo routeinfo;
     public List<GameObject> fromRoutes = new List<GameObject>();
     public List<GameObject> toRoutes = new List<GameObject>();
+    // Junctions that Traverse has walked through; they never enter toRoutes.
+    List<GameObject> junctionsVisited = new List<GameObject>();
     public GameObject fromObject;
     public GameObject toObject;
     public List<GameObject> CityList = new List<GameObject>();
@@ -354,6 +356,7 @@ public class MainMenu : MonoBehaviour
     {
         fromRoutes.Clear();
         toRoutes.Clear();
+        junctionsVisited.Clear();
         totalRoutes = routeinfo.routeClass.Length;		
         GameObject cities = routeinfo.transform.FindChild("cities").gameObject;
         for (int i=0; i<cities.transform.childCount;i++)
@@ -423,9 +426,9 @@ public class MainMenu : MonoBehaviour
 
     }
     /// <summary>
-    /// Depth-first walk over both next and previous links. toRoutes doubles as the visited set, so
-    /// non-station nodes are never added and can be revisited; a cycle through only non-station
-    /// nodes would recurse without end.
+    /// Depth-first walk over both next and previous links. toRoutes doubles as the visited set of
+    /// stations; non-station nodes are never added to it and are kept in junctionsVisited instead,
+    /// so linked junctions are walked once.
     /// </summary>
     public void Traverse(GameObject root)
     {
@@ -434,11 +437,15 @@ public class MainMenu : MonoBehaviour
         { 
             GameObject child = root.GetComponent<CityClass>().next_cities[i].gameObject;
            
-            if (!(toRoutes.Contains(child)))
+            if (!(toRoutes.Contains(child)) && !junctionsVisited.Contains(child))
             {
                 if (child.GetComponent<CityClass>().stationid != -1)
 				{ 
 					toRoutes.Add(child);
+				}
+				else
+				{
+					junctionsVisited.Add(child);
 				}
 				Traverse(child);
             }
@@ -447,11 +454,15 @@ public class MainMenu : MonoBehaviour
         for(int i=0;i<root.GetComponent<CityClass>().previous_cities.Count;i++)
         {            
             GameObject child = root.GetComponent<CityClass>().previous_cities[i].gameObject;
-            if (!(toRoutes.Contains(child)))
+            if (!(toRoutes.Contains(child)) && !junctionsVisited.Contains(child))
             {
                 if (child.GetComponent<CityClass>().stationid != -1)
                 {
                     toRoutes.Add(child);
+                }
+                else
+                {
+                    junctionsVisited.Add(child);
                 }
                 Traverse(child);
             }

@@ -33,6 +33,8 @@ public class RouteSelectionMenu : MonoBehaviour
     public List<string> availableFromStates = new List<string>();
     public List<string> availableToStates = new List<string>();
     public List<GameObject> toRoutesAvailable = new List<GameObject>();
+    // Junctions that Traverse has walked through; they never enter toRoutes.
+    List<GameObject> junctionsVisited = new List<GameObject>();
     public List<int> routeDownloadList = new List<int>();
     public List<AssetBundleClass> routeDownload = new List<AssetBundleClass>();
     public MenuType previousmenu;
@@ -685,6 +687,7 @@ public class RouteSelectionMenu : MonoBehaviour
             toDropDown.options.Clear();
             string statename = null;
             toRoutes.Clear();
+            junctionsVisited.Clear();
             // This collects every station connected to the origin in either direction. Distinct
             // and Remove then drop repeats and the origin itself.
             Traverse(fromRoutes[index]);
@@ -796,9 +799,9 @@ public class RouteSelectionMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// This is a depth-first walk over next and previous links. The Contains check stops it from
+    /// This is a depth-first walk over next and previous links. The Contains checks stop it from
     /// revisiting nodes, which keeps cycles from recursing forever. Junctions (-1) are walked
-    /// through but never added.
+    /// through once but never added to toRoutes.
     /// </summary>
     public void Traverse(GameObject root)
     {
@@ -806,11 +809,15 @@ public class RouteSelectionMenu : MonoBehaviour
         {
 
             GameObject next_ob = root.GetComponent<CityClass>().next_cities[i].gameObject;
-            if (!toRoutes.Contains(next_ob))
+            if (!toRoutes.Contains(next_ob) && !junctionsVisited.Contains(next_ob))
             {
                 if (next_ob.GetComponent<CityClass>().stationid != -1)
                 {
                     toRoutes.Add(next_ob);
+                }
+                else
+                {
+                    junctionsVisited.Add(next_ob);
                 }
                 Traverse(next_ob);
             }
@@ -818,11 +825,15 @@ public class RouteSelectionMenu : MonoBehaviour
         for (int i = 0; i < root.GetComponent<CityClass>().previous_cities.Count; i++)
         {
             GameObject prev_ob = root.GetComponent<CityClass>().previous_cities[i].gameObject;
-            if (!toRoutes.Contains(prev_ob))
+            if (!toRoutes.Contains(prev_ob) && !junctionsVisited.Contains(prev_ob))
             {
                 if (prev_ob.GetComponent<CityClass>().stationid != -1)
                 {
                     toRoutes.Add(prev_ob);
+                }
+                else
+                {
+                    junctionsVisited.Add(prev_ob);
                 }
                 Traverse(prev_ob);
             }
