@@ -391,8 +391,7 @@ public class RouteSelectionMenu : MonoBehaviour
             scrollbarFrom.gameObject.SetActive(false);
         }
         // This restores the saved origin index, clamped to the last entry when the state now holds
-        // fewer cities. With an empty list the value becomes -1, and DropDown would then index out
-        // of range.
+        // fewer cities. A state with no station leaves the list empty; DropDown then picks no origin.
         if (fromRoutes.Count - 1 >= PlayerPrefs.GetInt("FromRoutes"))
         {
             fromDropDown.value = PlayerPrefs.GetInt("FromRoutes");
@@ -412,6 +411,11 @@ public class RouteSelectionMenu : MonoBehaviour
     {
         if (type == 1)
         {
+            // A from-state with no station leaves fromRoutes empty, and there is no origin to pick.
+            if (fromRoutes.Count == 0)
+            {
+                return;
+            }
             ButtonClicked(fromDropDown.value, type);
             fromDropDown.captionText.text = "" + fromRoutes[fromDropDown.value].name;
             if (is_from)
