@@ -471,8 +471,8 @@ public class RouteSelectionMenu : MonoBehaviour
     /// </summary>
     public void DrawScreen()
     {
-        MyMenu.MenuSceneCamera.transform.FindChild("ToRoutePosition").transform.Rotate(Vector3.zero);
-        MyMenu.MenuSceneCamera.transform.FindChild("FromRoutePosition").transform.Rotate(Vector3.zero);
+        MyMenu.MenuSceneCamera.transform.FindChild("ToRoutePosition").transform.localEulerAngles = Vector3.zero;
+        MyMenu.MenuSceneCamera.transform.FindChild("FromRoutePosition").transform.localEulerAngles = Vector3.zero;
         MyMenu.MenuSceneCamera.transform.FindChild("ToRoutePosition").GetComponent<trainRotation>().enabled = false;
         MyMenu.MenuSceneCamera.transform.FindChild("FromRoutePosition").GetComponent<trainRotation>().enabled = false;
 
