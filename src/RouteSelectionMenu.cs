@@ -33,6 +33,8 @@ public class RouteSelectionMenu : MonoBehaviour
     public List<string> availableFromStates = new List<string>();
     public List<string> availableToStates = new List<string>();
     public List<GameObject> toRoutesAvailable = new List<GameObject>();
+    // Junctions that Traverse has walked through; they never enter toRoutes.
+    List<GameObject> junctionsVisited = new List<GameObject>();
     public List<int> routeDownloadList = new List<int>();
     public List<AssetBundleClass> routeDownload = new List<AssetBundleClass>();
     public MenuType previousmenu;
@@ -389,8 +391,7 @@ public class RouteSelectionMenu : MonoBehaviour
             scrollbarFrom.gameObject.SetActive(false);
         }
         // This restores the saved origin index, clamped to the last entry when the state now holds
-        // fewer cities. With an empty list the value becomes -1, and DropDown would then index out
-        // of range.
+        // fewer cities. A state with no station leaves the list empty; DropDown then picks no origin.
         if (fromRoutes.Count - 1 >= PlayerPrefs.GetInt("FromRoutes"))
         {
             fromDropDown.value = PlayerPrefs.GetInt("FromRoutes");
@@ -410,6 +411,11 @@ public class RouteSelectionMenu : MonoBehaviour
     {
         if (type == 1)
         {
+            // A from-state with no station leaves fromRoutes empty, and there is no origin to pick.
+            if (fromRoutes.Count == 0)
+            {
+                return;
+            }
             ButtonClicked(fromDropDown.value, type);
             fromDropDown.captionText.text = "" + fromRoutes[fromDropDown.value].name;
             if (is_from)
@@ -465,8 +471,8 @@ public class RouteSelectionMenu : MonoBehaviour
     /// </summary>
     public void DrawScreen()
     {
-        MyMenu.MenuSceneCamera.transform.FindChild("ToRoutePosition").transform.Rotate(Vector3.zero);
-        MyMenu.MenuSceneCamera.transform.FindChild("FromRoutePosition").transform.Rotate(Vector3.zero);
+        MyMenu.MenuSceneCamera.transform.FindChild("ToRoutePosition").transform.localEulerAngles = Vector3.zero;
+        MyMenu.MenuSceneCamera.transform.FindChild("FromRoutePosition").transform.localEulerAngles = Vector3.zero;
         MyMenu.MenuSceneCamera.transform.FindChild("ToRoutePosition").GetComponent<trainRotation>().enabled = false;
         MyMenu.MenuSceneCamera.transform.FindChild("FromRoutePosition").GetComponent<trainRotation>().enabled = false;
 
@@ -685,6 +691,7 @@ public class RouteSelectionMenu : MonoBehaviour
             toDropDown.options.Clear();
             string statename = null;
             toRoutes.Clear();
+            junctionsVisited.Clear();
             // This collects every station connected to the origin in either direction. Distinct
             // and Remove then drop repeats and the origin itself.
             Traverse(fromRoutes[index]);
@@ -796,9 +803,9 @@ public class RouteSelectionMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// This is a depth-first walk over next and previous links. The Contains check stops it from
+    /// This is a depth-first walk over next and previous links. The Contains checks stop it from
     /// revisiting nodes, which keeps cycles from recursing forever. Junctions (-1) are walked
-    /// through but never added.
+    /// through once but never added to toRoutes.
     /// </summary>
     public void Traverse(GameObject root)
     {
@@ -806,11 +813,15 @@ public class RouteSelectionMenu : MonoBehaviour
         {
 
             GameObject next_ob = root.GetComponent<CityClass>().next_cities[i].gameObject;
-            if (!toRoutes.Contains(next_ob))
+            if (!toRoutes.Contains(next_ob) && !junctionsVisited.Contains(next_ob))
             {
                 if (next_ob.GetComponent<CityClass>().stationid != -1)
                 {
                     toRoutes.Add(next_ob);
+                }
+                else
+                {
+                    junctionsVisited.Add(next_ob);
                 }
                 Traverse(next_ob);
             }
@@ -818,11 +829,15 @@ public class RouteSelectionMenu : MonoBehaviour
         for (int i = 0; i < root.GetComponent<CityClass>().previous_cities.Count; i++)
         {
             GameObject prev_ob = root.GetComponent<CityClass>().previous_cities[i].gameObject;
-            if (!toRoutes.Contains(prev_ob))
+            if (!toRoutes.Contains(prev_ob) && !junctionsVisited.Contains(prev_ob))
             {
                 if (prev_ob.GetComponent<CityClass>().stationid != -1)
                 {
                     toRoutes.Add(prev_ob);
+                }
+                else
+                {
+                    junctionsVisited.Add(prev_ob);
                 }
                 Traverse(prev_ob);
             }
@@ -898,11 +913,11 @@ public class RouteSelectionMenu : MonoBehaviour
                 {
 
                     int route_id_root = 0;
-                    // In the backward case, the arrival route is found through previous_cities,
-                    // but the fan-out walks next_cities with the same route_id indices.
-                    for (int i = 0; i < root.previous_cities[0].previous_cities.Count; i++)
+                    // As going forward, the arrival route is found among the junction's
+                    // next_cities, the list that route_id runs parallel to and the fan-out walks.
+                    for (int i = 0; i < root.previous_cities[0].next_cities.Count; i++)
                     {
-                        if (root == root.previous_cities[0].previous_cities[i])
+                        if (root == root.previous_cities[0].next_cities[i])
                         {
                             route_id_root = root.previous_cities[0].route_id[i];
                         }
