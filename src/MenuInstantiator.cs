@@ -26,6 +26,7 @@ public class MenuInstantiator : MonoBehaviour {
 
     private bool[] downloadInfoCheck = new bool[6];
     public GameObject tempInfo;
+    private bool localLoadFailed;
     #endregion
     private TimeCalculation timeCalculation = new TimeCalculation();
 
@@ -140,6 +141,11 @@ public class MenuInstantiator : MonoBehaviour {
                 tempInfo = (GameObject)Instantiate(Resources.Load("gameinfo"));
             }
             while (tempInfo == null) {
+                // A local copy that fails to load gives way to the one shipped with the game.
+                if (localLoadFailed) {
+                    localLoadFailed = false;
+                    tempInfo = (GameObject)Instantiate(Resources.Load("gameinfo"));
+                }
                 yield return null;
             }
             temp_allAssetManager.GetComponent<AllAssetManager>().gameInfo = tempInfo;
@@ -158,6 +164,10 @@ public class MenuInstantiator : MonoBehaviour {
                     tempAssetIns(i);
                 }
                 while (tempInfo == null) {
+                    if (localLoadFailed) {
+                        localLoadFailed = false;
+                        tempAssetIns(i);
+                    }
                     yield return null;
                 }
                 tempInfo.transform.parent = temp_allAssetManager.transform;
@@ -368,6 +378,7 @@ public class MenuInstantiator : MonoBehaviour {
             tempInfo.name += "local_version";
 
         } else {
+            localLoadFailed = true;
 
             if (coroutine_run) {
                 StopCoroutine(downloadAssets);

@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -52,5 +53,17 @@ public class MenuTests
         GameRun.StartMenu(keepData: true);
         Assert.Equal(2, PlayerPrefs.GetInt("graphics"));
         Assert.Equal(MenuType.MainMenu, MenuITS.uiManager.currentMenu);
+    }
+
+    [Fact]
+    public void RestartWithADamagedDownloadedInfoUsesTheShippedOne()
+    {
+        GameRun.StartMenu();                           // the update check keeps the game info on the device
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "Bundles", "engineinfo"), "not a bundle");
+
+        GameRun.StartMenu(keepData: true);
+        Assert.NotNull(MenuITS.allAssetManager.Infos[0].GetComponent<EngineInfo>());
+        GameRun.Click("Store");
+        Assert.Equal("FREE", GameRun.Text("engine4/Model_Status"));
     }
 }
