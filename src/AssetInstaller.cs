@@ -277,7 +277,7 @@ public class AssetInstaller : MonoBehaviour {
         {
             downloadstate = AssetDownloadState.Not_downloading;
             // Marks the asset object itself, so reopening the screen shows it as installed.
-            assets.downloadState = DownloadState.fully_downloaded;
+            Current_InstallAsset.downloadState = DownloadState.fully_downloaded;
             Installed.SetActive(true);
             server_Switch.SetActive(false);
             Install.gameObject.SetActive(false);
@@ -285,26 +285,26 @@ public class AssetInstaller : MonoBehaviour {
             Delete.onClick.AddListener(() => { delete(Current_InstallAsset); });
             Install.onClick.RemoveAllListeners();
             Update_Assets.onClick.RemoveAllListeners();
-            StartCoroutine(MenuITS.allAssetManager.SetDownloads(assets.id));
+            StartCoroutine(MenuITS.allAssetManager.SetDownloads(Current_InstallAsset.id));
             SA.Analytics.Google.Manager.Client.SendEventHit("Server", "ServerDownload", "ServerDownloadSuccess", serverCount, false);
             serverCount = 0; 
             (server_Switch.gameObject.transform.FindChild("Toggle")).GetComponent<Toggle>().isOn = false;
 
             // A finished download is the latest version, so any pending update flag is cleared.
-            if (PlayerPrefs.GetInt("AssetState" + assets.id) == 1)
+            if (PlayerPrefs.GetInt("AssetState" + Current_InstallAsset.id) == 1)
             {
-                PlayerPrefs.SetInt("AssetState" + assets.id, 0);
+                PlayerPrefs.SetInt("AssetState" + Current_InstallAsset.id, 0);
             }
         }
         else
         {
             downloadstate = AssetDownloadState.Not_downloading;
             // On failure the update flag is also dropped, leaving only Install available.
-            if (PlayerPrefs.GetInt("AssetState" + assets.id) == 1)
+            if (PlayerPrefs.GetInt("AssetState" + Current_InstallAsset.id) == 1)
             {
                 Update_Assets.onClick.RemoveAllListeners();
                 Update_Assets.gameObject.SetActive(false);
-                PlayerPrefs.SetInt("AssetState" + assets.id, 0);
+                PlayerPrefs.SetInt("AssetState" + Current_InstallAsset.id, 0);
             }                
             Install.onClick.RemoveAllListeners();
             Install.onClick.AddListener(() => { Install_Asset(assets); });
