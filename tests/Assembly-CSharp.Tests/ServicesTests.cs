@@ -54,6 +54,33 @@ public class ServicesTests
     }
 
     [Fact]
+    public void M17_MultipleDevicesLoadUploadsThisDevicesProgressOnce()
+    {
+        GameRun.StartMenu();
+        string cloud = Environment.GetEnvironmentVariable("GAME_CLOUD_DIR");
+        FinishFirstCareerLevel();                      // the cloud holds level 0 of chapter 0
+
+        GameRun.Fresh();                               // another device, same account, multiple devices on
+        Environment.SetEnvironmentVariable("GAME_CLOUD_DIR", cloud);
+        Host.LoadScene(0);
+        Host.RunSeconds(3);
+        Program.Run("answer NO");
+        GameRun.Click("Settings");
+        GameRun.Click("GooglePlay");
+        GameRun.Click("MultiDeviceOn");
+        GameRun.Click("back");
+        PlayerPrefs.SetInt("ChapterLevelSucess01", 1);  // levels 1 and 2 passed on this device earlier
+        PlayerPrefs.SetInt("ChapterLevelSucess02", 1);
+        FinishFirstCareerLevel();                      // back at the menu the cloud progress is offered
+        string saved = GameRun.Printed(() => { Program.Run("answer YES"); Host.RunFrames(2); });
+
+        Assert.Single(saved.Split('\n'), l => l.StartsWith("[SavedGames] saved"));
+        SavedData read = new SavedData();
+        read.serializedString = System.Text.Json.JsonDocument.Parse(File.ReadAllText(Directory.GetFiles(cloud).Single())).RootElement.GetProperty("Description").GetString();
+        Assert.Equal(2, ((SavedData)read.DeSerialize()).chapterClass[0].chapterLevels);
+    }
+
+    [Fact]
     public void M18_ReminderNamesTheNextUnlock()
     {
         string printed = GameRun.Printed(() => GameRun.StartMenu());
