@@ -280,6 +280,7 @@ public class MenuInstantiator : MonoBehaviour {
         while (tempInfo == null) {
             yield return null;
         }
+        Destroy(temp_allAssetManager.GetComponent<AllAssetManager>().gameInfo);
         temp_allAssetManager.GetComponent<AllAssetManager>().gameInfo = tempInfo;
 
         GameObject gameInfo = temp_allAssetManager.GetComponent<AllAssetManager>().gameInfo;
@@ -300,6 +301,7 @@ public class MenuInstantiator : MonoBehaviour {
             }
             tempInfo.transform.parent = temp_allAssetManager.transform;
 
+            Destroy(temp_allAssetManager.GetComponent<AllAssetManager>().Infos[i]);
             temp_allAssetManager.GetComponent<AllAssetManager>().Infos[i] = tempInfo;
         }
 
@@ -310,6 +312,8 @@ public class MenuInstantiator : MonoBehaviour {
 
 
 
+        // Start made the infos and the TrainManager already; these take their place.
+        Destroy(Game.trainManager.gameObject);
         GameObject tempTrainManager = (GameObject)Instantiate(Resources.Load("TrainManager"));
         tempTrainManager.name = "TrainManager";
         DontDestroyOnLoad(tempTrainManager);
@@ -468,7 +472,7 @@ public class MenuInstantiator : MonoBehaviour {
                         yield return null;
                     }
 
-                    int count = MenuITS.allAssetManager.Infos[i].transform.childCount;
+                    int count = Mathf.Min(MenuITS.allAssetManager.Infos[i].transform.childCount, tempInfo.transform.childCount);
                     for (int j = 0; j < count; j++) {
                         if (tempInfo.transform.GetChild(j).GetComponent<AssetBundleClass>()) {
                             if (tempInfo.transform.GetChild(j).GetComponent<AssetBundleClass>().downloadState != DownloadState.Disk &&
@@ -551,7 +555,7 @@ public class MenuInstantiator : MonoBehaviour {
         }
 
         if(GooglePlayConnection.State==GPConnectionState.STATE_CONNECTED) {
-            isPlayServiceConnected = false;
+            isPlayServiceConnected = true;
         }
     }
     public static void ServerBusyToast() {
