@@ -26,6 +26,7 @@ public class MenuInstantiator : MonoBehaviour {
 
     private bool[] downloadInfoCheck = new bool[6];
     public GameObject tempInfo;
+    private bool localLoadFailed;
     #endregion
     private TimeCalculation timeCalculation = new TimeCalculation();
 
@@ -140,6 +141,11 @@ public class MenuInstantiator : MonoBehaviour {
                 tempInfo = (GameObject)Instantiate(Resources.Load("gameinfo"));
             }
             while (tempInfo == null) {
+                // A local copy that fails to load gives way to the one shipped with the game.
+                if (localLoadFailed) {
+                    localLoadFailed = false;
+                    tempInfo = (GameObject)Instantiate(Resources.Load("gameinfo"));
+                }
                 yield return null;
             }
             temp_allAssetManager.GetComponent<AllAssetManager>().gameInfo = tempInfo;
@@ -158,6 +164,10 @@ public class MenuInstantiator : MonoBehaviour {
                     tempAssetIns(i);
                 }
                 while (tempInfo == null) {
+                    if (localLoadFailed) {
+                        localLoadFailed = false;
+                        tempAssetIns(i);
+                    }
                     yield return null;
                 }
                 tempInfo.transform.parent = temp_allAssetManager.transform;
@@ -270,6 +280,7 @@ public class MenuInstantiator : MonoBehaviour {
         while (tempInfo == null) {
             yield return null;
         }
+        Destroy(temp_allAssetManager.GetComponent<AllAssetManager>().gameInfo);
         temp_allAssetManager.GetComponent<AllAssetManager>().gameInfo = tempInfo;
 
         GameObject gameInfo = temp_allAssetManager.GetComponent<AllAssetManager>().gameInfo;
@@ -290,6 +301,7 @@ public class MenuInstantiator : MonoBehaviour {
             }
             tempInfo.transform.parent = temp_allAssetManager.transform;
 
+            Destroy(temp_allAssetManager.GetComponent<AllAssetManager>().Infos[i]);
             temp_allAssetManager.GetComponent<AllAssetManager>().Infos[i] = tempInfo;
         }
 
@@ -300,6 +312,8 @@ public class MenuInstantiator : MonoBehaviour {
 
 
 
+        // Start made the infos and the TrainManager already; these take their place.
+        Destroy(Game.trainManager.gameObject);
         GameObject tempTrainManager = (GameObject)Instantiate(Resources.Load("TrainManager"));
         tempTrainManager.name = "TrainManager";
         DontDestroyOnLoad(tempTrainManager);
@@ -368,6 +382,7 @@ public class MenuInstantiator : MonoBehaviour {
             tempInfo.name += "local_version";
 
         } else {
+            localLoadFailed = true;
 
             if (coroutine_run) {
                 StopCoroutine(downloadAssets);
@@ -457,7 +472,7 @@ public class MenuInstantiator : MonoBehaviour {
                         yield return null;
                     }
 
-                    int count = MenuITS.allAssetManager.Infos[i].transform.childCount;
+                    int count = Mathf.Min(MenuITS.allAssetManager.Infos[i].transform.childCount, tempInfo.transform.childCount);
                     for (int j = 0; j < count; j++) {
                         if (tempInfo.transform.GetChild(j).GetComponent<AssetBundleClass>()) {
                             if (tempInfo.transform.GetChild(j).GetComponent<AssetBundleClass>().downloadState != DownloadState.Disk &&
@@ -540,7 +555,7 @@ public class MenuInstantiator : MonoBehaviour {
         }
 
         if(GooglePlayConnection.State==GPConnectionState.STATE_CONNECTED) {
-            isPlayServiceConnected = false;
+            isPlayServiceConnected = true;
         }
     }
     public static void ServerBusyToast() {
