@@ -35,13 +35,13 @@ public class FeatureManager : MonoBehaviour {
 
     #region MAIL/ERROR HANDLING
     /// <summary>
-    /// handleException only reports while this is false, and it sets the flag to false again, so it
-    /// never blocks later reports by itself.
+    /// handleException reports only while this is true, and clears it, so only the first exception
+    /// of a run is reported.
     /// </summary>
     public static bool exceptionFlag = true;
     public static void handleException(string s)
     {
-        if (!exceptionFlag)
+        if (exceptionFlag)
         {
             exceptionFlag = false;
             AndroidToast.ShowToastNotification("An exception has been encountered. Please help us resolve it by sending the mail.",5);
