@@ -75,8 +75,10 @@ public class ComingSoonFeature : MonoBehaviour {
 	/// when no '|' follows.
 	/// </summary>
 	string getDataValue(string data, string index){
-		// If the key is missing, IndexOf gives -1, so the substring starts at index.Length - 1
-		// instead of failing.
+		// A record without the key gives an empty value.
+		if (data.IndexOf (index) < 0) {
+			return string.Empty;
+		}
 		string value = data.Substring (data.IndexOf (index) + index.Length);
 		if (value.Contains ("|")) {
 			value = value.Remove (value.IndexOf ("|"));
