@@ -582,8 +582,7 @@ public class OptionsMenu : MonoBehaviour
         // The container stays hidden until ComingSoonEventFired fills it. The ComingSoonFeature
         // component added here delivers the data through its event.
         cominSoon_container.SetActive(false);
-        this.gameObject.AddComponent<ComingSoonFeature>();
-        this.gameObject.GetComponent<ComingSoonFeature>().comingSoonDataEvent += ComingSoonEventFired;
+        this.gameObject.AddComponent<ComingSoonFeature>().comingSoonDataEvent += ComingSoonEventFired;
     }
 
     public void CreditsButton()
@@ -593,10 +592,9 @@ public class OptionsMenu : MonoBehaviour
         credits_Container.SetActive(false);
 
         // Credits use the same ComingSoonFeature event as coming soon but a different handler.
-        // Only one of these requests should be pending at a time, because each handler looks up
-        // the component with GetComponent.
-        this.gameObject.AddComponent<ComingSoonFeature>();
-        this.gameObject.GetComponent<ComingSoonFeature>().comingSoonDataEvent += CreditsEventFired;
+        // Each request listens on the component it adds, so one left by an earlier request that
+        // never answered (the screen was left first) cannot take its place.
+        this.gameObject.AddComponent<ComingSoonFeature>().comingSoonDataEvent += CreditsEventFired;
     }
 
     public void ComingSoonEventFired(ComingSoonData _csd)
