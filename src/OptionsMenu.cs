@@ -432,7 +432,7 @@ public class OptionsMenu : MonoBehaviour
                 pos = googleplay_btns_select_multi.GetComponent<RectTransform>();
                 pos1 = 2.40f;
                 pos2 = 12.4f;
-                googleplayMulti = true;
+                googleplayMultiElement = true;
             }
             else
             {
@@ -483,16 +483,16 @@ public class OptionsMenu : MonoBehaviour
                 pos.anchoredPosition = new Vector2(pos3, pos.anchoredPosition.y);
             }
 
-            if (!graphics)
-                advanced_is_selecting[index] = false;
-            else if (!shadowsis_selecting)
-                shadowsis_selecting = false;
-            else if (!googleplay_selecting)
-                googleplay_selecting = false;
-            else if (!googleplayMulti)
-                googleplayMulti = false;
-            else
+            if (graphics)
                 graphicsElement = false;
+            else if (shadow)
+                shadowsis_selecting = false;
+            else if (googleplay)
+                googleplay_selecting = false;
+            else if (googleplayMulti)
+                googleplayMultiElement = false;
+            else
+                advanced_is_selecting[index] = false;
         }
         yield return null;
     }
