@@ -97,6 +97,10 @@ public class ServicesTests
         GameRun.Click("Settings");
         GameRun.Click("GooglePlay");
         GameRun.Click("MultiDeviceOn");
+        GameRun.Click("GamePlay");
+        int before = SA.Analytics.Google.Manager.Hits.Count;
+        GameRun.Click("gameplay1/On");
+        Assert.Equal(1, SA.Analytics.Google.Manager.Hits.Count - before);     // one event for a tap, however often the screen opened
         var hits = SA.Analytics.Google.Manager.Hits.Skip(from).ToList();
         Assert.Contains("view Menu Screen", hits);
         Assert.Contains("event MainMenu/Click/Menu/0", hits);
