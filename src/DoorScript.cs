@@ -21,6 +21,8 @@ public class DoorScript : MonoBehaviour {
         // raised while starting it are caught here.
         try
         {
+            // A swing still running stops first, so open and close never turn the door both ways.
+            StopAllCoroutines();
             StartCoroutine(OpenDoorRoutine());
         }
         catch (System.Exception e) { FeatureManager.handleException(e.StackTrace.ToString()); }
@@ -30,6 +32,7 @@ public class DoorScript : MonoBehaviour {
     {
         try
         {
+            StopAllCoroutines();
             StartCoroutine(CloseDoorRoutine());
         }
         catch (System.Exception e) { FeatureManager.handleException(e.StackTrace.ToString()); }

@@ -18,5 +18,6 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
+        public void StopAllCoroutines() { Coroutines.StopAll(this); }
     }
 }

@@ -102,6 +102,16 @@ public class DrivingRulesTests
     }
 
     [Fact]
+    public void DoorsStillOpeningWhenBoardingEndsShutOnASlowDevice()
+    {
+        // A device of 4 frames a second: the doors swing 2 degrees a frame, so they are still opening when the 10 s of
+        // boarding at Palm Bay (platform on the left) end; they turn back and shut.
+        seen.Clear();
+        TrackRun.Drive(onEngine: () => Program.Run("fps 4"));
+        Assert.True(Until(() => TrackRun.Player.leftdoors.All(d => d.transform.localEulerAngles.z == 0f), 10));
+    }
+
+    [Fact]
     public void StopShortOfThePlatformWindowKeepsTheDoorsShutUntilTheTrainStandsInsideIt()
     {
         Drive();
