@@ -42,10 +42,13 @@ public class CrashManager : MonoBehaviour {
         CompartmentController[] compstrolr = go2.GetComponentsInChildren<CompartmentController>();
         Rigidbody[] rb = go2.GetComponentsInChildren<Rigidbody>();
         // Removes the old rigidbodies and turns off the train and track scripts first, so the
-        // pieces given new physics below do not clash with them or get moved along the spline.
+        // pieces given new physics below do not clash with them or get moved along the spline. A
+        // piece that has a rigidbody already (as after an earlier crash) keeps it: the removal waits
+        // for the end of the frame, so a new one could not be added beside it.
         for (int aa = 0; aa < rb.Length; aa++)
         {
-            Destroy(rb[aa]);
+            if (rb[aa].GetComponent<MeshRenderer>() == null)
+                Destroy(rb[aa]);
         }
         for(int j=0; j <compstrolr.Length; j++)
         {
@@ -69,7 +72,8 @@ public class CrashManager : MonoBehaviour {
         for (int n= 0; n < allMeshesOfTrain.Length; n++)
         {
             allMeshesOfTrain[n].gameObject.AddComponent<BoxCollider>();
-            allMeshesOfTrain[n].gameObject.AddComponent<Rigidbody>();
+            if (allMeshesOfTrain[n].gameObject.GetComponent<Rigidbody>() == null)
+                allMeshesOfTrain[n].gameObject.AddComponent<Rigidbody>();
             allMeshesOfTrain[n].gameObject.GetComponent<Rigidbody>().AddForce(50*Vector3.up);
             // Random.Range(1, 3) returns 1 or 2, so each piece goes right or left with even odds.
             if (Random.Range(1, 3) == 1)

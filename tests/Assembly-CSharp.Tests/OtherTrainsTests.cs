@@ -133,5 +133,9 @@ public class OtherTrainsTests
             Assert.All(t.transform.parent.GetComponentsInChildren<MeshRenderer>(), m => Assert.NotEqual(Vector3.zero, m.GetComponent<Rigidbody>().GetAccumulatedForce()));
         }
         Assert.All(bystanders, t => Assert.True(t.enabled));
+        // The C key sets the player's train off again: each piece keeps its one rigidbody and is pushed up once more.
+        Program.Run("key C");
+        Host.RunFrame();
+        Assert.All(TrackRun.Train.transform.parent.GetComponentsInChildren<MeshRenderer>(), m => Assert.Equal(100f, m.GetComponent<Rigidbody>().GetAccumulatedForce().y));
     }
 }
