@@ -43,23 +43,26 @@ public class PlatformController : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Gathers station ids reachable through chains of targets and removes duplicates at the end. A
-    /// cycle in the targets would recurse without end.
+    /// Gathers station ids reachable through chains of targets and removes duplicates at the end.
+    /// Each platform is followed once, so a cycle in the targets ends too.
     /// </summary>
     public void calculatePossibleTargets()
     { 
+        HashSet<PlatformController> visited = new HashSet<PlatformController>();
         for(int i=0; i<possible_targets.Count; i++)
         {
-            addPossibleTarget(possible_targets[i]);
+            addPossibleTarget(possible_targets[i], visited);
         }
         possible_targets_ids = possible_targets_ids.Distinct().ToList();
     }
-    private void addPossibleTarget(PlatformController _pc)
+    private void addPossibleTarget(PlatformController _pc, HashSet<PlatformController> visited)
     {
+        if (!visited.Add(_pc))
+            return;
         possible_targets_ids.Add(_pc.station_id);
         for(int i = 0; i<_pc.possible_targets.Count; i++)
         {
-            addPossibleTarget(_pc.possible_targets[i]);
+            addPossibleTarget(_pc.possible_targets[i], visited);
         }
     }
 
