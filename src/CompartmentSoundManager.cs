@@ -126,17 +126,22 @@ public class CompartmentSoundManager : MonoBehaviour
     public void specialSound()
     {
         // The threshold tests the controller's current_speed, while the pitch uses TrainSpeed. For
-        // bridges, pitch = 1 + TrainSpeed.
+        // bridges, pitch = 1 + TrainSpeed. Below the threshold, or outside its bounds, each sound
+        // fades as it does outside both.
         if (WeatherInitialiser.bridgeSound_ON && Mathf.Abs(trainSoundManager.trainController.current_speed) > 2.0f)
         {
             special_Sound[0].volume = 1f;
             special_Sound[0].pitch = getValue(TrainSpeed, 1, 2);
         }
+        else
+            special_Sound[0].volume -= 0.08f;
         if (WeatherInitialiser.tunnelBounds_ON && Mathf.Abs(trainSoundManager.trainController.current_speed) > 2.0f)
         {
             special_Sound[1].volume = 1f;
             // For tunnels, pitch = 0.1 + 0.9·TrainSpeed.
             special_Sound[1].pitch = getValue(TrainSpeed, 0.1f, 1);
         }
+        else
+            special_Sound[1].volume -= 0.08f;
     }
 }

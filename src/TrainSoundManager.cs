@@ -350,8 +350,8 @@ public class TrainSoundManager : MonoBehaviour
             yield return new WaitForSeconds(1);
 
             // Checked again after the wait, because findNearbyObject may have switched it back on
-            // meanwhile.
-            if (compartments[i].transform.FindChild("CompartmentSoundManager(Clone)").gameObject.activeInHierarchy == true)
+            // (unmuted) meanwhile.
+            if (compartments[i].transform.FindChild("CompartmentSoundManager(Clone)").gameObject.activeInHierarchy == true && compartments[i].transform.GetComponentInChildren<CompartmentSoundManager>().IsMute)
                 compartments[i].transform.FindChild("CompartmentSoundManager(Clone)").gameObject.SetActive(false);
        }
     yield return null;
