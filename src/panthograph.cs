@@ -14,9 +14,11 @@ public class panthograph : MonoBehaviour {
         if (panthograph1.transform.eulerAngles.x < 90)
         {
             Debug.Log("" + panthograph1.transform.eulerAngles.x);
-            panthograph1.transform.eulerAngles = new Vector3(panthograph1.transform.eulerAngles.x + 0.1f, panthograph1.transform.eulerAngles.y, panthograph1.transform.eulerAngles.z);
-            panthograph2.transform.localPosition = new Vector3(panthograph2.transform.localPosition.x, panthograph2.transform.localPosition.y + 0.001f, panthograph2.transform.localPosition.z);
-            panthograph2.transform.eulerAngles = new Vector3(panthograph2.transform.eulerAngles.x + 1, panthograph2.transform.eulerAngles.y , panthograph2.transform.eulerAngles.z);
+            // The steps are those of a frame at the game's 30 frames a second, scaled by the
+            // frame's time so the raise takes as long at any frame rate.
+            panthograph1.transform.eulerAngles = new Vector3(panthograph1.transform.eulerAngles.x + 0.1f * Time.deltaTime * 30, panthograph1.transform.eulerAngles.y, panthograph1.transform.eulerAngles.z);
+            panthograph2.transform.localPosition = new Vector3(panthograph2.transform.localPosition.x, panthograph2.transform.localPosition.y + 0.001f * Time.deltaTime * 30, panthograph2.transform.localPosition.z);
+            panthograph2.transform.eulerAngles = new Vector3(panthograph2.transform.eulerAngles.x + Time.deltaTime * 30, panthograph2.transform.eulerAngles.y , panthograph2.transform.eulerAngles.z);
         }	
 	}
 }
