@@ -167,7 +167,7 @@ public class CameraControls : MonoBehaviour
         mainCamera.GetComponent<SmoothFollow>().rotationDamping = 3f;
         mainCamera.GetComponent<Camera>().nearClipPlane = 0.07f;
         mainCamera.GetComponent<Camera>().fieldOfView = 60f;
-        mainCamera.GetComponent<Camera>().far = 200f;
+        mainCamera.GetComponent<Camera>().farClipPlane = 200f;
         
         headLight.transform.localPosition = CabinLightPos;
         cabin.SetActive(false);
@@ -210,7 +210,7 @@ public class CameraControls : MonoBehaviour
                 mainCamera.transform.localPosition = Vector3.zero;
                 mainCamera.transform.localEulerAngles = Vector3.zero;
                 mainCamera.GetComponent<Camera>().fieldOfView = 50f;
-                mainCamera.GetComponent<Camera>().far = 230f;
+                mainCamera.GetComponent<Camera>().farClipPlane = 230f;
 
                 mainCamera.transform.position = mainCamera.transform.parent.position;
                 mainCamera.GetComponent<CamRotate>().enabled = true;

@@ -16,9 +16,6 @@ namespace UnityEngine
         public RenderTexture targetTexture;
         float _aspect = -1f;
 
-        // Old name of farClipPlane.
-        public float far { get { return farClipPlane; } set { farClipPlane = value; } }
-
         // The first enabled camera on an active object tagged "MainCamera".
         public static Camera main
         {
