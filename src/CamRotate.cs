@@ -38,9 +38,10 @@ public class CamRotate : MonoBehaviour
 		}
 		if (Game.inputController.cameracontrols.CamCount == 0)
 		{
-			// In camera 0 the lower yaw limit follows campos0's yaw minus 15 degrees.
+			// In camera 0 the yaw limits follow campos0's yaw: 15 degrees below it and 20 above, the
+			// upper bound that CameraControls gives view 0.
 			xMinLimit = Game.inputController.cameracontrols.train_player.transform.GetChild(0).gameObject.transform.FindChild("campos0").transform.localEulerAngles.y - 15f;
-			xMinLimit = Game.inputController.cameracontrols.train_player.transform.GetChild(0).gameObject.transform.FindChild("campos0").transform.localEulerAngles.y - 15f;
+			xMaxLimit = Game.inputController.cameracontrols.train_player.transform.GetChild(0).gameObject.transform.FindChild("campos0").transform.localEulerAngles.y + 20f;
 			x = ClampAngle(x, xMinLimit, xMaxLimit);
 			y = ClampAngle(y, yMinLimit, yMaxLimit);
 		}
