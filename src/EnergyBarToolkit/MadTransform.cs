@@ -17,7 +17,7 @@ namespace EnergyBarToolkit
 		public static T CreateChild<T>(Transform parent, string name, T template) where T : Component
 		{
 			GameObject go = MadTransform.CreateChild(parent, name, template.gameObject);
-			return go.AddComponent<T>();
+			return go.GetComponent<T>();
 		}
 
 		/// <summary>
