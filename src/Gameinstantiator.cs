@@ -89,9 +89,9 @@ public class Gameinstantiator : MonoBehaviour{
             }
 
             GameObject[] Low_data_length = GameObject.FindGameObjectsWithTag("static");
-            // Starts at index 1, so the first object returned by the tag search is left
-            // non-static. It yields per object, so marking N objects takes N frames.
-            for (int i = 1 ; i < Low_data_length.Length ; i++) {
+            // Marks every object the tag search returns. It yields per object, so marking N objects
+            // takes N frames.
+            for (int i = 0 ; i < Low_data_length.Length ; i++) {
                 Low_data_length [i].gameObject.isStatic = true;
                 yield return null;
             }
