@@ -108,7 +108,7 @@ public class ReportMenuManager : MonoBehaviour {
 
     public void OkBtn()
     {
-        StopCoroutine(AutoExitRoutine());
+        StopCoroutine(autoExitRoutine);
         ReportMenu.SetActive(false);
         Game.loadingScreenGame.SetActive(true);
         Destroy(Game.loadingScreenMenu);
