@@ -102,6 +102,12 @@ public class CameraToGallery : MonoBehaviour
       // ReadPixels must run after the frame has finished rendering, or the capture can be
       // incomplete.
       yield return new WaitForEndOfFrame();
+      // The previous capture and its sprite are let go first, so each shot does not keep the last.
+      if (screenShot.sprite != null && screenShot.sprite.texture == this.texture)
+      {
+          Destroy(screenShot.sprite);
+          Destroy(this.texture);
+      }
       this.texture = new Texture2D(width, height, TextureFormat.RGB24, true);
 		// This copies from the bottom-left corner, so width and height must not exceed the screen
 		// size.
