@@ -75,6 +75,16 @@ public class OtherTrainsTests
         // The next signal is red and the other train holds a switch of the player's route.
         Assert.Equal(SignalState.Red, TrackRun.Player.stored_track_item[3].GetComponent<SignalController>().state);
         Assert.Contains(TrackRun.Train.pathFinder.selected_path.path, i => i.trackItemType == TrackItemType.trackchange && i.getSubscribedItem(0) == other.GetComponent<TrackItem>());
+        // The view's target flies from where the view was, over the midpoint, down onto that train, with no jump.
+        Vector3 at = Game.RenderCamTarget.transform.position;
+        float way = Vector3.Distance(at, other.transform.position), jump = 0f;
+        Assert.True(TrackRun.RunUntil(() =>
+        {
+            jump = Mathf.Max(jump, Vector3.Distance(at, Game.RenderCamTarget.transform.position));
+            at = Game.RenderCamTarget.transform.position;
+            return Game.RenderCamTarget.transform.parent == other.transform;
+        }, 10));
+        Assert.True(jump < way / 4, jump + " of " + way);
         // Aerial view of it, named without its row number, then the view closes once the way is free.
         string name = other.GetComponent<AITrainManager>().expressName;
         Assert.True(TrackRun.RunUntil(() => Game.RenderCamText.text == "Aerial view - " + name.Substring(0, name.Length - 1), 10), Game.RenderCamText.text);
