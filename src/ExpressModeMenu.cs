@@ -388,14 +388,15 @@ public class ExpressModeMenu : MonoBehaviour {
 			} 
 			else 
 			{
-				// Loop body always breaks or falls through the same checks, so the engine lock is
-				// handled before the coach lock.
+				// The engine lock is handled before the coach lock; an engine whose level is passed
+				// goes on to the coach check, so a still-locked coach is not offered for Select.
 				for (int i = 0; i < assetbundle_Engine_Coach.Count; i++) 
 				{
 					if (assetbundle_Engine_Coach[0].gameObject.GetComponent<EngineClass> ().locked) 
 					 {
 						LevelUnlocKCheck (currentBtn, 0);
-						break;
+						if (assetbundle_Engine_Coach[0].gameObject.GetComponent<EngineClass> ().locked)
+							break;
 					 }
 				 	if (assetbundle_Engine_Coach[1].gameObject.GetComponent<CoachClass> ().locked) 
 					{
