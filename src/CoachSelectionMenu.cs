@@ -613,6 +613,12 @@ public class CoachSelectionMenu : MonoBehaviour {
 
 		MyMenu.MenuSceneCamera.SetActive (false);
 
+		// Loads still running when the screen is left must not fill it or its bottom bar; the next
+		// InstantiateAbsentCoaches hooks the handlers again.
+		MenuITS.assetBundleDownload.downloadResultEvent -= LoadedFromLocal;
+
+		MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= AllCompleted;
+
 		for (int j = 0; j < compartments.Length; j++) {
 		
 			Destroy(compartments[j]);
