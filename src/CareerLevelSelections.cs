@@ -169,6 +169,7 @@ public class CareerLevelSelections : MonoBehaviour
     /// </summary>
     public void ButtonArrangement()
     {
+        totalButton_Height = 0;
         for (int i = 0; i < totalbuttons; i++)
         {
             btns[i] = Instantiate(MenuITS.uiManager.CareerLevelSelections.sampleButton) as Button;

@@ -82,6 +82,7 @@ public class CareerSelectionMenu : MonoBehaviour
 
 	public void ButtonArrangement()
 	{
+		totalButton_Height = 0;
 		for (int i = 0; i < totalbuttons; i++) {
 
 			btns[i] = Instantiate (sampleButton);
@@ -92,8 +93,7 @@ public class CareerSelectionMenu : MonoBehaviour
 
 			btns [i].name = "Chapter " + (i + 1);
 
-			// Running sum of preferred heights; it is not reset here, so repeated draws keep
-			// adding to it.
+			// Running sum of preferred heights, started again from 0 on each draw.
 			totalButton_Height += (int)btns [i].GetComponent<LayoutElement> ().preferredHeight;
 
 			btns [i].transform.parent = buttons_Parent.transform;

@@ -112,6 +112,8 @@ public class CoachSelectionMenu : MonoBehaviour {
 
 	public void ButtonArrangement(){
 	
+		totalButton_Height = 0;
+
 		for (int i = 0; i < totalButtons; i++) {
 		
 			btns[i] = Instantiate(Sample_Button)as Button; 

@@ -88,10 +88,11 @@ public class EngineSelectionMenu : MonoBehaviour
 
     /// <summary>
     /// Runs once per DrawScreen, after ClearScreen has destroyed the previous buttons.
-    /// totalButton_Height is never reset, so it keeps growing across redraws.
+    /// totalButton_Height starts again from 0, so it holds this draw's buttons only.
     /// </summary>
     public void Button_Arrangement()
     {
+        totalButton_Height = 0;
         for (int i = 0; i < totalButtons; i++)
         {
             btns[i] = Instantiate(Sample_Button) as Button;
