@@ -432,6 +432,10 @@ public class EngineSelectionMenu : MonoBehaviour
     /// </summary>
     public void ClearScreen()
     {
+        // Loads still running must not spawn previews into the cleared menu; the next
+        // InstantiateAbsentEngines hooks the handlers again.
+        MenuITS.assetBundleDownload.downloadResultEvent -= LoadedFromLocal;
+        MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= AllCompleted;
         for (int i = 0; i < engines.Length; i++)
         {
             GameObject destroy_engine = engines[i];
