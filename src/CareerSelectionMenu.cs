@@ -442,10 +442,10 @@ public class CareerSelectionMenu : MonoBehaviour
 		bottomBar.select.GetComponent<Button> ().onClick.RemoveAllListeners ();
 
 		ClearScreen(true);
-		if (MenuITS.uiManager.previousMenu == MenuType.EngineSelectionMenu) {
+		if (engine_coach == MenuType.EngineSelectionMenu) {
 
 			MenuITS.uiManager.DrawMenu (MenuType.EngineSelectionMenu);
-		} else if (MenuITS.uiManager.previousMenu == MenuType.CompartmentSelectionMenu) {
+		} else if (engine_coach == MenuType.CompartmentSelectionMenu) {
 			MenuITS.uiManager.DrawMenu (MenuType.CompartmentSelectionMenu);
 		} else {
 			MenuITS.uiManager.DrawMenu (MenuType.MainMenu);
