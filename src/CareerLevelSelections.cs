@@ -561,18 +561,18 @@ public class CareerLevelSelections : MonoBehaviour
         // modes, the copy runs the other way, so stationId_Sample takes the level's list.
         if (Game.gamemode == GameMode.career_mode)
         {
-            levels[currentBtn].stationid.Clear();
+            levels[index].stationid.Clear();
             for (int j = 0; j < Game.gameData.stationId_Sample.Count; j++)
             {
-                levels[currentBtn].stationid.Add(Game.gameData.stationId_Sample[j]);
+                levels[index].stationid.Add(Game.gameData.stationId_Sample[j]);
             }
         }
         else
         {
             Game.gameData.stationId_Sample.Clear();
-            for(int j=0;j<levels[currentBtn].stationid.Count;j++)
+            for(int j=0;j<levels[index].stationid.Count;j++)
             {
-                Game.gameData.stationId_Sample.Add( levels[currentBtn].stationid[j]);
+                Game.gameData.stationId_Sample.Add( levels[index].stationid[j]);
             }
            
          }
