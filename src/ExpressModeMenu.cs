@@ -419,7 +419,7 @@ public class ExpressModeMenu : MonoBehaviour {
 
 	/// <summary>
 	/// A passed unlock level clears the lock for this session and offers Select; otherwise it
-	/// points the career menu at the unlocking chapter.
+	/// points the career menu at the unlocking chapter and level.
 	/// </summary>
 	public void LevelUnlocKCheck(int CrrentBtn,int counter)
 	{
@@ -442,7 +442,7 @@ public class ExpressModeMenu : MonoBehaviour {
 				{
 					PlayerPrefs.SetInt ("chapterCount", express_Careerinfo.career_unlocks[i].chater_id);
 					PlayerPrefs.SetInt ("gamedata_Career", express_Careerinfo.career_unlocks [i].chater_id);
-					PlayerPrefs.GetInt ("gamedata_Career_Levels"+ express_Careerinfo.career_unlocks [i].chater_id,express_Careerinfo.career_unlocks [i].level_id);
+					PlayerPrefs.SetInt ("gamedata_Career_Levels"+ express_Careerinfo.career_unlocks [i].chater_id,express_Careerinfo.career_unlocks [i].level_id);
 
 					// Level and chapter ids are zero-based, so 1 is added for display.
 					mag = "Unlock level " + (express_Careerinfo.career_unlocks [i].level_id + 1).ToString ().ToUpper () + " of chapter " + (express_Careerinfo.career_unlocks [i].chater_id + 1).ToString ().ToUpper ();
