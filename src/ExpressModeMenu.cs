@@ -246,6 +246,8 @@ public class ExpressModeMenu : MonoBehaviour {
 		else
 		{
 			TempButton.transform.FindChild ("Text").GetComponent<Text> ().text = string.Empty + expressinfo.expressClass [index].name;
+			// The prebuilt button is kept between visits, so an earlier visit's listener goes first.
+			TempButton.onClick.RemoveAllListeners ();
 			TempButton.onClick.AddListener (()=>ButtonClicked (index));
 		}
 	}
