@@ -195,6 +195,8 @@ public class ExpressModeMenu : MonoBehaviour {
 						ButtonAddListerner (null, 0, ExpressbuttonList[j]);	
 						if (k == 1)
 							Destroy (temp);
+						else
+							Destroy (temp.transform.FindChild ("SampleButtonsCategories" + k).gameObject);
 					}
 				}
 			}
