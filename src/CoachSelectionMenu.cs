@@ -112,6 +112,8 @@ public class CoachSelectionMenu : MonoBehaviour {
 
 	public void ButtonArrangement(){
 	
+		totalButton_Height = 0;
+
 		for (int i = 0; i < totalButtons; i++) {
 		
 			btns[i] = Instantiate(Sample_Button)as Button; 
@@ -612,6 +614,12 @@ public class CoachSelectionMenu : MonoBehaviour {
 	public void ClearScreen(){
 
 		MyMenu.MenuSceneCamera.SetActive (false);
+
+		// Loads still running when the screen is left must not fill it or its bottom bar; the next
+		// InstantiateAbsentCoaches hooks the handlers again.
+		MenuITS.assetBundleDownload.downloadResultEvent -= LoadedFromLocal;
+
+		MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= AllCompleted;
 
 		for (int j = 0; j < compartments.Length; j++) {
 		

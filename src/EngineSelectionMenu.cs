@@ -88,10 +88,11 @@ public class EngineSelectionMenu : MonoBehaviour
 
     /// <summary>
     /// Runs once per DrawScreen, after ClearScreen has destroyed the previous buttons.
-    /// totalButton_Height is never reset, so it keeps growing across redraws.
+    /// totalButton_Height starts again from 0, so it holds this draw's buttons only.
     /// </summary>
     public void Button_Arrangement()
     {
+        totalButton_Height = 0;
         for (int i = 0; i < totalButtons; i++)
         {
             btns[i] = Instantiate(Sample_Button) as Button;
@@ -431,6 +432,10 @@ public class EngineSelectionMenu : MonoBehaviour
     /// </summary>
     public void ClearScreen()
     {
+        // Loads still running must not spawn previews into the cleared menu; the next
+        // InstantiateAbsentEngines hooks the handlers again.
+        MenuITS.assetBundleDownload.downloadResultEvent -= LoadedFromLocal;
+        MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= AllCompleted;
         for (int i = 0; i < engines.Length; i++)
         {
             GameObject destroy_engine = engines[i];

@@ -195,6 +195,8 @@ public class ExpressModeMenu : MonoBehaviour {
 						ButtonAddListerner (null, 0, ExpressbuttonList[j]);	
 						if (k == 1)
 							Destroy (temp);
+						else
+							Destroy (temp.transform.FindChild ("SampleButtonsCategories" + k).gameObject);
 					}
 				}
 			}
@@ -246,6 +248,8 @@ public class ExpressModeMenu : MonoBehaviour {
 		else
 		{
 			TempButton.transform.FindChild ("Text").GetComponent<Text> ().text = string.Empty + expressinfo.expressClass [index].name;
+			// The prebuilt button is kept between visits, so an earlier visit's listener goes first.
+			TempButton.onClick.RemoveAllListeners ();
 			TempButton.onClick.AddListener (()=>ButtonClicked (index));
 		}
 	}
@@ -388,14 +392,15 @@ public class ExpressModeMenu : MonoBehaviour {
 			} 
 			else 
 			{
-				// Loop body always breaks or falls through the same checks, so the engine lock is
-				// handled before the coach lock.
+				// The engine lock is handled before the coach lock; an engine whose level is passed
+				// goes on to the coach check, so a still-locked coach is not offered for Select.
 				for (int i = 0; i < assetbundle_Engine_Coach.Count; i++) 
 				{
 					if (assetbundle_Engine_Coach[0].gameObject.GetComponent<EngineClass> ().locked) 
 					 {
 						LevelUnlocKCheck (currentBtn, 0);
-						break;
+						if (assetbundle_Engine_Coach[0].gameObject.GetComponent<EngineClass> ().locked)
+							break;
 					 }
 				 	if (assetbundle_Engine_Coach[1].gameObject.GetComponent<CoachClass> ().locked) 
 					{
@@ -418,7 +423,7 @@ public class ExpressModeMenu : MonoBehaviour {
 
 	/// <summary>
 	/// A passed unlock level clears the lock for this session and offers Select; otherwise it
-	/// points the career menu at the unlocking chapter.
+	/// points the career menu at the unlocking chapter and level.
 	/// </summary>
 	public void LevelUnlocKCheck(int CrrentBtn,int counter)
 	{
@@ -441,7 +446,7 @@ public class ExpressModeMenu : MonoBehaviour {
 				{
 					PlayerPrefs.SetInt ("chapterCount", express_Careerinfo.career_unlocks[i].chater_id);
 					PlayerPrefs.SetInt ("gamedata_Career", express_Careerinfo.career_unlocks [i].chater_id);
-					PlayerPrefs.GetInt ("gamedata_Career_Levels"+ express_Careerinfo.career_unlocks [i].chater_id,express_Careerinfo.career_unlocks [i].level_id);
+					PlayerPrefs.SetInt ("gamedata_Career_Levels"+ express_Careerinfo.career_unlocks [i].chater_id,express_Careerinfo.career_unlocks [i].level_id);
 
 					// Level and chapter ids are zero-based, so 1 is added for display.
 					mag = "Unlock level " + (express_Careerinfo.career_unlocks [i].level_id + 1).ToString ().ToUpper () + " of chapter " + (express_Careerinfo.career_unlocks [i].chater_id + 1).ToString ().ToUpper ();
