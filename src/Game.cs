@@ -448,6 +448,10 @@ public class Game: MonoBehaviour {
 				engine_power=null;
 				// Each AI train has 4 to 6 compartments, because the upper bound is exclusive.
 				int no_of_compartments = Random.Range(4, 7);
+				// With no express class, or no goods engine or coach, on the device this slot
+				// spawns no train of that kind.
+				if (AI_classifi < 7 ? expressclassList.Count == 0 : (goodsEngineList.Count == 0 || goodsCoachList.Count == 0))
+					continue;
 				GameObject train = new GameObject();
 				int express_random=-1;
 				int ran_index_engine;
@@ -571,11 +575,14 @@ public class Game: MonoBehaviour {
 	/// <summary>
 	/// Picks a random index in [0, length) that has not yet been handed out for this name list and
 	/// stores it in the static uniqueID. Type 0 is the passenger name list and type 1 is the
-	/// freight list. On a clash it calls itself again with a fresh random index. Callers read
-	/// uniqueID right after the call.
+	/// freight list. On a clash it calls itself again with a fresh random index. Once every index
+	/// has been handed out the list starts over, so names repeat (the row number keeps them
+	/// apart). Callers read uniqueID right after the call.
 	/// </summary>
 	void getUniqueID(int type,int length)
 	{
+		if (usedIDs[type].Count>=length)
+			usedIDs[type].Clear();
 		int id=Random.Range(0,length);
 		if (usedIDs[type].Count==0)	 {
 			uniqueID=id;
