@@ -359,7 +359,7 @@ public class TrainManager : MonoBehaviour
                     coachlength.Add(coachModel_parent.transform.GetChild(j).gameObject);
                 }
                 // A type with no coaches still gets one copy here, so coachlength can be longer
-                // than no_of_compartments.
+                // than no_of_compartments; only as many as the compartments array holds are built.
                 if (no_of_coaches[j] == 00)
                 {
                     coachlength.Add(coachModel_parent.transform.GetChild(j).gameObject);
@@ -367,7 +367,7 @@ public class TrainManager : MonoBehaviour
             }
             count = coachlength.Count;
 
-            for (int i = 0; i < coachlength.Count; i++)
+            for (int i = 0; i < coachlength.Count && i < compartments.Length; i++)
             {
                 
 
