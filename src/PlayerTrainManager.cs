@@ -913,7 +913,7 @@ public class PlayerTrainManager : MonoBehaviour
                 if (trainController.is_item_exist [1]) {
                     condition = true;
                     speedlimit_item = trainController.track_item [1];
-                    stored_distance [1] = Mathf.Abs (speedlimit_item.track_position - trainController.current_position);
+                    dist_to_trackitem [1] = Mathf.Abs (speedlimit_item.track_position - trainController.current_position);
                 } else {
                     condition = false;
                 }
