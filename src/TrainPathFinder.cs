@@ -99,7 +99,7 @@ public class TrainPathFinder : MonoBehaviour
     /// Runs one search-and-select cycle. It does nothing while reversing, with no target (-1), or
     /// while a search is running. It collects candidate routes, ranks them, picks one, reserves its
     /// items and repaints the signals. In half_path state it extends the current route from its
-    /// last item instead of starting again from the train.
+    /// last item, in the route's direction there, instead of starting again from the train.
     /// </summary>
     public IEnumerator findAllPaths()
     {
@@ -134,7 +134,7 @@ public class TrainPathFinder : MonoBehaviour
                         {
                             if (selected_path.path.Count >= 1)
                             {
-                                this.StartCoroutine(FindPathInLoop(destination_id, new PathType(), selected_path.path[selected_path.path.Count - 1], _Train.GetComponent<TrainController>().direction));
+                                this.StartCoroutine(FindPathInLoop(destination_id, new PathType(), selected_path.path[selected_path.path.Count - 1], selected_path.directions[selected_path.directions.Count - 1].direction));
                             }
                             else {
                                 this.StartCoroutine(FindPathInLoop(destination_id, new PathType(), _Train, _Train.GetComponent<TrainController>().direction));
