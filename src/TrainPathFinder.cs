@@ -32,6 +32,9 @@ public class TrainPathFinder : MonoBehaviour
     public string reason = string.Empty;
     public TrainController dependantTrain;
     private bool shortListingPath;
+    // Raised when a crossing stops the running search; a search, or a branch of it, begun in an
+    // earlier round ends at its next step and leaves the list, the count and the flags alone.
+    private int search_round;
 
     private System.Collections.IEnumerator Start()
     {
@@ -111,7 +114,10 @@ public class TrainPathFinder : MonoBehaviour
                 if (!shortListingPath)
                 {
                     this.isFindingPath = true;
+                    int round = search_round;
                     yield return null;
+                    if (round != search_round)
+                        yield break;
                     if (selected_path != null && state == PathFinderState.full_path)
                     {
                         GameController.trackManager.unsubscribeAll(this.trainController);
@@ -143,10 +149,12 @@ public class TrainPathFinder : MonoBehaviour
                        
 								// Waits until every branch of the search has given back its count
 								// in pathFinder_threads. A branch that never decrements leaves
-								// this loop waiting for good.
+								// this loop waiting until a crossing starts a new round.
 								while (this.pathFinder_threads > 0)
                         {
                             yield return null;
+                            if (round != search_round)
+                                yield break;
                         }
                         if (pathFinderCoroutine != null)
                             StopCoroutine(pathFinderCoroutine);
@@ -160,6 +168,8 @@ public class TrainPathFinder : MonoBehaviour
                         this.isPossibilitiesFound = true;
                     }
                     yield return null;
+                    if (round != search_round)
+                        yield break;
 
                     if (this.isPossibilitiesFound)
                     {
@@ -251,7 +261,8 @@ public class TrainPathFinder : MonoBehaviour
 
                     }
                     }
-                    this.isFindingPath = false;
+                    if (round == search_round)
+                        this.isFindingPath = false;
                     yield return null;
                 }
             }
@@ -321,12 +332,13 @@ public class TrainPathFinder : MonoBehaviour
         isPossibilitiesFound = false;
         StopCoroutine(findAllPaths());
         // Stopping the coroutine started at the line above does not stop an already-running
-        // findAllPaths, since it is a new iterator. Only the stored branch handle is actually
-        // stopped.
+        // findAllPaths, since it is a new iterator. Only the stored branch handle is stopped here;
+        // the new round ends the running search and its other branches at their next step.
         if (this.isFindingPath)
         {
             if (this.pathFinderCoroutine != null)
                 StopCoroutine(this.pathFinderCoroutine);
+            search_round++;
             this.isFindingPath = false;
         }
 
@@ -1405,6 +1417,7 @@ public class TrainPathFinder : MonoBehaviour
     /// </summary>
     private IEnumerator FindPathInLoop(int dest, PathType path, TrackItem current_node, Direction direction)
     {
+        int round = search_round;
         if (current_node != null) {
             TrackType tt = current_node.connected_track.GetComponent<TrackType>();
             bool isItemFound = false;
@@ -1462,6 +1475,8 @@ public class TrainPathFinder : MonoBehaviour
 								// Yields one frame after each spawned branch so that a track with
 								// many switches spreads the branch start-ups over several frames.
 								yield return null;
+								if (round != search_round)
+									yield break;
 							}
 
 						}
@@ -1520,6 +1535,8 @@ public class TrainPathFinder : MonoBehaviour
                             {
                                 StartCoroutine(handleTrackChangeItem(dest, new PathType(path), tt.track_items[i], direction));
                                 yield return null;
+                                if (round != search_round)
+                                    yield break;
                             }
 
                         }
