@@ -37,6 +37,18 @@ public class OtherTrainsTests
     }
 
     [Fact]
+    public void T12TrainWhosePlatformIsHeldTakesTheOtherPlatformOfItsStation()
+    {
+        // Riverside Junction to Palm Bay: a train waits at Riverside Junction Up to go back, so the train at Fort Halt bound
+        // for Riverside Junction is given the Branch platform, though the player's route holds part of its way there.
+        TrackRun.Drive("Riverside Junction", "Palm Bay");
+        TrainController bound = OtherTrains().Single(t => t.target_station == 2);
+        Assert.Equal("Riverside Junction Branch", bound.pathFinder.selected_path?.path.Last().name);
+        TrackRun.DriveToStation();
+        Assert.True(TrackRun.RunUntil(() => bound.current_track.name == "Branch", 90), bound.name + " never reached the Branch: " + bound.current_position);
+    }
+
+    [Fact]
     public void NoOtherTrainStartsOnAPlatformThePlayersRouteHolds()
     {
         // Engine only, Riverside Junction to Tea Gardens through Hill View (not a stop): the route holds Hill View Up
