@@ -76,12 +76,14 @@ public class OptionsMenu : MonoBehaviour
     public Image ScrollImage, ScrollBackground;
     public GameObject scrollBar;
     public Button testbutton;
+    ComingSoonFeature comingSoonRequest;
 
     //Credits
     public GameObject credits_Container;
     public Text CreditsText;
     public Image CreditsScrollImage, CreditsScrollBackground;
     public GameObject CreditsScrollBar;
+    ComingSoonFeature creditsRequest;
 
     //Support Menu
     public GameObject[] support_btns;
@@ -580,9 +582,12 @@ public class OptionsMenu : MonoBehaviour
     public void ComingSoonSelectBtn()
     {
         // The container stays hidden until ComingSoonEventFired fills it. The ComingSoonFeature
-        // component added here delivers the data through its event.
+        // component added here delivers the data through its event; it takes the place of an
+        // earlier request that never answered.
         cominSoon_container.SetActive(false);
-        this.gameObject.AddComponent<ComingSoonFeature>().comingSoonDataEvent += ComingSoonEventFired;
+        Destroy(comingSoonRequest);
+        comingSoonRequest = this.gameObject.AddComponent<ComingSoonFeature>();
+        comingSoonRequest.comingSoonDataEvent += ComingSoonEventFired;
     }
 
     public void CreditsButton()
@@ -592,9 +597,11 @@ public class OptionsMenu : MonoBehaviour
         credits_Container.SetActive(false);
 
         // Credits use the same ComingSoonFeature event as coming soon but a different handler.
-        // Each request listens on the component it adds, so one left by an earlier request that
-        // never answered (the screen was left first) cannot take its place.
-        this.gameObject.AddComponent<ComingSoonFeature>().comingSoonDataEvent += CreditsEventFired;
+        // Each request listens on the component it adds, which takes the place of one left by an
+        // earlier request that never answered (the screen was left first).
+        Destroy(creditsRequest);
+        creditsRequest = this.gameObject.AddComponent<ComingSoonFeature>();
+        creditsRequest.comingSoonDataEvent += CreditsEventFired;
     }
 
     public void ComingSoonEventFired(ComingSoonData _csd)
@@ -608,7 +615,7 @@ public class OptionsMenu : MonoBehaviour
         ScrollImage.rectTransform.sizeDelta = new Vector2(ScrollImage.rectTransform.sizeDelta.x, (features_text.preferredHeight * features_text.rectTransform.localScale.x));
 
         //Unsubscribe Event
-        this.gameObject.GetComponent<ComingSoonFeature>().comingSoonDataEvent -= ComingSoonEventFired;
+        comingSoonRequest.comingSoonDataEvent -= ComingSoonEventFired;
 
         // The scroll bar is shown only when the content is taller than the visible background.
         if (ScrollImage.rectTransform.sizeDelta.y > ScrollBackground.rectTransform.sizeDelta.y)
@@ -616,7 +623,7 @@ public class OptionsMenu : MonoBehaviour
         else
         { scrollBar.SetActive(false); }
 
-        Destroy(gameObject.GetComponent<ComingSoonFeature>());
+        Destroy(comingSoonRequest);
 
         cominSoon_container.SetActive(true);
     }
@@ -629,14 +636,14 @@ public class OptionsMenu : MonoBehaviour
         CreditsScrollImage.rectTransform.sizeDelta = new Vector2(CreditsScrollImage.rectTransform.sizeDelta.x, (CreditsText.preferredHeight * CreditsText.rectTransform.localScale.x));
 
         //Unsubscribe Event
-        this.gameObject.GetComponent<ComingSoonFeature>().comingSoonDataEvent -= CreditsEventFired;
+        creditsRequest.comingSoonDataEvent -= CreditsEventFired;
 
         if (CreditsScrollImage.rectTransform.sizeDelta.y > CreditsScrollBackground.rectTransform.sizeDelta.y)
         { CreditsScrollBar.SetActive(true); }
         else
         { CreditsScrollBar.SetActive(false); }
 
-        Destroy(gameObject.GetComponent<ComingSoonFeature>());
+        Destroy(creditsRequest);
 
         credits_Container.SetActive(true);
     }

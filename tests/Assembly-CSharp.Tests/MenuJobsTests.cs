@@ -353,13 +353,14 @@ public class MenuJobsTests
     }
 
     [Fact]
-    public void M13_ComingSoonRefreshFetchesTheRecordAgain()
+    public void M13_ComingSoonRefreshFetchesTheRecordAgainAndLeavesNoRequestBehind()
     {
         GameRun.StartMenu();
-        Tap("Settings", "ComingSoon");
+        Tap("Settings", "ComingSoon", "back", "Settings", "ComingSoon");   // the first request is left before it answers
         Wait(1);
         string printed = GameRun.Printed(() => { Tap("ComingSoonPanel/Refresh"); Wait(1); });
         Assert.Contains("log downloaded", printed);
         Assert.True(GameRun.Shown("update_text"));
+        Assert.Empty(Program.Component<OptionsMenu>("OptionsMenu").GetComponents<ComingSoonFeature>());
     }
 }
