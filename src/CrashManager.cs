@@ -22,41 +22,41 @@ public class CrashManager : MonoBehaviour {
     /// </summary>
     public void CrashEffect(GameObject go = null )
     {
-        GameObject go1 = null;
+        GameObject crashed = null;
         if (go==null)
         {
-            go1 = Game.player;
+            crashed = Game.player;
         }
         else
         {
-            go1 = go;
+            crashed = go;
         }
         
-        GameObject go2 = go1.transform.parent.gameObject;
+        GameObject train = crashed.transform.parent.gameObject;
 
-        MeshRenderer[] allMeshesOfTrain = go2.GetComponentsInChildren<MeshRenderer>();
-        SplineWalkerDistance[] splineWalkers = go2.GetComponentsInChildren<SplineWalkerDistance>();
-        TrackItem[] trackItems = go2.GetComponentsInChildren<TrackItem>();
-        PhysicalPosition[] physicalPositions = go2.GetComponentsInChildren<PhysicalPosition>();
-        TrainController[] cc = go2.GetComponentsInChildren<TrainController>();
-        CompartmentController[] compstrolr = go2.GetComponentsInChildren<CompartmentController>();
-        Rigidbody[] rb = go2.GetComponentsInChildren<Rigidbody>();
+        MeshRenderer[] allMeshesOfTrain = train.GetComponentsInChildren<MeshRenderer>();
+        SplineWalkerDistance[] splineWalkers = train.GetComponentsInChildren<SplineWalkerDistance>();
+        TrackItem[] trackItems = train.GetComponentsInChildren<TrackItem>();
+        PhysicalPosition[] physicalPositions = train.GetComponentsInChildren<PhysicalPosition>();
+        TrainController[] trainControllers = train.GetComponentsInChildren<TrainController>();
+        CompartmentController[] compartmentControllers = train.GetComponentsInChildren<CompartmentController>();
+        Rigidbody[] rigidbodies = train.GetComponentsInChildren<Rigidbody>();
         // Removes the old rigidbodies and turns off the train and track scripts first, so the
         // pieces given new physics below do not clash with them or get moved along the spline. A
         // piece that has a rigidbody already (as after an earlier crash) keeps it: the removal waits
         // for the end of the frame, so a new one could not be added beside it.
-        for (int aa = 0; aa < rb.Length; aa++)
+        for (int aa = 0; aa < rigidbodies.Length; aa++)
         {
-            if (rb[aa].GetComponent<MeshRenderer>() == null)
-                Destroy(rb[aa]);
+            if (rigidbodies[aa].GetComponent<MeshRenderer>() == null)
+                Destroy(rigidbodies[aa]);
         }
-        for(int j=0; j <compstrolr.Length; j++)
+        for(int j=0; j <compartmentControllers.Length; j++)
         {
-            compstrolr[j].enabled = false;
+            compartmentControllers[j].enabled = false;
         }
-        for (int d = 0; d < cc.Length; d++)
+        for (int d = 0; d < trainControllers.Length; d++)
         {
-            cc[d].enabled = false;
+            trainControllers[d].enabled = false;
         }
         for (int i = 0; i < trackItems.Length; i++)
         {
