@@ -454,24 +454,24 @@ public class Game: MonoBehaviour {
 					continue;
 				GameObject train = new GameObject();
 				int express_random=-1;
-				int ran_index_engine;
-				int ran_index_coach;
+				int ai_engine_id;
+				int ai_coach_id;
 				if (AI_classifi < 7) {
 					express_random=Random.Range(0,expressclassList.Count);
-					ran_index_engine=expressclassList[express_random].GetComponent<ExpressClass>().engine_id;
-					ran_index_coach=expressclassList[express_random].GetComponent<ExpressClass>().coach_id;
+					ai_engine_id=expressclassList[express_random].GetComponent<ExpressClass>().engine_id;
+					ai_coach_id=expressclassList[express_random].GetComponent<ExpressClass>().coach_id;
 				} else {
-					int ran_index1=Random.Range(0, goodsEngineList.Count);
-					int ran_index2=Random.Range(0,goodsCoachList.Count);
-					ran_index_engine=goodsEngineList[ran_index1].GetComponent<AssetBundleClass>().id;
-					ran_index_coach=goodsCoachList[ran_index2].GetComponent<AssetBundleClass>().id;
+					int engine_index=Random.Range(0, goodsEngineList.Count);
+					int coach_index=Random.Range(0,goodsCoachList.Count);
+					ai_engine_id=goodsEngineList[engine_index].GetComponent<AssetBundleClass>().id;
+					ai_coach_id=goodsCoachList[coach_index].GetComponent<AssetBundleClass>().id;
 				}
 				int tempAI_direction = -1;
 				// If no candidate has a platform, tempstation stays null and this slot spawns no
 				// train.
 				for (int k = 0; k < fwd_rev_list.Count; k++) {
 					targetStationAI = fwd_rev_list[k].stationid;
-					if (MenuITS.allAssetManager.GetAssetFromID(ran_index_coach).GetComponent<CoachClass>().coachType==0) {
+					if (MenuITS.allAssetManager.GetAssetFromID(ai_coach_id).GetComponent<CoachClass>().coachType==0) {
 						tempstation = GameController.trackManager.getStation(AI_Stations[i].GetComponent<CityClass>().stationid, targetStationAI, PlatformType.passenger);
 					} else
 						tempstation = GameController.trackManager.getStation(AI_Stations[i].GetComponent<CityClass>().stationid, targetStationAI, PlatformType.goods);
@@ -484,8 +484,8 @@ public class Game: MonoBehaviour {
 
 				if (tempstation) {
 					Debug.Log("temp station is assigned");
-					AssetBundleClass engine_bundle = MenuITS.allAssetManager.GetAssetFromID(ran_index_engine);
-					AssetBundleClass coach_bundle = MenuITS.allAssetManager.GetAssetFromID(ran_index_coach);
+					AssetBundleClass engine_bundle = MenuITS.allAssetManager.GetAssetFromID(ai_engine_id);
+					AssetBundleClass coach_bundle = MenuITS.allAssetManager.GetAssetFromID(ai_coach_id);
 					Coach_id = coach_bundle.id;
 					if (engine_bundle.downloadState == DownloadState.Downloaded) {
 						engine_model = Instantiate<GameObject>((((GameObject)Resources.Load(engine_bundle.local_link)).transform.FindChild("EngineModel")).gameObject);
@@ -546,7 +546,7 @@ public class Game: MonoBehaviour {
 					row++;
 					tempAI.GetComponent<AITrainManager>().no_of_compartments = no_of_compartments;
 					tempAI.GetComponent<AITrainManager>().current_station = AI_Stations[i].stationid;
-					tempAI.GetComponent<AITrainManager>().ai_train_id = ran_index_engine;
+					tempAI.GetComponent<AITrainManager>().ai_train_id = ai_engine_id;
 					tempAI.GetComponent<AITrainManager>().last_AI_Compart = TrainManager.last_compart;
 					tempAI.transform.parent = train.transform;
 					train.transform.parent = GameScene.transform;
