@@ -54,26 +54,26 @@ public class ConnectingTrack : MonoBehaviour {
     private void Init()
     {
         spline = GetComponent<CurvySpline>();
-        Transform[] GetChildObject = gameObject.GetComponentsInChildren<Transform>();
-		List<GameObject> returnObject;
-		returnObject = new List<GameObject>();
+        Transform[] childTransforms = gameObject.GetComponentsInChildren<Transform>();
+		List<GameObject> controlPoints;
+		controlPoints = new List<GameObject>();
         // Collects CP000, CP001 and so on in order until a gap; the first and last points give the
         // two joined tracks.
-        for(int i=0; i<GetChildObject.Length; i++){
+        for(int i=0; i<childTransforms.Length; i++){
 			if(gameObject.transform.FindChild("CP"+i.ToString("000")) != null)
 			{
-				returnObject.Add(gameObject.transform.FindChild("CP"+i.ToString("000")).gameObject);
+				controlPoints.Add(gameObject.transform.FindChild("CP"+i.ToString("000")).gameObject);
 			}
 			else
 				break;
         }
         tracks = new CurvySpline[2];
-		tracks[0] = (CurvySpline)returnObject[0].GetComponent<SplineAlign>().Spline;
-		tracks[1] = (CurvySpline)returnObject[returnObject.Count - 1].GetComponent<SplineAlign>().Spline;
+		tracks[0] = (CurvySpline)controlPoints[0].GetComponent<SplineAlign>().Spline;
+		tracks[1] = (CurvySpline)controlPoints[controlPoints.Count - 1].GetComponent<SplineAlign>().Spline;
 
         connectedTrackItems = new TrackItem[2];
-        connectedTrackItems[0] = returnObject[0].GetComponent<TrackItem>();
-        connectedTrackItems[1] = returnObject[returnObject.Count-1].GetComponent<TrackItem>();
+        connectedTrackItems[0] = controlPoints[0].GetComponent<TrackItem>();
+        connectedTrackItems[1] = controlPoints[controlPoints.Count-1].GetComponent<TrackItem>();
 
         // Equal directions at both ends mean the connector reverses travel.
         if (directionCompatible[0] != directionCompatible[1])
