@@ -45,25 +45,25 @@ public class SplineItemPlacement : MonoBehaviour {
         for (int a = 0; a < startPoint; a++)
         {
 
-            GameObject check = resultSpline.transform.GetChild(a).gameObject;
-            check.transform.localPosition = new Vector3(check.transform.localPosition.x, minHeight, check.transform.localPosition.z);
+            GameObject point = resultSpline.transform.GetChild(a).gameObject;
+            point.transform.localPosition = new Vector3(point.transform.localPosition.x, minHeight, point.transform.localPosition.z);
         }
 
 
         for (int a = startPoint; a < endPoint; a++)
         {
 
-            GameObject check = resultSpline.transform.GetChild(a).gameObject;
+            GameObject point = resultSpline.transform.GetChild(a).gameObject;
             // Height grows linearly from minHeight at startPoint by perHeight per index.
-            check.transform.localPosition = new Vector3(check.transform.localPosition.x, minHeight + (perHeight * (a - startPoint)), check.transform.localPosition.z);
+            point.transform.localPosition = new Vector3(point.transform.localPosition.x, minHeight + (perHeight * (a - startPoint)), point.transform.localPosition.z);
         }
 
         // Points from endPoint on sit at maxHeight.
         for (int a = endPoint; a < resultSpline.transform.childCount; a++)
         {
 
-            GameObject check = resultSpline.transform.GetChild(a).gameObject;
-            check.transform.localPosition = new Vector3(check.transform.localPosition.x, maxHeight, check.transform.localPosition.z);
+            GameObject point = resultSpline.transform.GetChild(a).gameObject;
+            point.transform.localPosition = new Vector3(point.transform.localPosition.x, maxHeight, point.transform.localPosition.z);
         }
 
         yield return null;
@@ -92,18 +92,18 @@ public class SplineItemPlacement : MonoBehaviour {
           
             
 
-            GameObject check = resultSpline.transform.GetChild(a).gameObject;
-            CurvySplineSegment distanceValue = sourceSpline.transform.GetChild(a).GetComponent<CurvySplineSegment>();
+            GameObject point = resultSpline.transform.GetChild(a).gameObject;
+            CurvySplineSegment sourceSegment = sourceSpline.transform.GetChild(a).GetComponent<CurvySplineSegment>();
             // Moves the walker to this source control point so its right vector matches the spline
             // there.
-            tempSwd.InitialDistance = distanceValue.Distance;
+            tempSwd.InitialDistance = sourceSegment.Distance;
             
             
             tempSwd.InitPosAndRot();
 
 
             // Places the result point ofset units to the side of the matching source point.
-            check.transform.position = sourceSpline.transform.GetChild(a).transform.position + temp.transform.right * ofset;
+            point.transform.position = sourceSpline.transform.GetChild(a).transform.position + temp.transform.right * ofset;
             // After the last point the result spline is rebuilt once and the helper object
             // removed.
             if (a == resultSpline.transform.childCount - 1)
