@@ -894,8 +894,8 @@ public class TrainPathFinder : MonoBehaviour
             {
                 this.pathFinderCoroutine = StartCoroutine(FindPath(dest, new PathType(path), current_node.adjacent_track_items[(int)direction], direction));
 
-                int tcTempIndex = (current_node.gameObject.name == "CP000" ? 0 : 1);
-                if (direction == current_node.transform.parent.GetComponent<ConnectingTrack>().directionCompatible[tcTempIndex])
+                int switchEnd = (current_node.gameObject.name == "CP000" ? 0 : 1);
+                if (direction == current_node.transform.parent.GetComponent<ConnectingTrack>().directionCompatible[switchEnd])
                 {
                     if (current_node.transform.parent.GetComponent<ConnectingTrack>().isSwappedDirection)
                     {
@@ -904,11 +904,11 @@ public class TrainPathFinder : MonoBehaviour
                         else
                             direction = Direction.forward;
                     }
-                    if (tcTempIndex == 0)
-                        tcTempIndex = 1;
+                    if (switchEnd == 0)
+                        switchEnd = 1;
                     else
-                        tcTempIndex = 0;
-                    current_node = current_node.transform.parent.GetComponent<ConnectingTrack>().connectedTrackItems[tcTempIndex];
+                        switchEnd = 0;
+                    current_node = current_node.transform.parent.GetComponent<ConnectingTrack>().connectedTrackItems[switchEnd];
 
                     this.pathFinder_threads++;
                     this.pathFinderCoroutine = StartCoroutine(FindPath(dest, new PathType(path), current_node, direction));
@@ -1038,7 +1038,7 @@ public class TrainPathFinder : MonoBehaviour
         }
         return null;
     }
-    public static bool FindIfPathExists(TrackItem sttion, Direction direction)
+    public static bool FindIfPathExists(TrackItem station, Direction direction)
     {
         
 
@@ -1567,9 +1567,9 @@ public class TrainPathFinder : MonoBehaviour
     public IEnumerator handleTrackChangeItem(int dest, PathType path, TrackItem current_node, Direction direction) {
         try
         {
-            int tcTempIndex = (current_node.gameObject.name == "CP000" ? 0 : 1);
+            int switchEnd = (current_node.gameObject.name == "CP000" ? 0 : 1);
 
-            if (direction == current_node.transform.parent.GetComponent<ConnectingTrack>().directionCompatible[tcTempIndex])
+            if (direction == current_node.transform.parent.GetComponent<ConnectingTrack>().directionCompatible[switchEnd])
             {
                 // On switches marked isSwappedDirection the two tracks run opposite ways, so the
                 // direction flips on crossing; for example, forward becomes backward.
@@ -1581,11 +1581,11 @@ public class TrainPathFinder : MonoBehaviour
                         direction = Direction.forward;
 
                 }
-                if (tcTempIndex == 0)
-                    tcTempIndex = 1;
+                if (switchEnd == 0)
+                    switchEnd = 1;
                 else
-                    tcTempIndex = 0;
-                current_node = current_node.transform.parent.GetComponent<ConnectingTrack>().connectedTrackItems[tcTempIndex];
+                    switchEnd = 0;
+                current_node = current_node.transform.parent.GetComponent<ConnectingTrack>().connectedTrackItems[switchEnd];
 
                 // Counted before the branch starts, so the waiting loop in findAllPaths cannot see
                 // zero while this branch is still pending.
