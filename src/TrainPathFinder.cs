@@ -977,10 +977,9 @@ public class TrainPathFinder : MonoBehaviour
         {
             if (selected_path == null)
             {
-                MonoBehaviour to = this.GetComponent<TrainController>();
-                if (to.GetComponent<TrainController>().is_item_exist[3])
+                if (GetComponent<TrainController>().is_item_exist[3])
                 {
-                    to.GetComponent<TrainController>().track_item[3].GetComponent<SignalController>().changeSignalState(SignalState.Red,name);
+                    GetComponent<TrainController>().track_item[3].GetComponent<SignalController>().changeSignalState(SignalState.Red,name);
                 }
             }
         }
