@@ -94,7 +94,6 @@ public class TrainManager : MonoBehaviour
     {
         position.Clear();
         value_difference.Clear();
-        TrackItem t_move = t;
 
         // Clears the engine's pending track items before its position changes.
         t.GetComponent<TrainController>().FlushNextTrackItems();
@@ -105,30 +104,30 @@ public class TrainManager : MonoBehaviour
 
         // Read before anything moves, as this becomes the engine's new position.
         final_dist = final.GetComponent<SplineWalkerDistance>().Distance;
-        dir = t_move.GetComponent<TrainController>().direction;
+        dir = t.GetComponent<TrainController>().direction;
         if (dir == Direction.forward)
         {
-            t_move.GetComponent<TrainController>().direction = Direction.backward;
+            t.GetComponent<TrainController>().direction = Direction.backward;
             // Sign for laying compartments behind the reversed engine; it stays 0 if direction is
             // neither, which would stack all compartments on the engine.
             val = -1;
         }
         else if (dir == Direction.backward)
         {
-            t_move.GetComponent<TrainController>().direction = Direction.forward;
+            t.GetComponent<TrainController>().direction = Direction.forward;
             val = 1;
         }
-        t_move.GetComponent<SplineWalkerDistance>().Distance = final_dist;//to reassign the previous spline value in previous spline walker script
-        t_move.track_position = final_dist;
+        t.GetComponent<SplineWalkerDistance>().Distance = final_dist;//to reassign the previous spline value in previous spline walker script
+        t.track_position = final_dist;
         // Removed and re-added so the track manager picks up the new position.
-        GameController.trackManager.removeTrackItem(t_move);
-        GameController.trackManager.AddTrackItem(t_move);
+        GameController.trackManager.removeTrackItem(t);
+        GameController.trackManager.AddTrackItem(t);
 
         for (int i = 0; i < position.Count; i++)
         {
             if (i == 0)
             {
-                position[i].GetComponent<CompartmentController>().direction = t_move.GetComponent<TrainController>().direction;
+                position[i].GetComponent<CompartmentController>().direction = t.GetComponent<TrainController>().direction;
                 // First compartment sits one recorded gap behind the engine; e.g. tail at 50, gap
                 // 12, now backward, gives 62.
                 position[i].GetComponent<SplineWalkerDistance>().Distance = final_dist - value_difference[i] * val;
@@ -138,7 +137,7 @@ public class TrainManager : MonoBehaviour
             }
             else if (i < position.Count)
             {
-                position[i].GetComponent<CompartmentController>().direction = t_move.GetComponent<TrainController>().direction;
+                position[i].GetComponent<CompartmentController>().direction = t.GetComponent<TrainController>().direction;
                 // Each later compartment is placed relative to the one just placed, adding up the
                 // recorded gaps.
                 position[i].GetComponent<SplineWalkerDistance>().Distance = position[i - 1].GetComponent<SplineWalkerDistance>().Distance - value_difference[i] * val;
@@ -255,7 +254,6 @@ public class TrainManager : MonoBehaviour
        
         engine = (GameObject)Instantiate(Resources.Load("Engine and Compartments/EnginePoint"));
         engine_power.transform.parent = engine.transform;
-        GameObject enginepoints = engine;
         compartment2 = (GameObject)Instantiate(Resources.Load("Engine and Compartments/CompartmentPoint"));
 
         engine.GetComponent<TrainController>().direction = direction;
@@ -444,7 +442,7 @@ public class TrainManager : MonoBehaviour
             Destroy(coachModel_parent.gameObject);//destroy the prefab train model
         }
         // Crash boxes at the train's two ends: the engine point and the last point behind it.
-        AddCrashCollider(enginepoints, FindlastItem(enginepoints.GetComponent<TrackItem>()).gameObject);
-        return enginepoints;
+        AddCrashCollider(engine, FindlastItem(engine.GetComponent<TrackItem>()).gameObject);
+        return engine;
     }
 }
