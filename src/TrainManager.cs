@@ -285,7 +285,7 @@ public class TrainManager : MonoBehaviour
                if(isEngineonly)
                 {
 
-                    compartments[0] = Instantiate(coachlength[0]) as GameObject;//creating instance from the prefab gameobjects
+                    compartments[0] = Instantiate(coachlength[0]);//creating instance from the prefab gameobjects
                     compartments[0].transform.parent = train_parents.transform;
                     Destroy(compartments[0].transform.FindChild("TrainCabin").gameObject);
                     Destroy(compartments[0].transform.FindChild("cabinlight").gameObject);
@@ -370,7 +370,7 @@ public class TrainManager : MonoBehaviour
                 
 
 
-                compartments[i] = Instantiate(coachlength[i]) as GameObject;//creating instance from the prefab gameobjects
+                compartments[i] = Instantiate(coachlength[i]);//creating instance from the prefab gameobjects
 
                 if (doubleEngineOnly)
                 {
