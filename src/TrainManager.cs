@@ -358,7 +358,7 @@ public class TrainManager : MonoBehaviour
                 }
                 // A type with no coaches still gets one copy here, so coachlength can be longer
                 // than no_of_compartments; only as many as the compartments array holds are built.
-                if (no_of_coaches[j] == 00)
+                if (no_of_coaches[j] == 0)
                 {
                     coachlength.Add(coachModel_parent.transform.GetChild(j).gameObject);
                 }
