@@ -86,7 +86,7 @@ public class InputController : MonoBehaviour
 			camera_btn.onClick.AddListener(() => {CameraBtnFunc();});
 		
 		//Horn
-				((Component)horn_btn).gameObject.AddComponent<HornButton>();
+				horn_btn.gameObject.AddComponent<HornButton>();
 
 		//Emergency Brake
 			brake_btn.onClick.AddListener(() => {EmergencyBrakeBtnFunc();});
@@ -105,8 +105,8 @@ public class InputController : MonoBehaviour
 			// Both buttons call the same toggle, since only one of them is visible at a time and
 			// each press flips the direction.
 			rev_btn.onClick.AddListener(() => {FwdRevBtnFunc(); });
-			((Component)fwd_btn).gameObject.SetActive(false);
-			((Component)rev_btn).gameObject.SetActive(true);
+			fwd_btn.gameObject.SetActive(false);
+			rev_btn.gameObject.SetActive(true);
 			isReverse=false;
 
 		//****************************************************************//
@@ -180,12 +180,12 @@ public class InputController : MonoBehaviour
 		if(cablightcheck == true)
 		{
 			//Change colour to green
-			((Graphic)((Component)cabinlight_btn).GetComponent<Image>()).color = new Color32(29,206,59,255);
+			cabinlight_btn.GetComponent<Image>().color = new Color32(29,206,59,255);
 		}
 		else
 		{
 			//Change colour to white
-			((Graphic)((Component)cabinlight_btn).GetComponent<Image>()).color = new Color32(255,255,255,255);
+			cabinlight_btn.GetComponent<Image>().color = new Color32(255,255,255,255);
 		}
 		return cablightcheck;
 	}
@@ -202,12 +202,12 @@ public class InputController : MonoBehaviour
 		if(headlightcheck == true)
 		{
 			//Change colour to green
-			((Graphic)((Component)headlight_btn).GetComponent<Image>()).color = new Color32(29,206,59,255);
+			headlight_btn.GetComponent<Image>().color = new Color32(29,206,59,255);
 		}
 		else
 		{
 			//Change colour to white
-			((Graphic)((Component)headlight_btn).GetComponent<Image>()).color = new Color32(255,255,255,255);
+			headlight_btn.GetComponent<Image>().color = new Color32(255,255,255,255);
 		}
 		return headlightcheck;
     }
@@ -223,13 +223,13 @@ public class InputController : MonoBehaviour
 		//Disabling and enabling buttons
 			if(isReverse==true)
 			{
-				((Component)fwd_btn).gameObject.SetActive(true);
-				((Component)rev_btn).gameObject.SetActive(false);
+				fwd_btn.gameObject.SetActive(true);
+				rev_btn.gameObject.SetActive(false);
 			}
 			else
 			{
-				((Component)fwd_btn).gameObject.SetActive(false);	
-				((Component)rev_btn).gameObject.SetActive(true);	
+				fwd_btn.gameObject.SetActive(false);	
+				rev_btn.gameObject.SetActive(true);	
 			}
 	}
 
@@ -260,13 +260,13 @@ public class InputController : MonoBehaviour
 				//Disabling and enabling buttons
 				if(isReverse==true)
 				{
-					((Component)fwd_btn).gameObject.SetActive(true);
-					((Component)rev_btn).gameObject.SetActive(false);
+					fwd_btn.gameObject.SetActive(true);
+					rev_btn.gameObject.SetActive(false);
 				}
 				else
 				{
-					((Component)fwd_btn).gameObject.SetActive(false);	
-					((Component)rev_btn).gameObject.SetActive(true);	
+					fwd_btn.gameObject.SetActive(false);	
+					rev_btn.gameObject.SetActive(true);	
 				}
 			}
 			else
@@ -301,8 +301,7 @@ public class InputController : MonoBehaviour
     {
         // Takes the camera named "Camera" under the render-train camera parent; its viewport rect
         // is set per aspect band below, and the lookup throws if that child is missing.
-        Camera ans = ((Transform)(((Component)Game.RenderTrainCamParent.transform.FindChild("Camera"))
-                                )).GetComponent<Camera>();
+        Camera ans = Game.RenderTrainCamParent.transform.FindChild("Camera").GetComponent<Camera>();
 
         // The bands below are tested in ascending order with strict "less than", so each branch
         // covers the range from the previous bound up to its own. For example, a 1920x1080 screen
