@@ -301,7 +301,7 @@ public class InputController : MonoBehaviour
     {
         // Takes the camera named "Camera" under the render-train camera parent; its viewport rect
         // is set per aspect band below, and the lookup throws if that child is missing.
-        Camera ans = Game.RenderTrainCamParent.transform.FindChild("Camera").GetComponent<Camera>();
+        Camera renderTrainCamera = Game.RenderTrainCamParent.transform.FindChild("Camera").GetComponent<Camera>();
 
         // The bands below are tested in ascending order with strict "less than", so each branch
         // covers the range from the previous bound up to its own. For example, a 1920x1080 screen
@@ -349,7 +349,7 @@ public class InputController : MonoBehaviour
             loadingAssetsScreenBG.GetComponent<RectTransform>().localPosition = new Vector3(430 , -2, 0);
             // Viewport values are screen fractions (x, y, width, height). For example, 0.253 +
             // 0.53 puts the right edge at 0.783 of the screen width.
-            ans.rect = new Rect(0.253f, 0.31f, 0.53f, 0.45f);
+            renderTrainCamera.rect = new Rect(0.253f, 0.31f, 0.53f, 0.45f);
         }
         else if (aspect < 1.34f)
         {
@@ -375,7 +375,7 @@ public class InputController : MonoBehaviour
 
             loadingText.GetComponent<RectTransform>().localPosition = new Vector3(753, 656.4f, 0);
             // Here the view is centred: 0.25 + 0.50 / 2 = 0.5.
-            ans.rect = new Rect(0.25f, 0.31f, 0.50f, 0.45f);
+            renderTrainCamera.rect = new Rect(0.25f, 0.31f, 0.50f, 0.45f);
         }
         else if (aspect < 1.51f)
         {
@@ -399,7 +399,7 @@ public class InputController : MonoBehaviour
 
             loadingText.GetComponent<RectTransform>().localPosition = new Vector3(753, 565, 0);
 
-            ans.rect = new Rect(0.29f, 0.31f, 0.44f, 0.45f);
+            renderTrainCamera.rect = new Rect(0.29f, 0.31f, 0.44f, 0.45f);
         }
 
         else if (aspect < 1.61f)
@@ -422,7 +422,7 @@ public class InputController : MonoBehaviour
 
             loadingText.GetComponent<RectTransform>().localPosition = new Vector3(753, 509.8f, 0);
 
-            ans.rect = new Rect(0.3f, 0.31f, 0.42f, 0.45f);
+            renderTrainCamera.rect = new Rect(0.3f, 0.31f, 0.42f, 0.45f);
         }
         else if (aspect < 1.71f)
         {
@@ -448,7 +448,7 @@ public class InputController : MonoBehaviour
 
             loadingText.GetComponent<RectTransform>().localPosition = new Vector3(753, 479, 0);
 
-            ans.rect = new Rect(0.31f, 0.31f, 0.40f, 0.45f);
+            renderTrainCamera.rect = new Rect(0.31f, 0.31f, 0.40f, 0.45f);
         }
         else if (aspect < 1.78f)
         {
@@ -474,7 +474,7 @@ public class InputController : MonoBehaviour
 
             loadingText.GetComponent<RectTransform>().localPosition = new Vector3(753, 468, 0);
 
-            ans.rect = new Rect(0.33f, 0.31f, 0.375f, 0.45f);
+            renderTrainCamera.rect = new Rect(0.33f, 0.31f, 0.375f, 0.45f);
         }
         else
         {
@@ -496,7 +496,7 @@ public class InputController : MonoBehaviour
 
             loadingText.GetComponent<RectTransform>().localPosition = new Vector3(753, 424f, 0);
 
-            ans.rect = new Rect(0.29f, 0.31f, 0.36f, 0.45f);
+            renderTrainCamera.rect = new Rect(0.29f, 0.31f, 0.36f, 0.45f);
         }
     }
 
