@@ -95,12 +95,12 @@ public class AccBrakeControls : MonoBehaviour
 					// travel does not depend on resolution. For example, with factor 0.2, dragging
 					// 540 px up on a 1080 px wide screen gives 0.2*540/1080 = 0.1 above the value
 					// stored at the last release.
-					diff = accLeverFactor * (Input.mousePosition.y - initPos.y) / (float)Screen.width;
+					diff = accLeverFactor * (Input.mousePosition.y - initPos.y) / Screen.width;
 					accCounter = oldAccCounter + diff;
 				}
 				if (binputFlag)
 				{
-					bdiff = brakingFactor * (Input.mousePosition.y - binitPos.y) / (float)Screen.width;
+					bdiff = brakingFactor * (Input.mousePosition.y - binitPos.y) / Screen.width;
 					brakeCounter = oldBrakeCounter + bdiff;
 				}
 			}
@@ -151,7 +151,7 @@ public class AccBrakeControls : MonoBehaviour
 		if ((accCounter <= 100f || accCounter >= 0f) && inputFlag)
 		{
 			accelerator.transform.localEulerAngles = new Vector3(Remap(accCounterTranslation, 0f, 1f, 90f, 0f), 0f, 0f);
-			if ((bool)Game.messagingSystem.alertText[6])
+			if (Game.messagingSystem.alertText[6])
 			{
 				Game.messagingSystem.alertText[6].text = string.Empty + (int)Remap(accCounterTranslation, 0f, 1f, 0f, 100f) + "%";
 			}
@@ -178,7 +178,7 @@ public class AccBrakeControls : MonoBehaviour
 			if (accCounter <= 100f || accCounter >= 0f)
 			{
 				accelerator.transform.localEulerAngles = new Vector3(Remap(accCounterTranslation, 0f, 1f, 90f, 0f), 0f, 0f);
-				if ((bool)Game.messagingSystem.alertText[6])
+				if (Game.messagingSystem.alertText[6])
 				{
 					Game.messagingSystem.alertText[6].text = string.Empty + (int)Remap(accCounterTranslation, 0f, 1f, 0f, 100f) + "%";
 				}
