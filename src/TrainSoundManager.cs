@@ -241,7 +241,7 @@ public class TrainSoundManager : MonoBehaviour
                     {
                         // The noise goes on the compartment before the generator car; a generator
                         // at index 0 would read index -1.
-                        generator = compartments[i-1].gameObject.AddComponent<AudioSource>() as AudioSource;
+                        generator = compartments[i-1].gameObject.AddComponent<AudioSource>();
                         generator.clip = Resources.Load("SoundObjects/GeneratorCar6") as AudioClip;
                         generator.loop = true;
                         generator.volume = 0.5f;
