@@ -119,7 +119,6 @@ public class CompartmentSoundManager : MonoBehaviour
 
     public float getValue(float percent, float min, float max)
     {
-        float val = min + (percent) * (max - min);
         return (min + (percent) * (max - min));
     }
 

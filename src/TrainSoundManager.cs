@@ -610,7 +610,6 @@ public IEnumerator IntersectSound()
 
     public float getValue(float percent, float min, float max)
     {
-        float result = min + percent * (max - min);
         return min + percent * (max - min);
     }
 
