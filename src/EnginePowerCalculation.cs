@@ -14,10 +14,8 @@ public class EnginePowerCalculation : MonoBehaviour
     {
         float power = power_curve.Evaluate(current_speed / top_speed) * max_power;
         power = (int)(power * throtle_percentage); //convert to int np
-        float m = 5f;
         current_speed += power * Time.deltaTime * 0.01f;
         lever_factor = throtle_percentage;
-        float drag = (int)m * current_speed + 1;
         return current_speed;
     }
 
