@@ -377,13 +377,13 @@ public class TrainSoundManager : MonoBehaviour
         int number = int.Parse(track_number);   //to convert the string numeric value into an integer numeric value to compute the next tracks name
         number--;
         s = "CP";  // initilaized separately to seperate the name format and numeric value
-        var t = "" + number;
-        var f = t.Length;
+        var numberText = "" + number;
+        var digits = numberText.Length;
         
-        // Adds len - f zeros and then the number once.
+        // Adds len - digits zeros and then the number once.
         for (int i = 0; i < len; i++)
         {
-            if (i < len - f)
+            if (i < len - digits)
                 s += "0";
             else
             { s += "" + number; break; }
