@@ -3,13 +3,13 @@ using UnityEngine;
 
 public class AmbientStationSound : MonoBehaviour
 {
-	private Coroutine c;
+	private Coroutine announcementRoutine;
 
 	public AudioSource[] anouncement = new AudioSource[1];
 
 	private void Start()
 	{
-		c = StartCoroutine(Sound());
+		announcementRoutine = StartCoroutine(Sound());
 	}
 
 	private void Update()
@@ -35,9 +35,9 @@ public class AmbientStationSound : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		if (c != null)
+		if (announcementRoutine != null)
 		{
-			StopCoroutine(c);
+			StopCoroutine(announcementRoutine);
 		}
 	}
 }
