@@ -182,15 +182,15 @@ public class PlayerTrainManager : MonoBehaviour
 
 	IEnumerator pathFoundEventFiredCoroutine ()
 	{
-		TrackItem temp = null;
-		temp = Game.target_station;
+		TrackItem previousTargetStation = null;
+		previousTargetStation = Game.target_station;
 		Game.target_station = trainController.pathFinder.selected_path.path [trainController.pathFinder.selected_path.path.Count - 1];
 
 		if (trainController.pathFinder.selected_path.path [trainController.pathFinder.selected_path.path.Count - 1].GetComponent<PlatformController> ()) {
 			Game.link_stationId = trainController.pathFinder.selected_path.path [trainController.pathFinder.selected_path.path.Count - 1].GetComponent<PlatformController> ().station_id;
 			Game.link_platformId = trainController.pathFinder.selected_path.path [trainController.pathFinder.selected_path.path.Count - 1].GetComponent<PlatformController> ().platform_id;
 		}
-		if (temp != Game.target_station) {
+		if (previousTargetStation != Game.target_station) {
 			Game.currentStation = Game.target_station;
 		}
 		relocateDist = Mathf.Abs (trainController.pathFinder.getDistanceToStation ());
