@@ -241,7 +241,7 @@ public class TrainSoundManager : MonoBehaviour
                     {
                         // The noise goes on the compartment before the generator car; a generator
                         // at index 0 would read index -1.
-                        generator = compartments[i-1].gameObject.AddComponent<AudioSource>() as AudioSource;
+                        generator = compartments[i-1].gameObject.AddComponent<AudioSource>();
                         generator.clip = Resources.Load("SoundObjects/GeneratorCar6") as AudioClip;
                         generator.loop = true;
                         generator.volume = 0.5f;
@@ -377,13 +377,13 @@ public class TrainSoundManager : MonoBehaviour
         int number = int.Parse(track_number);   //to convert the string numeric value into an integer numeric value to compute the next tracks name
         number--;
         s = "CP";  // initilaized separately to seperate the name format and numeric value
-        var t = "" + number;
-        var f = t.Length;
+        var numberText = "" + number;
+        var digits = numberText.Length;
         
-        // Adds len - f zeros and then the number once.
+        // Adds len - digits zeros and then the number once.
         for (int i = 0; i < len; i++)
         {
-            if (i < len - f)
+            if (i < len - digits)
                 s += "0";
             else
             { s += "" + number; break; }
@@ -610,7 +610,6 @@ public IEnumerator IntersectSound()
 
     public float getValue(float percent, float min, float max)
     {
-        float result = min + percent * (max - min);
         return min + percent * (max - min);
     }
 
