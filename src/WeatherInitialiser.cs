@@ -242,8 +242,7 @@ public class WeatherInitialiser : MonoBehaviour
                 break;
             }
             yield return null;
-            int num = i + 1;
-            i = num;
+            i++;
         }
         if (boundState == 1)
         {
