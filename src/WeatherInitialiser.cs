@@ -77,22 +77,22 @@ public class WeatherInitialiser : MonoBehaviour
         // read them.
         if (base.gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds") != null && base.gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds").transform.FindChild("Bridge_Bounds") != null)
         {
-            GameObject gameObject = base.gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds").transform.FindChild("Bridge_Bounds")
+            GameObject bridgeBoundsRoot = base.gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds").transform.FindChild("Bridge_Bounds")
                 .gameObject;
-            bridgeBoundsArray = new GameObject[gameObject.transform.childCount];
-            for (int i = 0; i < gameObject.transform.childCount; i++)
+            bridgeBoundsArray = new GameObject[bridgeBoundsRoot.transform.childCount];
+            for (int i = 0; i < bridgeBoundsRoot.transform.childCount; i++)
             {
-                bridgeBoundsArray[i] = gameObject.transform.GetChild(i).gameObject;
+                bridgeBoundsArray[i] = bridgeBoundsRoot.transform.GetChild(i).gameObject;
             }
         }
         if (base.gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds") != null && base.gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds").transform.FindChild("Tunnel_Bounds") != null)
         {
-            GameObject gameObject2 = base.gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds").transform.FindChild("Tunnel_Bounds")
+            GameObject tunnelBoundsRoot = base.gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds").transform.FindChild("Tunnel_Bounds")
                 .gameObject;
-            tunnelBoundsArray = new GameObject[gameObject2.transform.childCount];
-            for (int j = 0; j < gameObject2.transform.childCount; j++)
+            tunnelBoundsArray = new GameObject[tunnelBoundsRoot.transform.childCount];
+            for (int j = 0; j < tunnelBoundsRoot.transform.childCount; j++)
             {
-                tunnelBoundsArray[j] = gameObject2.transform.GetChild(j).gameObject;
+                tunnelBoundsArray[j] = tunnelBoundsRoot.transform.GetChild(j).gameObject;
             }
         }
     }
