@@ -7,11 +7,9 @@ namespace EnergyBarToolkit
 	{
 		public static T CreateChild<T>(Transform parent, string name) where T : Component
 		{
-			GameObject gameObject = null;
-			gameObject = new GameObject(name);
+			GameObject gameObject = new GameObject(name);
 			gameObject.transform.parent = parent;
-			T t = gameObject.AddComponent<T>();
-			return t;
+			return gameObject.AddComponent<T>();
 		}
 
 		public static T CreateChild<T>(Transform parent, string name, T template) where T : Component
@@ -25,8 +23,7 @@ namespace EnergyBarToolkit
 		/// </summary>
 		public static GameObject CreateChild(Transform parent, string name, GameObject template)
 		{
-			GameObject gameObject = null;
-			gameObject = Object.Instantiate<GameObject>(template);
+			GameObject gameObject = Object.Instantiate<GameObject>(template);
 			gameObject.transform.parent = parent;
 			gameObject.name = name;
 			return gameObject;
