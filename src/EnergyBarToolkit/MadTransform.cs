@@ -55,7 +55,7 @@ namespace EnergyBarToolkit
 					return t;
 				}
 			}
-			return (T)((object)null);
+			return null;
 		}
 
 		public static List<T> FindChildren<T>(Transform parent) where T : Component
@@ -97,7 +97,7 @@ namespace EnergyBarToolkit
 					return component;
 				}
 			}
-			return (T)((object)null);
+			return null;
 		}
 
 		public delegate bool Predicate<T>(T t);
