@@ -95,30 +95,30 @@ public class LoadRouteAssets : MonoBehaviour
 		GameObject Assets = null;
 		GameObject temp = new GameObject();
 		temp.name = "Assets_Parent";
-		Assets = (GameObject)Instantiate(assets.transform.FindChild("TrackSet0").gameObject);
+		Assets = Instantiate(assets.transform.FindChild("TrackSet0").gameObject);
 		Assets.transform.parent = temp.transform;
 		// Each yield spreads instantiation over frames so loading does not stall one frame.
 		yield return null;
-		Assets = (GameObject)Instantiate((GameObject)Resources.Load("Gamecontrol_ins"));
+		Assets = Instantiate((GameObject)Resources.Load("Gamecontrol_ins"));
 		Assets.transform.parent = temp.transform;
 		yield return null;
-		Assets = (GameObject)Instantiate(assets.transform.FindChild("TrackMesh").gameObject);
+		Assets = Instantiate(assets.transform.FindChild("TrackMesh").gameObject);
 		Assets.transform.parent = temp.transform;
 		yield return null;
-		Assets = (GameObject)Instantiate(assets.transform.FindChild("TERRAIN_Asset").gameObject);
+		Assets = Instantiate(assets.transform.FindChild("TERRAIN_Asset").gameObject);
 		Assets.transform.parent = temp.transform;
 		yield return null;
 		int i = 0;
 		// Loads every detail level up to the chosen one; graphics 2 places low, medium and high
 		// sets. The setting must be 0 to 2 to index Details.
 		while (i <= PlayerPrefs.GetInt ("graphics")) {
-			Assets = (GameObject)Instantiate(assets.transform.FindChild("BUILDING_Asset").transform.FindChild(Details[i]).gameObject);
+			Assets = Instantiate(assets.transform.FindChild("BUILDING_Asset").transform.FindChild(Details[i]).gameObject);
 			Assets.transform.parent = temp.transform;
 			yield return null;
-			Assets = (GameObject)Instantiate(assets.transform.FindChild("TREES_Asset").transform.FindChild(Details[i]).gameObject);
+			Assets = Instantiate(assets.transform.FindChild("TREES_Asset").transform.FindChild(Details[i]).gameObject);
 			Assets.transform.parent = temp.transform;
 			yield return null;
-			Assets = (GameObject)Instantiate(assets.transform.FindChild("STATION_Asset").transform.FindChild(Details[i]).gameObject);
+			Assets = Instantiate(assets.transform.FindChild("STATION_Asset").transform.FindChild(Details[i]).gameObject);
 			Assets.transform.parent = temp.transform;
 			yield return null;
 			i++;
@@ -126,7 +126,7 @@ public class LoadRouteAssets : MonoBehaviour
 
 		yield return null;
 
-		GameObject tempWeatherInitialiser =  (GameObject)Instantiate(assets.transform.FindChild("WeatherInitialiser").gameObject);
+		GameObject tempWeatherInitialiser =  Instantiate(assets.transform.FindChild("WeatherInitialiser").gameObject);
 
 		// Stored so the game can reach the route's weather set-up after loading.
 		Game.weatherInitialiser = tempWeatherInitialiser.GetComponent<WeatherInitialiser> ();
