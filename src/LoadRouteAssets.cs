@@ -93,33 +93,33 @@ public class LoadRouteAssets : MonoBehaviour
 	IEnumerator InstantiateObject(GameObject assets)
 	{
 		GameObject Assets = null;
-		GameObject temp = new GameObject();
-		temp.name = "Assets_Parent";
+		GameObject assetsParent = new GameObject();
+		assetsParent.name = "Assets_Parent";
 		Assets = Instantiate(assets.transform.FindChild("TrackSet0").gameObject);
-		Assets.transform.parent = temp.transform;
+		Assets.transform.parent = assetsParent.transform;
 		// Each yield spreads instantiation over frames so loading does not stall one frame.
 		yield return null;
 		Assets = Instantiate((GameObject)Resources.Load("Gamecontrol_ins"));
-		Assets.transform.parent = temp.transform;
+		Assets.transform.parent = assetsParent.transform;
 		yield return null;
 		Assets = Instantiate(assets.transform.FindChild("TrackMesh").gameObject);
-		Assets.transform.parent = temp.transform;
+		Assets.transform.parent = assetsParent.transform;
 		yield return null;
 		Assets = Instantiate(assets.transform.FindChild("TERRAIN_Asset").gameObject);
-		Assets.transform.parent = temp.transform;
+		Assets.transform.parent = assetsParent.transform;
 		yield return null;
 		int i = 0;
 		// Loads every detail level up to the chosen one; graphics 2 places low, medium and high
 		// sets. The setting must be 0 to 2 to index Details.
 		while (i <= PlayerPrefs.GetInt ("graphics")) {
 			Assets = Instantiate(assets.transform.FindChild("BUILDING_Asset").transform.FindChild(Details[i]).gameObject);
-			Assets.transform.parent = temp.transform;
+			Assets.transform.parent = assetsParent.transform;
 			yield return null;
 			Assets = Instantiate(assets.transform.FindChild("TREES_Asset").transform.FindChild(Details[i]).gameObject);
-			Assets.transform.parent = temp.transform;
+			Assets.transform.parent = assetsParent.transform;
 			yield return null;
 			Assets = Instantiate(assets.transform.FindChild("STATION_Asset").transform.FindChild(Details[i]).gameObject);
-			Assets.transform.parent = temp.transform;
+			Assets.transform.parent = assetsParent.transform;
 			yield return null;
 			i++;
 		}
@@ -130,9 +130,9 @@ public class LoadRouteAssets : MonoBehaviour
 
 		// Stored so the game can reach the route's weather set-up after loading.
 		Game.weatherInitialiser = tempWeatherInitialiser.GetComponent<WeatherInitialiser> ();
-		tempWeatherInitialiser.transform.parent = temp.transform;
+		tempWeatherInitialiser.transform.parent = assetsParent.transform;
 		yield return null;
-		temp = null;
+		assetsParent = null;
 		Assets = null;
 
 
