@@ -88,11 +88,11 @@ public class Gameinstantiator : MonoBehaviour{
                 }
             }
 
-            GameObject[] Low_data_length = GameObject.FindGameObjectsWithTag("static");
+            GameObject[] staticObjects = GameObject.FindGameObjectsWithTag("static");
             // Marks every object the tag search returns. It yields per object, so marking N objects
             // takes N frames.
-            for (int i = 0 ; i < Low_data_length.Length ; i++) {
-                Low_data_length [i].gameObject.isStatic = true;
+            for (int i = 0 ; i < staticObjects.Length ; i++) {
+                staticObjects [i].gameObject.isStatic = true;
                 yield return null;
             }
         }
