@@ -119,13 +119,13 @@ public class RenderCamScript : MonoBehaviour
                     if(PlayerTrainManager.speed == 0)
                     {
                         dependantTrainsList.Clear();
-                        GameObject a = Game.playerTrainManager.trainController.pathFinder.dependantTrain.gameObject;
-                        dependantTrainsList.Add(a);
-                        while (a.GetComponent<TrainPathFinder>().dependantTrain != null)
+                        GameObject train = Game.playerTrainManager.trainController.pathFinder.dependantTrain.gameObject;
+                        dependantTrainsList.Add(train);
+                        while (train.GetComponent<TrainPathFinder>().dependantTrain != null)
                         {
-                            a = a.GetComponent<TrainPathFinder>().dependantTrain.gameObject;
-                            if (!dependantTrainsList.Contains(a))
-                                dependantTrainsList.Add(a);
+                            train = train.GetComponent<TrainPathFinder>().dependantTrain.gameObject;
+                            if (!dependantTrainsList.Contains(train))
+                                dependantTrainsList.Add(train);
                             else
                             {
                                 break;
