@@ -111,7 +111,7 @@ public class CameraToGallery : MonoBehaviour
       this.texture = new Texture2D(width, height, TextureFormat.RGB24, true);
 		// This copies from the bottom-left corner, so width and height must not exceed the screen
 		// size.
-		this.texture.ReadPixels(new Rect(0f, 0f, (float)width, (float)height), 0, 0);
+		this.texture.ReadPixels(new Rect(0f, 0f, width, height), 0, 0);
 		this.texture.Apply();
       
       Game.inputController.screenShot.gameIcon.gameObject.SetActive(false);
