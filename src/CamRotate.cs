@@ -29,7 +29,7 @@ public class CamRotate : MonoBehaviour
 	private void Update()
 	{
 		// Only a single moving finger in the left 5/6 of the screen turns the camera.
-		if (Input.touchCount == 1 && Input.GetTouch(0).phase == TouchPhase.Moved && Input.mousePosition.x < (float)Screen.width / 1.2f)
+		if (Input.touchCount == 1 && Input.GetTouch(0).phase == TouchPhase.Moved && Input.mousePosition.x < Screen.width / 1.2f)
 		{
 			touch = Input.GetTouch(0);
 			// With fixedDeltaTime at 0.02, a 10 px drag turns 10*80*0.5*0.02 = 8 degrees of yaw.
