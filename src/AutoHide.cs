@@ -43,7 +43,7 @@ public class AutoHide : MonoBehaviour
 			// Counts frames since the last press in the left eighth of the screen. The bar hides
 			// when the count reaches a multiple of 400, for example 399 frames after a reset to 1.
 			sidebarcount++;
-			if (Input.GetMouseButton(0) && Input.mousePosition.x < (float)(Screen.width / 8))
+			if (Input.GetMouseButton(0) && Input.mousePosition.x < Screen.width / 8)
 			{
 				sidebarcount = 1;
 				if (isSidebarHiding)
