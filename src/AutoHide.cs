@@ -72,7 +72,7 @@ public class AutoHide : MonoBehaviour
 			sidebar.transform.localPosition = new Vector3(sidebar.transform.localPosition.x - 700f * Time.fixedDeltaTime, sidebar.transform.localPosition.y, sidebar.transform.localPosition.z);
 			yield return null;
 		}
-		if (isSidebarHiding) sidebar.transform.localPosition = new Vector3(-180f, 0f, 0f);
+		if (isSidebarHiding) sidebar.transform.localPosition = new Vector3(left, 0f, 0f);
 		yield return null;
 	}
 
