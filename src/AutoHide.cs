@@ -43,7 +43,7 @@ public class AutoHide : MonoBehaviour
 			// Counts frames since the last press in the left eighth of the screen. The bar hides
 			// when the count reaches a multiple of 400, for example 399 frames after a reset to 1.
 			sidebarcount++;
-			if (Input.GetMouseButton(0) && Input.mousePosition.x < (float)(Screen.width / 8))
+			if (Input.GetMouseButton(0) && Input.mousePosition.x < Screen.width / 8)
 			{
 				sidebarcount = 1;
 				if (isSidebarHiding)
@@ -72,7 +72,7 @@ public class AutoHide : MonoBehaviour
 			sidebar.transform.localPosition = new Vector3(sidebar.transform.localPosition.x - 700f * Time.fixedDeltaTime, sidebar.transform.localPosition.y, sidebar.transform.localPosition.z);
 			yield return null;
 		}
-		if (isSidebarHiding) sidebar.transform.localPosition = new Vector3(-180f, 0f, 0f);
+		if (isSidebarHiding) sidebar.transform.localPosition = new Vector3(left, 0f, 0f);
 		yield return null;
 	}
 
