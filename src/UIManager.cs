@@ -38,7 +38,7 @@ public class UIManager : MonoBehaviour {
         LoadingBar.SetActive(false);
         SA.Common.Pattern.Singleton<ImmersiveMode>.Instance.EnableImmersiveMode ();
         // Keeps the device screen awake while the menus are open.
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         
         // These fixed MenuList slots must hold the objects carrying these components: 0 main menu,
         // 3 quick mode, 5 store and asset installer, 6 career screens, 13 download list.
@@ -148,46 +148,46 @@ public class UIManager : MonoBehaviour {
 		Manager.Client.SendEventHit ("" + menuType.ToString(), "Click", "Menu", 0, false);
 		// The MenuType value doubles as the index into MenuList. Each enum member's number must
 		// match the slot of the screen object that carries the component named in its case.
-		switch ((int)menuType) {
+		switch (menuType) {
 		// A MenuType with no case here still updates currentMenu, previousMenu and the analytics
 		// event, but draws no screen.
-		case (int)MenuType.MainMenu:
+		case MenuType.MainMenu:
 			MenuList[(int)menuType].GetComponent<MainMenu>().DrawScreen();
 			break;
-		case (int)MenuType.EngineSelectionMenu:
+		case MenuType.EngineSelectionMenu:
 			MenuList[(int)menuType].GetComponent<EngineSelectionMenu>().DrawScreen();
 			break;
-		case (int)MenuType.CompartmentSelectionMenu:
+		case MenuType.CompartmentSelectionMenu:
 			MenuList[(int)menuType].GetComponent<CoachSelectionMenu>().DrawScreen();
 			break;
-		case (int)MenuType.QuickModeMenu:
+		case MenuType.QuickModeMenu:
 			MenuList[(int)menuType].GetComponent<QuickModeMenu> ().DrawScreen ();
 			break;
-		case (int)MenuType.OptionsMenu:
+		case MenuType.OptionsMenu:
 			MenuList[(int)menuType].GetComponent<OptionsMenu> ().DrawScreen ();
 			break;
-		case (int)MenuType.LoadingScreen:
+		case MenuType.LoadingScreen:
 			MenuList[(int)menuType].GetComponent<LoadingScreen> ().DrawScreen ();
 			break;
-		case (int)MenuType.CarrierSelectionMenu:
+		case MenuType.CarrierSelectionMenu:
 			MenuList[(int)menuType].GetComponent<CareerSelectionMenu>().DrawScreen();
 			break;
-		case (int)MenuType.CareerLevelSelection:
+		case MenuType.CareerLevelSelection:
 			MenuList[(int)menuType].GetComponent<CareerLevelSelections>().DrawScreen();
 			break;
-		case (int)MenuType.RouteSelectionMenu:
+		case MenuType.RouteSelectionMenu:
 			MenuList[(int)menuType].GetComponent<RouteSelectionMenu>().DrawScreen();
 			break;
-        case (int)MenuType.Express:
+        case MenuType.Express:
             MenuList[(int)menuType].GetComponent<ExpressModeMenu>().DrawScreen();
             break;
-		case (int)MenuType.DownloadManager:
+		case MenuType.DownloadManager:
 			MenuList[(int)menuType].GetComponent<StoreManager>().DrawScreen();
 			break;
-		case (int)MenuType.DownloadList:
+		case MenuType.DownloadList:
 			MenuList[(int)menuType].GetComponent<DownloadList>().DrawScreen();
 			break;
-		case (int)MenuType.DriveSelection:
+		case MenuType.DriveSelection:
 			MenuList[(int)menuType].GetComponent<DriveSelection>().DrawScreen();
 			break;
 		}
