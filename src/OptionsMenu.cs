@@ -259,13 +259,12 @@ public class OptionsMenu : MonoBehaviour
         {
             advanced_is_selecting[i] = false;
 
-            int Tmp = i;
             int Index = i;
 
-            advanced_btns1[Tmp].GetComponent<Button>().onClick.RemoveAllListeners();
-            advanced_btns1[Tmp].GetComponent<Button>().onClick.AddListener(() =>
+            advanced_btns1[Index].GetComponent<Button>().onClick.RemoveAllListeners();
+            advanced_btns1[Index].GetComponent<Button>().onClick.AddListener(() =>
             {
-                AdvancedSelectBtn(Tmp, 0);
+                AdvancedSelectBtn(Index, 0);
             });
 
             advanced_btns2[Index].GetComponent<Button>().onClick.RemoveAllListeners();
