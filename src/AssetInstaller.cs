@@ -341,8 +341,7 @@ public class AssetInstaller : MonoBehaviour {
         // 1000 bumps the stored index from K to M. The index is kept in PlayerPrefs per id.
         if ((count / downloadrange[PlayerPrefs.GetInt("DownloadRange" + id)]) >= 1000)
         {
-            int a = PlayerPrefs.GetInt("DownloadRange" + id);
-            PlayerPrefs.SetInt("DownloadRange" + id, ++a);
+            PlayerPrefs.SetInt("DownloadRange" + id, PlayerPrefs.GetInt("DownloadRange" + id) + 1);
         }
         // Counts under 1000 are shown as the raw number without a unit.
         if (count >= 1000)
