@@ -39,7 +39,7 @@ public class CheckFrameRate : MonoBehaviour {
         {
 
             //This code will break if you set your m_refreshTime to 0, which makes no sense.
-            m_lastFramerate = (float)m_frameCounter / m_timeCounter;
+            m_lastFramerate = m_frameCounter / m_timeCounter;
             m_frameCounter = 0;
             m_timeCounter = 0.0f;
             // Only about 59 of every 100 readings go into the average (Random.Range(0,100) gives 0
