@@ -38,7 +38,7 @@ public class LoadingScreen : MonoBehaviour {
 		Game.reLoadScene = false;
 		// The copy survives the load through DontDestroyOnLoad, while this menu instance is left
 		// behind with its scene.
-		GameObject mainObjectInstantiate = (GameObject)Instantiate (gameObject);
+		GameObject mainObjectInstantiate = Instantiate (gameObject);
 		mainObjectInstantiate.transform.parent = null;
 		Game.loadingScreenMenu = mainObjectInstantiate;
 		DontDestroyOnLoad (mainObjectInstantiate);
