@@ -326,7 +326,7 @@ public class AssetInstaller : MonoBehaviour {
     {
         ProgressBar_percenteges.text = "" + percentage + "%";
         // Percentage_Range is a 0 to 1 fraction; e.g. 0.5 of a 40 MB file shows "20 MB /40 MB".
-        Asset_Size.text = "" + System.Math.Round((double)(Percentage_Range * Assets.file_size), 2)+ " MB /"+assets.file_size+" MB" ;
+        Asset_Size.text = "" + System.Math.Round(Percentage_Range * Assets.file_size, 2)+ " MB /"+assets.file_size+" MB" ;
         ProgressBar.fillAmount = Percentage_Range;
     }
 

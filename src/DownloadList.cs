@@ -236,7 +236,7 @@ public class DownloadList : MonoBehaviour
 			btns[startingDownload].transform.FindChild("Progress Bar").transform.FindChild("ProgressPercentage").GetComponent<Text>().text = "" + percentage + "%";
 			// Percentage_Range is a 0 to 1 fraction, so a 0.5 fraction of a 40 MB file shows "20
 			// MB /40 MB".
-			btns[startingDownload].transform.FindChild("Progress Bar").transform.FindChild("value Size").GetComponent<Text>().text = "" + System.Math.Round((double)(Percentage_Range * Assets.file_size), 2) + " MB /" + Assets.file_size + " MB";
+			btns[startingDownload].transform.FindChild("Progress Bar").transform.FindChild("value Size").GetComponent<Text>().text = "" + System.Math.Round(Percentage_Range * Assets.file_size, 2) + " MB /" + Assets.file_size + " MB";
 			btns[startingDownload].transform.FindChild("Progress Bar").transform.FindChild("Progress").GetComponent<Image>().fillAmount = Percentage_Range;
 		}
 	}
