@@ -95,7 +95,7 @@ public class AssetInstaller : MonoBehaviour {
         AssetClass(Assets);
         if (Assets.assetType == AssetBundleType.engine)
         {
-            Asset_name.text = "" + AssetName.ToString().ToUpper();
+            Asset_name.text = "" + AssetName.ToUpper();
         }
         else
         { Asset_name.text = "" + AssetName; }

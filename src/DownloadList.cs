@@ -249,7 +249,7 @@ public class DownloadList : MonoBehaviour
 		AssetName = null;
 		if (assets.assetType == AssetBundleType.engine)
 		{
-			AssetName = assets.GetComponent<EngineClass>().nameValue.ToString().ToUpper();
+			AssetName = assets.GetComponent<EngineClass>().nameValue.ToUpper();
 		}
 		else if (assets.assetType == AssetBundleType.coach)
 		{

@@ -71,7 +71,7 @@ public class MenuInstantiator : MonoBehaviour {
             }
         }
         if (PlayerPrefs.GetInt("CheckDevice") == 0) {
-            string DeviceName = SystemInfo.graphicsDeviceName.ToString();
+            string DeviceName = SystemInfo.graphicsDeviceName;
             string DeviceName_temp = DeviceName.Split('-')[0];
             if (DeviceName_temp == "Mali") {
                 PlayerPrefs.SetInt("shadow", 0);
@@ -249,7 +249,7 @@ public class MenuInstantiator : MonoBehaviour {
                 if (MenuITS.allAssetManager.Infos[2].GetComponent<CareerInfo>().career_unlocks[i].unlock_id <= MenuITS.allAssetManager.Infos[0].GetComponent<EngineInfo>().engineClass.Length) {
                     PlayerPrefs.SetInt("Notification" + MenuITS.allAssetManager.Infos[2].GetComponent<CareerInfo>().career_unlocks[i].chater_id + MenuITS.allAssetManager.Infos[2].GetComponent<CareerInfo>().career_unlocks[i].level_id, 1);
                     PushNotification.clearAllNotifications();
-                    PushNotification.scheduleNotification("Indian Train Simulator", "Unlock new " + (MenuITS.allAssetManager.Infos[0].GetComponent<EngineInfo>().engineClass[MenuITS.allAssetManager.Infos[2].GetComponent<CareerInfo>().career_unlocks[i].unlock_id - 1].nameValue.ToString().ToUpper()) + " engine right now.", 86400);
+                    PushNotification.scheduleNotification("Indian Train Simulator", "Unlock new " + (MenuITS.allAssetManager.Infos[0].GetComponent<EngineInfo>().engineClass[MenuITS.allAssetManager.Infos[2].GetComponent<CareerInfo>().career_unlocks[i].unlock_id - 1].nameValue.ToUpper()) + " engine right now.", 86400);
                     PushNotification.scheduleNotification("Indian Train Simulator ", After72MEssage[Random.Range(0, After72MEssage.Length)], 259200);
                     break;
                 } else {
@@ -258,7 +258,7 @@ public class MenuInstantiator : MonoBehaviour {
 
                     string TrainId = ""+MenuITS.allAssetManager.Infos[2].GetComponent<CareerInfo>().career_unlocks[i].unlock_id;
                     int removeID = int.Parse(TrainId.Substring(TrainId.Length-1));
-                    PushNotification.scheduleNotification("Indian Train Simulator", "Unlock new " + (MenuITS.allAssetManager.Infos[1].GetComponent<CoachInfo>().coachClass[removeID-1].nameValue.ToString().ToUpper()) + " coach right now.", 86400);
+                    PushNotification.scheduleNotification("Indian Train Simulator", "Unlock new " + (MenuITS.allAssetManager.Infos[1].GetComponent<CoachInfo>().coachClass[removeID-1].nameValue.ToUpper()) + " coach right now.", 86400);
                     PushNotification.scheduleNotification("Indian Train Simulator ", After72MEssage[Random.Range(0, After72MEssage.Length)], 259200);
                     break;
                 }
