@@ -71,15 +71,15 @@ public class ComingSoonFeature : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Returns the text after the first index key up to the next '|', or to the end of the record
+	/// Returns the text after the first key up to the next '|', or to the end of the record
 	/// when no '|' follows.
 	/// </summary>
-	string getDataValue(string data, string index){
+	string getDataValue(string data, string key){
 		// A record without the key gives an empty value.
-		if (data.IndexOf (index) < 0) {
+		if (data.IndexOf (key) < 0) {
 			return string.Empty;
 		}
-		string value = data.Substring (data.IndexOf (index) + index.Length);
+		string value = data.Substring (data.IndexOf (key) + key.Length);
 		if (value.Contains ("|")) {
 			value = value.Remove (value.IndexOf ("|"));
 		}
