@@ -49,22 +49,22 @@ public class FeatureManager : MonoBehaviour {
         }
     }
     /// <summary>
-    /// a = 1 sends a suggestion and a = 2 an issue report with hardware details; any other value
+    /// mailType 1 sends a suggestion and 2 an issue report with hardware details; any other value
     /// opens a mail with an empty subject and body.
     /// </summary>
-    public static void SendEmail(int a)
+    public static void SendEmail(int mailType)
     {
         string email = "support@studio.example";
 
         string subject = string.Empty;
         string body = string.Empty;
 
-        if (a == 1)
+        if (mailType == 1)
         {
             subject = MyEscapeURL("Suggestions for Indian Train Simulator");
             body = MyEscapeURL("Game Version: " + AdScript.version + "\nDevice Model: "+UnityEngine.SystemInfo.deviceModel+"\nDevice OS: "+UnityEngine.SystemInfo.operatingSystem + "\n\n\n\n\n\n");
         }
-        if (a == 2)
+        if (mailType == 2)
         {
             subject = MyEscapeURL("Reporting Issue in Indian Train Simulator");
             body = MyEscapeURL("Game Version: "+AdScript.version+"\nDevice Model: "+UnityEngine.SystemInfo.deviceModel + "\nDevice OS: "+UnityEngine.SystemInfo.operatingSystem 
