@@ -257,8 +257,8 @@ public class MenuInstantiator : MonoBehaviour {
                     PushNotification.clearAllNotifications();
 
                     string TrainId = ""+MenuITS.allAssetManager.Infos[2].GetComponent<CareerInfo>().career_unlocks[i].unlock_id;
-                    int removeID = int.Parse(TrainId.Substring(TrainId.Length-1));
-                    PushNotification.scheduleNotification("Indian Train Simulator", "Unlock new " + (MenuITS.allAssetManager.Infos[1].GetComponent<CoachInfo>().coachClass[removeID-1].nameValue.ToUpper()) + " coach right now.", 86400);
+                    int coachNumber = int.Parse(TrainId.Substring(TrainId.Length-1));
+                    PushNotification.scheduleNotification("Indian Train Simulator", "Unlock new " + (MenuITS.allAssetManager.Infos[1].GetComponent<CoachInfo>().coachClass[coachNumber-1].nameValue.ToUpper()) + " coach right now.", 86400);
                     PushNotification.scheduleNotification("Indian Train Simulator ", After72MEssage[Random.Range(0, After72MEssage.Length)], 259200);
                     break;
                 }
