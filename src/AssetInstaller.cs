@@ -95,7 +95,7 @@ public class AssetInstaller : MonoBehaviour {
         AssetClass(Assets);
         if (Assets.assetType == AssetBundleType.engine)
         {
-            Asset_name.text = "" + AssetName.ToString().ToUpper();
+            Asset_name.text = "" + AssetName.ToUpper();
         }
         else
         { Asset_name.text = "" + AssetName; }
@@ -326,7 +326,7 @@ public class AssetInstaller : MonoBehaviour {
     {
         ProgressBar_percenteges.text = "" + percentage + "%";
         // Percentage_Range is a 0 to 1 fraction; e.g. 0.5 of a 40 MB file shows "20 MB /40 MB".
-        Asset_Size.text = "" + System.Math.Round((double)(Percentage_Range * Assets.file_size), 2)+ " MB /"+assets.file_size+" MB" ;
+        Asset_Size.text = "" + System.Math.Round(Percentage_Range * Assets.file_size, 2)+ " MB /"+assets.file_size+" MB" ;
         ProgressBar.fillAmount = Percentage_Range;
     }
 
@@ -341,8 +341,7 @@ public class AssetInstaller : MonoBehaviour {
         // 1000 bumps the stored index from K to M. The index is kept in PlayerPrefs per id.
         if ((count / downloadrange[PlayerPrefs.GetInt("DownloadRange" + id)]) >= 1000)
         {
-            int a = PlayerPrefs.GetInt("DownloadRange" + id);
-            PlayerPrefs.SetInt("DownloadRange" + id, ++a);
+            PlayerPrefs.SetInt("DownloadRange" + id, PlayerPrefs.GetInt("DownloadRange" + id) + 1);
         }
         // Counts under 1000 are shown as the raw number without a unit.
         if (count >= 1000)
