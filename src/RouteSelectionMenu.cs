@@ -355,7 +355,7 @@ public class RouteSelectionMenu : MonoBehaviour
                 for (int j = 0; j < Button.GetComponent<CityClass>().route_id.Count; j++)
                 {
 
-                    if ((int)routeinfo.routeClass[Button.GetComponent<CityClass>().route_id[j]].GetComponent<AssetBundleClass>().downloadState == (int)DownloadState.Downloaded)
+                    if (routeinfo.routeClass[Button.GetComponent<CityClass>().route_id[j]].GetComponent<AssetBundleClass>().downloadState == DownloadState.Downloaded)
                     {
                         Button.GetComponent<CityClass>().isAvailable = true;
                     }
