@@ -333,13 +333,13 @@ public class RouteSelectionMenu : MonoBehaviour
         for (int count = root.transform.childCount, i = 0; i < count; i++)
         {
 
-            GameObject Button = root.transform.GetChild(i).gameObject;
+            GameObject city = root.transform.GetChild(i).gameObject;
             // A city outside the selected state is tagged with availableFromStates[0]. So when
             // index 0 is selected, every city passes the check at the end, and index 0 acts as
             // "show all".
-            if (Button.GetComponent<CityClass>().indianStates.ToString() == availableFromStates[PlayerPrefs.GetInt("FromSelection")])
+            if (city.GetComponent<CityClass>().indianStates.ToString() == availableFromStates[PlayerPrefs.GetInt("FromSelection")])
             {
-                statename = Button.GetComponent<CityClass>().indianStates.ToString();
+                statename = city.GetComponent<CityClass>().indianStates.ToString();
             }
             else
             {
@@ -347,35 +347,35 @@ public class RouteSelectionMenu : MonoBehaviour
             }
             // A stationid of -1 marks a node that is not a station, such as a junction. It is
             // never offered as an origin.
-            if (Button.GetComponent<CityClass>().stationid != -1)
+            if (city.GetComponent<CityClass>().stationid != -1)
             {
                 // route_id indexes routeinfo.routeClass. A route found locally ends the loop as
                 // available. Otherwise each route overwrites the flag, so the last route checked
                 // decides.
-                for (int j = 0; j < Button.GetComponent<CityClass>().route_id.Count; j++)
+                for (int j = 0; j < city.GetComponent<CityClass>().route_id.Count; j++)
                 {
 
-                    if (routeinfo.routeClass[Button.GetComponent<CityClass>().route_id[j]].GetComponent<AssetBundleClass>().downloadState == DownloadState.Downloaded)
+                    if (routeinfo.routeClass[city.GetComponent<CityClass>().route_id[j]].GetComponent<AssetBundleClass>().downloadState == DownloadState.Downloaded)
                     {
-                        Button.GetComponent<CityClass>().isAvailable = true;
+                        city.GetComponent<CityClass>().isAvailable = true;
                     }
                     else
                     {
-                        if (MenuITS.assetBundleDownload.checkIfLocal(routeinfo.routeClass[Button.GetComponent<CityClass>().route_id[j]].GetComponent<AssetBundleClass>()))
+                        if (MenuITS.assetBundleDownload.checkIfLocal(routeinfo.routeClass[city.GetComponent<CityClass>().route_id[j]].GetComponent<AssetBundleClass>()))
                         {
-                            Button.GetComponent<CityClass>().isAvailable = true;
+                            city.GetComponent<CityClass>().isAvailable = true;
                             break;
                         }
                         else
                         {
-                            Button.GetComponent<CityClass>().isAvailable = false;
+                            city.GetComponent<CityClass>().isAvailable = false;
                         }
                     }
                 }
                 if (statename == availableFromStates[PlayerPrefs.GetInt("FromSelection")])
                 {
-                    fromRoutes.Add(Button);
-                    fromDropDown.options.Add(new Dropdown.OptionData(){text = Button.name});
+                    fromRoutes.Add(city);
+                    fromDropDown.options.Add(new Dropdown.OptionData(){text = city.name});
                 }
             }
         }
