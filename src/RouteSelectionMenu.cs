@@ -744,19 +744,19 @@ public class RouteSelectionMenu : MonoBehaviour
                 }
             }
 
-            bool cond1 = false;
+            bool savedDestinationFound = false;
             // This restores the previous destination by name, because its index changes whenever
             // the origin or state filter changes.
             for (int i = 0; i < toRoutesAvailable.Count; i++)
             {
                 if (toRoutesAvailable[i].name == PlayerPrefs.GetString("ToRoutesNames"))
                 {
-                    cond1 = true;
+                    savedDestinationFound = true;
                     toDropDown.value = i;
                     PlayerPrefs.SetInt("ToRoutes", toDropDown.value);
                 }
             }
-            if (!cond1)
+            if (!savedDestinationFound)
             {
                 PlayerPrefs.SetInt("ToRoutes", 0);
             }
