@@ -300,7 +300,7 @@ public class ExpressModeMenu : MonoBehaviour {
 		{
 			// downloadState 0 means the asset is built in; any other state that is not cached
 			// locally must be downloaded.
-			if (assetbundle_Engine_Coach [i].downloadState != 0 && !MenuITS.assetBundleDownload.checkIfLocal(assetbundle_Engine_Coach [i]))
+			if (assetbundle_Engine_Coach [i].downloadState != DownloadState.Disk && !MenuITS.assetBundleDownload.checkIfLocal(assetbundle_Engine_Coach [i]))
 				assetbundle_Engine_Coach_NotDownload.Add (assetbundle_Engine_Coach[i]);
 		}
 
