@@ -427,7 +427,7 @@ public class ExpressModeMenu : MonoBehaviour {
 	/// </summary>
 	public void LevelUnlocKCheck(int CrrentBtn,int counter)
 	{
-		string mag = null;
+		string message = null;
 		for (int i = 0; i < express_Careerinfo.career_unlocks.Count; i++) 
 		{
 			if (assetbundle_Engine_Coach [counter].id == express_Careerinfo.career_unlocks [i].unlock_id) {
@@ -449,7 +449,7 @@ public class ExpressModeMenu : MonoBehaviour {
 					PlayerPrefs.SetInt ("gamedata_Career_Levels"+ express_Careerinfo.career_unlocks [i].chater_id,express_Careerinfo.career_unlocks [i].level_id);
 
 					// Level and chapter ids are zero-based, so 1 is added for display.
-					mag = "Unlock level " + (express_Careerinfo.career_unlocks [i].level_id + 1).ToString ().ToUpper () + " of chapter " + (express_Careerinfo.career_unlocks [i].chater_id + 1).ToString ().ToUpper ();
+					message = "Unlock level " + (express_Careerinfo.career_unlocks [i].level_id + 1).ToString ().ToUpper () + " of chapter " + (express_Careerinfo.career_unlocks [i].chater_id + 1).ToString ().ToUpper ();
 				}
 			}
 		}
@@ -457,12 +457,12 @@ public class ExpressModeMenu : MonoBehaviour {
 		if (counter == 0) 
 		{
 			if (assetbundle_Engine_Coach [counter].gameObject.GetComponent<EngineClass> ().locked) 
-				LockedFunctionAssign (mag);
+				LockedFunctionAssign (message);
 		} 
 		else if (counter == 1)
 		{
 			if (assetbundle_Engine_Coach [counter].gameObject.GetComponent<CoachClass> ().locked) 
-				LockedFunctionAssign (mag);
+				LockedFunctionAssign (message);
 		}
 	}
 
