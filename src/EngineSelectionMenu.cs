@@ -132,8 +132,7 @@ public class EngineSelectionMenu : MonoBehaviour
     {
         for (int i = 0; i < engines.Length; i++)
         {
-            GameObject destroy_engine = engines[i];
-            Destroy(destroy_engine);
+            Destroy(engines[i]);
         }
         InstantiateAbsentEngines();
 
@@ -438,8 +437,7 @@ public class EngineSelectionMenu : MonoBehaviour
         MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= AllCompleted;
         for (int i = 0; i < engines.Length; i++)
         {
-            GameObject destroy_engine = engines[i];
-            Destroy(destroy_engine);
+            Destroy(engines[i]);
         }
 
         for (int i = 0; i < btns.Length; i++)
