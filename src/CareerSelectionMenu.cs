@@ -402,13 +402,13 @@ public class CareerSelectionMenu : MonoBehaviour
 	/// </summary>
 	public void ProgressBar(int index)
 	{
-		float temp=0;
+		float completedLevels=0;
 		for (int i = 0; i < chapter [index].transform.childCount; i++) {
 			if (PlayerPrefs.GetInt ("ChapterLevelSucess" + index + i) == 1)
-				temp++;
+				completedLevels++;
 		}
-		progressText.text = string.Empty + temp + "/" + chapter [index].transform.childCount;
-		progressBar.fillAmount = ((float)temp / ((float)chapter [index].transform.childCount));
+		progressText.text = string.Empty + completedLevels + "/" + chapter [index].transform.childCount;
+		progressBar.fillAmount = ((float)completedLevels / ((float)chapter [index].transform.childCount));
 	}
 
 	public void TopBarItems()
