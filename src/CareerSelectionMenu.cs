@@ -408,7 +408,7 @@ public class CareerSelectionMenu : MonoBehaviour
 				completedLevels++;
 		}
 		progressText.text = string.Empty + completedLevels + "/" + chapter [index].transform.childCount;
-		progressBar.fillAmount = ((float)completedLevels / ((float)chapter [index].transform.childCount));
+		progressBar.fillAmount = (completedLevels / ((float)chapter [index].transform.childCount));
 	}
 
 	public void TopBarItems()
