@@ -72,8 +72,7 @@ public class DriveSelection : MonoBehaviour
         gameObject.SetActive (false);
 		for (int i = 0; i < 2; i++) 
 		{
-			int value=i;
-			btns[value].onClick.RemoveAllListeners ();
+			btns[i].onClick.RemoveAllListeners ();
 		}
         topBar.back.GetComponent<Button>().onClick.RemoveAllListeners();
     }
