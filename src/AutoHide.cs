@@ -24,7 +24,7 @@ public class AutoHide : MonoBehaviour
 		{
 			UnityEngine.Object.Destroy(GetComponent<AutoHide>());
 		}
-		sidebar = base.gameObject;
+		sidebar = gameObject;
 		try
 		{
 			isSidebarHiding = false;

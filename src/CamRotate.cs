@@ -47,7 +47,7 @@ public class CamRotate : MonoBehaviour
 		}
 		y = ClampAngle(y, yMinLimit, yMaxLimit);
 		Quaternion localRotation = Quaternion.Euler(y, x, 0f);
-		base.transform.localRotation = localRotation;
+		transform.localRotation = localRotation;
 	}
 
 	/// <summary>

@@ -75,9 +75,9 @@ public class WeatherInitialiser : MonoBehaviour
         tunnelBounds_ON = false;
         // The bounds arrays are filled here, before Init starts the bridge and tunnel polls that
         // read them.
-        if (base.gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds") != null && base.gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds").transform.FindChild("Bridge_Bounds") != null)
+        if (gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds") != null && gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds").transform.FindChild("Bridge_Bounds") != null)
         {
-            GameObject bridgeBoundsRoot = base.gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds").transform.FindChild("Bridge_Bounds")
+            GameObject bridgeBoundsRoot = gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds").transform.FindChild("Bridge_Bounds")
                 .gameObject;
             bridgeBoundsArray = new GameObject[bridgeBoundsRoot.transform.childCount];
             for (int i = 0; i < bridgeBoundsRoot.transform.childCount; i++)
@@ -85,9 +85,9 @@ public class WeatherInitialiser : MonoBehaviour
                 bridgeBoundsArray[i] = bridgeBoundsRoot.transform.GetChild(i).gameObject;
             }
         }
-        if (base.gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds") != null && base.gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds").transform.FindChild("Tunnel_Bounds") != null)
+        if (gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds") != null && gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds").transform.FindChild("Tunnel_Bounds") != null)
         {
-            GameObject tunnelBoundsRoot = base.gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds").transform.FindChild("Tunnel_Bounds")
+            GameObject tunnelBoundsRoot = gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds").transform.FindChild("Tunnel_Bounds")
                 .gameObject;
             tunnelBoundsArray = new GameObject[tunnelBoundsRoot.transform.childCount];
             for (int j = 0; j < tunnelBoundsRoot.transform.childCount; j++)
@@ -352,7 +352,7 @@ public class WeatherInitialiser : MonoBehaviour
     private IEnumerator bridgeSound()
     {
         yield return new WaitForSeconds(0.5f);
-        if (base.gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds") != null && base.gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds").transform.FindChild("Bridge_Bounds") != null)
+        if (gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds") != null && gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds").transform.FindChild("Bridge_Bounds") != null)
         {
             for (int i = 0; i < bridgeBoundsArray.Length; i++)
             {
@@ -376,7 +376,7 @@ public class WeatherInitialiser : MonoBehaviour
     private IEnumerator tunnelBounds()
     {
         yield return new WaitForSeconds(0.5f);
-        if (base.gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds") != null && base.gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds").transform.FindChild("Tunnel_Bounds") != null)
+        if (gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds") != null && gameObject.transform.FindChild("Essentials").transform.FindChild("Bounds").transform.FindChild("Tunnel_Bounds") != null)
         {
             while (true)
             {
