@@ -65,7 +65,7 @@ public class TrainManager : MonoBehaviour
             if (t.GetComponent<CompartmentController>().connected_items[1] != null)
             {
 
-                val = t.GetComponent<CompartmentController>().GetComponent<SplineWalkerDistance>().InitialDistance - t.GetComponent<CompartmentController>().connected_items[1].GetComponent<SplineWalkerDistance>().InitialDistance; ;
+                val = t.GetComponent<CompartmentController>().GetComponent<SplineWalkerDistance>().InitialDistance - t.GetComponent<CompartmentController>().connected_items[1].GetComponent<SplineWalkerDistance>().InitialDistance;
                 // The engine itself is not added to position, only compartments.
                 position.Add(t);
                 value_difference.Add(Mathf.Abs(val));
