@@ -55,8 +55,7 @@ public class ConnectingTrack : MonoBehaviour {
     {
         spline = GetComponent<CurvySpline>();
         Transform[] childTransforms = gameObject.GetComponentsInChildren<Transform>();
-		List<GameObject> controlPoints;
-		controlPoints = new List<GameObject>();
+		List<GameObject> controlPoints = new List<GameObject>();
         // Collects CP000, CP001 and so on in order until a gap; the first and last points give the
         // two joined tracks.
         for(int i=0; i<childTransforms.Length; i++){

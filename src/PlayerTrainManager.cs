@@ -182,8 +182,7 @@ public class PlayerTrainManager : MonoBehaviour
 
 	IEnumerator pathFoundEventFiredCoroutine ()
 	{
-		TrackItem previousTargetStation = null;
-		previousTargetStation = Game.target_station;
+		TrackItem previousTargetStation = Game.target_station;
 		Game.target_station = trainController.pathFinder.selected_path.path [trainController.pathFinder.selected_path.path.Count - 1];
 
 		if (trainController.pathFinder.selected_path.path [trainController.pathFinder.selected_path.path.Count - 1].GetComponent<PlatformController> ()) {
